@@ -1,0 +1,5 @@
+public class TaixiuHistory
+{
+    public long countvan;
+    public long result;
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class PokerChip : MonoBehaviour 
+{
+	
+	void Start () 
+	{
+	
+	}
+	
+	void Update () 
+	{
+	
+	}
+}

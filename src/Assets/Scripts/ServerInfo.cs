@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class ServerInfo 
+{
+	public string mHost =string.Empty;
+	public int mPort;
+	public int mServerId = -1;
+	public int mStatus =-1;
+	public string mServerName =string.Empty;
+	public ServerInfo(string host, int port, int serverId,string svName , int svStatus)
+	{
+		mHost=host;
+		mPort=port;
+		mServerId=serverId;
+		mServerName=svName;
+		mStatus = svStatus;
+	}
+}

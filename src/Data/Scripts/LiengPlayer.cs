@@ -1,0 +1,8 @@
+using UnityEngine;
+
+
+public class LiengPlayer : BasePlayer {
+	public long mTo;
+	public LiengPlayer (string usn, string screenName,int serverPos, long balance, long balanceVip, bool isPlaying, bool isHost, int gender , string avatarName, int vipLevel) : base (usn, screenName, serverPos, balance, balanceVip, isPlaying, isHost, gender, avatarName, vipLevel) {
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+
+#pragma warning disable 414
+#pragma warning disable 168
+#pragma warning disable 219
+
+namespace SimpleJSON
+{
+	public enum JSONBinaryTag
+	{
+		Array = 1,
+		Class = 2,
+		Value = 3,
+		IntValue = 4,
+		DoubleValue = 5,
+		BoolValue = 6,
+		FloatValue = 7,
+	}
+}
