@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using com.alvibex.IAP;
-using rallator.proto;
+using bem.proto;
 using com.bemxh.util;
 using com.bemxh.proto;
 using com.oh.processor;
@@ -35,7 +35,7 @@ public class PanelMissionScript : PopupBase
 	// Use this for initialization
 	public void Start ()
 	{
-		RallatorContext.GetInstance ().session.GetMissonNewStyle ();
+		BemContext.GetInstance ().session.GetMissonNewStyle ();
 		lstMissions = new List<GameObject> ();
 	}
 	
@@ -144,15 +144,15 @@ public class PanelMissionScript : PopupBase
 	{
 		yield return new WaitForSeconds(2.0f);
 		ShowToastMessage("Nhiệm vụ đã được hoàn thành.");
-		RallatorContext.GetInstance().session.MissionCompleted(MISSION_RATE_STORE, string.Empty);
-		RallatorContext.GetInstance().session.GetMissonNewStyle();
+		BemContext.GetInstance().session.MissionCompleted(MISSION_RATE_STORE, string.Empty);
+		BemContext.GetInstance().session.GetMissonNewStyle();
 	}
 	
 	IEnumerator DoLikeMission()
 	{
 		yield return new WaitForSeconds(2.0f);
-		RallatorContext.GetInstance().session.MissionCompleted(MISSION_FB_LIKE, string.Empty);
-		RallatorContext.GetInstance().session.GetMissonNewStyle();
+		BemContext.GetInstance().session.MissionCompleted(MISSION_FB_LIKE, string.Empty);
+		BemContext.GetInstance().session.GetMissonNewStyle();
 	}
 	
 	public void Dispatch (KEvent kEvent)
@@ -251,7 +251,7 @@ public class PanelMissionScript : PopupBase
 			}
 			ShowToastMessage("Mời chơi thành công!");
 			ShowLoadingBox();
-			RallatorContext.GetInstance().session.MissionFbInviteCompleted(lstFbId);
+			BemContext.GetInstance().session.MissionFbInviteCompleted(lstFbId);
 		}
 	}
 	
@@ -290,7 +290,7 @@ public class PanelMissionScript : PopupBase
 			}
 			ShowToastMessage("Mời chơi thành công!");
 			ShowLoadingBox();
-			RallatorContext.GetInstance().session.MissionFbInviteCompleted(lstFbId);
+			BemContext.GetInstance().session.MissionFbInviteCompleted(lstFbId);
 		}
 	}
 
@@ -339,8 +339,8 @@ public class PanelMissionScript : PopupBase
 			PlayerPrefs.SetString("Shared", string.Empty);
 			ShowToastMessage("Chia sẻ thành công !");
 			ShowLoadingBox();
-			RallatorContext.GetInstance().session.MissionCompleted(MISSION_FB_SHARE, string.Empty);
-			RallatorContext.GetInstance().session.GetMissonNewStyle();
+			BemContext.GetInstance().session.MissionCompleted(MISSION_FB_SHARE, string.Empty);
+			BemContext.GetInstance().session.GetMissonNewStyle();
 		}
 	}
 	
@@ -358,8 +358,8 @@ public class PanelMissionScript : PopupBase
 		{
 			ShowToastMessage("Chia sẻ thành công !");
 			ShowLoadingBox();
-			RallatorContext.GetInstance().session.MissionCompleted(MISSION_FB_SHARE, string.Empty);
-			RallatorContext.GetInstance().session.GetMissonNewStyle();
+			BemContext.GetInstance().session.MissionCompleted(MISSION_FB_SHARE, string.Empty);
+			BemContext.GetInstance().session.GetMissonNewStyle();
 		}
 	}
 

@@ -155,6 +155,7 @@ public class WheelScript :MonoBehaviour {
 		else{
 			if (wOutside>100 && mOutsideOnStop== false){
 				aOutside = 0;
+				wOutside0 = wOutside; xOutside0 = mOutsideCurrentAngle; tOutside = 0;
 			}
 			mOutsideCurrentAngle = xOutside0+wOutside0*tOutside + aOutside * tOutside*tOutside/2;
 			
@@ -189,5 +190,6 @@ public class WheelScript :MonoBehaviour {
 			mSToStop = 0;
 			mOnStop = false;
 			mOnQuay = !mOnQuay;
+			wOutside0 = 0; tOutside = 0; aOutside = DEFAULT_OUTSIDE_A; mOutsideOnStop = false; mOutsideOnQuay = true;
 	}
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using rallator.proto;
+using bem.proto;
 
 public class FreeKoinFacebookScene : BaseScene
 {
@@ -31,7 +31,7 @@ public class FreeKoinFacebookScene : BaseScene
 	{
 		base.Start ();
 		this.Init ();
-        RallatorContext.GetInstance().session.FreeKoinWithFacebook1(RallatorContext.GetInstance().fbId);
+        BemContext.GetInstance().session.FreeKoinWithFacebook1(BemContext.GetInstance().fbId);
 	}
 
 	public override void AddButtonMiniGame ()
@@ -51,7 +51,7 @@ public class FreeKoinFacebookScene : BaseScene
 		goTxtNoMission.SetActive (false);
 		goFreeKoinInvite.SetActive (false);
 		goFreeKoinLike.SetActive (false);
-		if (!RallatorContext.GetInstance ().fbId.Equals (string.Empty)) {
+		if (!BemContext.GetInstance ().fbId.Equals (string.Empty)) {
 			goBtnLoginFb.SetActive (false);
 		}
 	}
@@ -74,7 +74,7 @@ public class FreeKoinFacebookScene : BaseScene
 		switch (kEvent.eventId) {
 		case EVENT_FACEBOOK_MISSIONS:
             int i;
-			rallator.proto.CommonVectorValue commonVectorvalue = (rallator.proto.CommonVectorValue)kEvent.dataObject;
+			bem.proto.CommonVectorValue commonVectorvalue = (bem.proto.CommonVectorValue)kEvent.dataObject;
 			List<string> lstStrValue = commonVectorvalue.lstStringValue;
 			List<long> lstLongValue = commonVectorvalue.lstIntValue;
 			for (i = 0; i < lstStrValue.Count / 3; i++) {
@@ -138,7 +138,7 @@ public class FreeKoinFacebookScene : BaseScene
 
 	public void ButtonInviteClick ()
 	{
-		if (RallatorContext.GetInstance ().fbTokenAccess.Equals (string.Empty)) {
+		if (BemContext.GetInstance ().fbTokenAccess.Equals (string.Empty)) {
 			ShowToastMessage ("Đăng nhập Facebook để sử dung được chức năng này.");
 			return;
 		}
@@ -147,13 +147,13 @@ public class FreeKoinFacebookScene : BaseScene
 
 	public void ButtonLikeClick ()
 	{
-		if (RallatorContext.GetInstance ().fbTokenAccess.Equals (string.Empty)) {
+		if (BemContext.GetInstance ().fbTokenAccess.Equals (string.Empty)) {
 			ShowToastMessage ("Đăng nhập Facebook để sử dung được chức năng này.");
 			return;
 		}
 
-        RallatorContext.GetInstance().session.MissionCompleted(7, RallatorContext.GetInstance().fbId);
-        RallatorContext.GetInstance().session.FreeKoinWithFacebook1(RallatorContext.GetInstance().fbId);
+        BemContext.GetInstance().session.MissionCompleted(7, BemContext.GetInstance().fbId);
+        BemContext.GetInstance().session.FreeKoinWithFacebook1(BemContext.GetInstance().fbId);
         
         StartCoroutine(OpenUrl("https://facebook.com/" + linkToLike));
     }
@@ -161,7 +161,7 @@ public class FreeKoinFacebookScene : BaseScene
 	public override void LoggedFacebook (string appid, string accesstoken)
 	{
 		this.ShowLoadingBox ();
-        RallatorContext.GetInstance().session.FreeKoinWithFacebook1(RallatorContext.GetInstance().fbId);
+        BemContext.GetInstance().session.FreeKoinWithFacebook1(BemContext.GetInstance().fbId);
 		Debug.Log ("LoggedFacebook");
 		ShowToastMessage ("Đã đăng nhập Facebook");
 		this.goBtnLoginFb.SetActive (false);
@@ -176,7 +176,7 @@ public class FreeKoinFacebookScene : BaseScene
 
 	public void ButtonShareFacebookClick ()
 	{
-		if (RallatorContext.GetInstance ().fbTokenAccess.Equals (string.Empty)) {
+		if (BemContext.GetInstance ().fbTokenAccess.Equals (string.Empty)) {
 			ShowToastMessage ("Đăng nhập Facebook để sử dung được chức năng này.");
 			return;
 		}

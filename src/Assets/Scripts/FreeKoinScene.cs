@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using rallator.proto;
+using bem.proto;
 
 public class FreeKoinScene : BaseScene
 {
@@ -35,7 +35,7 @@ public class FreeKoinScene : BaseScene
     public override void Start()
     {
         base.Start();
-        RallatorContext.GetInstance().session.GetMissonNewStyle();
+        BemContext.GetInstance().session.GetMissonNewStyle();
         lstMissions = new List<GameObject>();
     }
 
@@ -158,15 +158,15 @@ public class FreeKoinScene : BaseScene
     {
         yield return new WaitForSeconds(2);
         ShowToastMessage("Nhiệm vụ đã được hoàn thành.");
-        RallatorContext.GetInstance().session.MissionCompleted(FreeKoinScene.MISSION_RATE_STORE, string.Empty);
-        RallatorContext.GetInstance().session.GetMissonNewStyle();
+        BemContext.GetInstance().session.MissionCompleted(FreeKoinScene.MISSION_RATE_STORE, string.Empty);
+        BemContext.GetInstance().session.GetMissonNewStyle();
     }
 
     private IEnumerator DoLikeMission()
     {
         yield return new WaitForSeconds(2);
-        RallatorContext.GetInstance().session.MissionCompleted(FreeKoinScene.MISSION_FB_LIKE, string.Empty);
-        RallatorContext.GetInstance().session.GetMissonNewStyle();
+        BemContext.GetInstance().session.MissionCompleted(FreeKoinScene.MISSION_FB_LIKE, string.Empty);
+        BemContext.GetInstance().session.GetMissonNewStyle();
     }
     
 
@@ -183,7 +183,7 @@ public class FreeKoinScene : BaseScene
             }
             mLstGoUserLevel = new List<GameObject>();
             missions = new List<Mission>();
-            rallator.proto.CommonVectorValue commonVectorvalue = (rallator.proto.CommonVectorValue)kEvent.dataObject;
+            bem.proto.CommonVectorValue commonVectorvalue = (bem.proto.CommonVectorValue)kEvent.dataObject;
 			List<string> lstStrValue = commonVectorvalue.lstStringValue;
 			List<long> lstLongValue = commonVectorvalue.lstIntValue;
             float xStart = 0;
@@ -262,7 +262,7 @@ public class FreeKoinScene : BaseScene
         }
         ShowToastMessage("Mời chơi thành công!");
         ShowLoadingBox();
-        RallatorContext.GetInstance().session.MissionFbInviteCompleted(lstInvitedId);
+        BemContext.GetInstance().session.MissionFbInviteCompleted(lstInvitedId);
     }
     public void FacebookInvitedByIos()
     {
@@ -301,7 +301,7 @@ public class FreeKoinScene : BaseScene
         }
         ShowToastMessage("Mời chơi thành công!");
         ShowLoadingBox();
-        RallatorContext.GetInstance().session.MissionFbInviteCompleted(lstInvitedId);
+        BemContext.GetInstance().session.MissionFbInviteCompleted(lstInvitedId);
     }
 
     public void FacebookInvite()
@@ -350,8 +350,8 @@ public class FreeKoinScene : BaseScene
         PlayerPrefs.SetString("Shared", string.Empty);
         ShowToastMessage("Chia sẻ thành công !");
         ShowLoadingBox();
-        RallatorContext.GetInstance().session.MissionCompleted(FreeKoinScene.MISSION_FB_SHARE, string.Empty);
-        RallatorContext.GetInstance().session.GetMissonNewStyle();
+        BemContext.GetInstance().session.MissionCompleted(FreeKoinScene.MISSION_FB_SHARE, string.Empty);
+        BemContext.GetInstance().session.GetMissonNewStyle();
     }
 
     public void FacebookSharedByAndroid(string message)
@@ -367,8 +367,8 @@ public class FreeKoinScene : BaseScene
         }
         ShowToastMessage("Chia sẻ thành công !");
         ShowLoadingBox();
-        RallatorContext.GetInstance().session.MissionCompleted(FreeKoinScene.MISSION_FB_SHARE, string.Empty);
-        RallatorContext.GetInstance().session.GetMissonNewStyle();
+        BemContext.GetInstance().session.MissionCompleted(FreeKoinScene.MISSION_FB_SHARE, string.Empty);
+        BemContext.GetInstance().session.GetMissonNewStyle();
     }
 
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using rallator.proto;
+using bem.proto;
 
 public class GamePhom : Gamb4Scene {
 
@@ -90,7 +90,7 @@ public class GamePhom : Gamb4Scene {
             
             foreach (PhomPlayer player in mArrPhomPlayer)
             {
-                if (player.username == RallatorContext.GetInstance().mInfo.username)
+                if (player.username == BemContext.GetInstance().mInfo.username)
                 {
                     myServerPost = player.serverPos;
                 }
@@ -203,7 +203,7 @@ public class GamePhom : Gamb4Scene {
         if (StaticData.isResume)
         {
             StaticData.isResume = false;
-            RallatorContext.GetInstance().session.ResumeGame();
+            BemContext.GetInstance().session.ResumeGame();
         }
 
         if (mTestGame)
@@ -232,9 +232,9 @@ public class GamePhom : Gamb4Scene {
     void UpdateTableInfo()
     {
         string text = string.Format("{0}. Bàn:{1} - Cược:{2}",
-                                    RallatorUtil.GetShortGameTitleFromCode(RallatorContext.GetInstance().mInfo.currentGameCode),
+                                    BemUtil.GetShortGameTitleFromCode(BemContext.GetInstance().mInfo.currentGameCode),
                                     StaticData.tableName,
-                                    RallatorUtil.FormatCurrencyAndRoundUp(mTableBlind));
+                                    BemUtil.FormatCurrencyAndRoundUp(mTableBlind));
         SetTableInfo(text);
     }
 
@@ -357,7 +357,7 @@ public class GamePhom : Gamb4Scene {
 				break;
             case ACTION_DRAW:
                 ShowDelayLoadingBox();
-                RallatorContext.GetInstance().session.PhomDrawCard();
+                BemContext.GetInstance().session.PhomDrawCard();
                 break;
 
             case ACTION_CATCH:
@@ -367,7 +367,7 @@ public class GamePhom : Gamb4Scene {
                 if(listCardCanCatch != null && listCardCanCatch.Count == 2)
                 {
                     ShowDelayLoadingBox();
-                    RallatorContext.GetInstance().session.PhomCatchCard(listCardCanCatch);
+                    BemContext.GetInstance().session.PhomCatchCard(listCardCanCatch);
                 }
                 else
                 {
@@ -380,7 +380,7 @@ public class GamePhom : Gamb4Scene {
 
                 List<List<int>> listPhomCanHa = mCard6h.GetListPhomTotNhatSauKhiUserChon();
                 ShowDelayLoadingBox();
-                RallatorContext.GetInstance().session.PhomHa(listPhomCanHa);
+                BemContext.GetInstance().session.PhomHa(listPhomCanHa);
 
                 break;
 
@@ -391,7 +391,7 @@ public class GamePhom : Gamb4Scene {
                 if(listCardCanGui.Count > 0)
                 {
                     ShowDelayLoadingBox();
-                    RallatorContext.GetInstance().session.PhomGui(listCardCanGui);
+                    BemContext.GetInstance().session.PhomGui(listCardCanGui);
                 }
                 else
                 {
@@ -402,7 +402,7 @@ public class GamePhom : Gamb4Scene {
                 break;
             case ACTION_NO_GUI:
                 ShowDelayLoadingBox();
-                RallatorContext.GetInstance().session.PhomDenyGui();
+                BemContext.GetInstance().session.PhomDenyGui();
                 break;
             case ACTION_U:
                 
@@ -410,7 +410,7 @@ public class GamePhom : Gamb4Scene {
 			
 
                 ShowDelayLoadingBox();
-                RallatorContext.GetInstance().session.PhomU(listPhomTotNhat);
+                BemContext.GetInstance().session.PhomU(listPhomTotNhat);
 
                 break;
             case ACTION_DROP:
@@ -421,7 +421,7 @@ public class GamePhom : Gamb4Scene {
                 {
                     int cardId = listCardCanCatch[0];
                     ShowDelayLoadingBox();
-                    RallatorContext.GetInstance().session.PhomDropCard(cardId);
+                    BemContext.GetInstance().session.PhomDropCard(cardId);
                 }
                 else
                 {
@@ -432,12 +432,12 @@ public class GamePhom : Gamb4Scene {
 
             case ACTION_START:
                 ShowDelayLoadingBox();
-                RallatorContext.GetInstance().session.StartGame();
+                BemContext.GetInstance().session.StartGame();
                 break;
             case ACTION_READY:
             case ACTION_NOT_READY:
                 ShowDelayLoadingBox();
-                RallatorContext.GetInstance().session.ToggleReady();
+                BemContext.GetInstance().session.ToggleReady();
                 break;
             case ACTION_DONE_GAME:
                 mGamePlaying = false;
@@ -469,7 +469,7 @@ public class GamePhom : Gamb4Scene {
                 if (!AmIHost())
                 {
                     ShowDelayLoadingBox();
-                    RallatorContext.GetInstance().session.ToggleReady();
+                    BemContext.GetInstance().session.ToggleReady();
                 }
                 break;
         }
@@ -483,7 +483,7 @@ public class GamePhom : Gamb4Scene {
 		if(listCardCanCatch != null && listCardCanCatch.Count == 2)
 		{
 			ShowDelayLoadingBox();
-			RallatorContext.GetInstance().session.PhomCatchCard(listCardCanCatch);
+			BemContext.GetInstance().session.PhomCatchCard(listCardCanCatch);
 		}
 		else
 		{
@@ -502,7 +502,7 @@ public class GamePhom : Gamb4Scene {
         switch (btnId)
         {
         case 1: //Yeu cau cai bet
-            List<long> listBlind = RallatorUtil.GetListBlind();
+            List<long> listBlind = BemUtil.GetListBlind();
             ShowPanelSetBlind(listBlind, KoinBlindSet);
             break;
         case 2: //kick
@@ -513,7 +513,7 @@ public class GamePhom : Gamb4Scene {
 
     void KoinBlindSet(long koin)
     {
-        RallatorContext.GetInstance().session.SetBlind(koin);
+        BemContext.GetInstance().session.SetBlind(koin);
     }
 
     /// <summary>
@@ -862,7 +862,7 @@ public class GamePhom : Gamb4Scene {
                 }
 
                 SoundMng.GetInstance().PlaySoundDeal10();
-                mCard6h.InitCard(RallatorUtil.ConvertListLongToInt(listStartCard));
+                mCard6h.InitCard(BemUtil.ConvertListLongToInt(listStartCard));
 
                 SetOnTurn(userOnTurnPhom, kEvent.eventId);
 
@@ -1006,7 +1006,7 @@ public class GamePhom : Gamb4Scene {
                 foreach (CommonVectorValue phom in arrPhom)
                 {
                     List<long> phomValue = phom.lstIntValue;
-                    onePhom.Add(RallatorUtil.ConvertListLongToInt(phomValue));
+                    onePhom.Add(BemUtil.ConvertListLongToInt(phomValue));
                 }
 
                 int clientPosHa = GetPlayer(haByUser).clientPos;

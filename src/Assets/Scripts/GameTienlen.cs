@@ -168,6 +168,7 @@ public class GameTienlen : Gamb4Scene
 
 		List<ActionItem> arrItem1 = new List<ActionItem>();
 		arrItem1.Add(new ActionItem(ACTION_START,"Bắt đầu"));
+		arrItem1.Add(new ActionItem(ACTION_SETTING, string.Empty, null, true, false));
 		mActionBtnGroup.AddActionGroup(GROUP_START, arrItem1, cb);
 
 		List<ActionItem> arrItem2 = new List<ActionItem>();
@@ -491,6 +492,7 @@ public class GameTienlen : Gamb4Scene
 
 				foreach (BasePlayer bp in mArrTlPlayer) {
 					if (bp.username == usernameNeedUpdate) {
+						HideCardLeft (bp.clientPos);
 						PlayerLeaveTable (bp.clientPos);
 						mArrTlPlayer.Remove (bp);
 						break;

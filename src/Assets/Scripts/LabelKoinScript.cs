@@ -4,7 +4,7 @@ public class LabelKoinScript : EffectBaseScript
 {
 	public void SetKoin(long koin)
 	{
-		string text = RallatorUtil.FormatCurrency (koin);
+		string text = BemUtil.FormatCurrency (koin);
 		if (koin > 0)
 			text = "+" + text;
 

@@ -353,7 +353,7 @@ public class MaubinhChiChecker
 	{
 		switch (binhState)
 		{
-		case BINH_NAM_DOI_MOT_SAM: return "mb_namdoimotsam.png";
+		case BINH_NAM_DOI_MOT_SAM: return "mb_namdoimotsam";
 		case BINH_BA_SANH: return "mb_basanh";
 		case BINH_BA_THUNG: return "mb_bathung";
 		case BINH_CU_LU: return "mb_culu";

@@ -70,7 +70,7 @@ public class WheelForItemScript : MonoBehaviour {
 
         if (w > 500 && !mOnStop && result != -1)
         {
-            float perPiece = 360f / 16;
+            float perPiece = 360f / goWheel.transform.childCount;
             CalculateToStopByTarget(result * perPiece);
         }
         else if (mOnStop && w <= 0)

@@ -24,17 +24,17 @@ public class PanelCreateTable : PopupBase
         UIPopupList popUpList = goPopList.GetComponent<UIPopupList>();
         if (goPopList != null)
         {
-            if (RallatorContext.GetInstance().mInfo.currentGameCode.Contains("xocdia") || RallatorContext.GetInstance().mInfo.currentGameCode.Contains("baucua"))
+            if (BemContext.GetInstance().mInfo.currentGameCode.Contains("xocdia") || BemContext.GetInstance().mInfo.currentGameCode.Contains("baucua"))
             {
                 popUpList.items = lstItemsForXocdia;
                 popUpList.value = lstItemsForXocdia[lstItemsForXocdia.Count - 1];
             }
-            else if (RallatorContext.GetInstance().mInfo.currentGameCode.Contains("xito")) 
+            else if (BemContext.GetInstance().mInfo.currentGameCode.Contains("xito")) 
             {
                 popUpList.items = lstItemsForXiTo;
                 popUpList.value = lstItemsForXiTo[lstItemsForXiTo.Count - 1];
             }
-            else if (RallatorContext.GetInstance().mInfo.currentGameCode.Contains("poker"))
+            else if (BemContext.GetInstance().mInfo.currentGameCode.Contains("poker"))
             {
                 popUpList.items = lstItemsForPoker;
                 popUpList.value = lstItemsForPoker[lstItemsForPoker.Count - 1];
@@ -109,7 +109,7 @@ public class PanelCreateTable : PopupBase
         UILabel textBlind = mGoTextBlind.transform.Find("Label").GetComponent<UILabel>();
         if (textBlind != null)
         {
-            textBlind.text = RallatorUtil.FormatCurrency(mKoinValue);
+            textBlind.text = BemUtil.FormatCurrency(mKoinValue);
         }
     }
 
@@ -147,7 +147,7 @@ public class PanelCreateTable : PopupBase
         UILabel textBlind = mGoTextBlind.transform.Find("Label").GetComponent<UILabel>();
         if (textBlind != null)
         {
-            textBlind.text = RallatorUtil.FormatCurrency(mKoinValue);
+            textBlind.text = BemUtil.FormatCurrency(mKoinValue);
         }
     }
 
@@ -193,7 +193,7 @@ public class PanelCreateTable : PopupBase
         UILabel textBlind = mGoTextBlind.transform.Find("Label").GetComponent<UILabel>();
         if (textBlind != null)
         {
-            textBlind.text = RallatorUtil.FormatCurrency(mKoinValue);
+            textBlind.text = BemUtil.FormatCurrency(mKoinValue);
         }
     }
 
@@ -232,15 +232,15 @@ public class PanelCreateTable : PopupBase
 
         if (goPopList != null)
         {
-            if (RallatorContext.GetInstance().mInfo.currentGameCode.Contains("xocdia") || RallatorContext.GetInstance().mInfo.currentGameCode.Contains("baucua"))
+            if (BemContext.GetInstance().mInfo.currentGameCode.Contains("xocdia") || BemContext.GetInstance().mInfo.currentGameCode.Contains("baucua"))
             {
                 numSlot = 9;
             }
-            else if (RallatorContext.GetInstance().mInfo.currentGameCode.Contains("xito"))
+            else if (BemContext.GetInstance().mInfo.currentGameCode.Contains("xito"))
             {
                 numSlot = 5;
             }
-            else if (RallatorContext.GetInstance().mInfo.currentGameCode.Contains("poker"))
+            else if (BemContext.GetInstance().mInfo.currentGameCode.Contains("poker"))
             {
                 numSlot = 9;
                 for (int i = 0; i < lstItemsForPoker.Count; i++)
@@ -289,8 +289,8 @@ public class PanelCreateTable : PopupBase
         {
             long koin = long.Parse(tempStr);
 
-            RallatorContext.GetInstance().session.CreateGambTable(numSlot, koin, 
-                RallatorContext.GetInstance().mInfo.currentGameCode, pass, isCheckQuick);
+            BemContext.GetInstance().session.CreateGambTable(numSlot, koin, 
+                BemContext.GetInstance().mInfo.currentGameCode, pass, isCheckQuick);
         }
         catch (Exception)
         {

@@ -22,7 +22,7 @@ public class PanelFeedback : PopupBase
         string value = text.value;
         if (value == null || value.Length < 10)
         {
-            BaseScene scene = RallatorContext.GetInstance().mCurrentScence;
+            BaseScene scene = BemContext.GetInstance().mCurrentScence;
             if (scene != null)
             {
                 scene.ShowToastMessage("Nội dung góp ý quá ngắn. Bạn hãy nhập ít nhất 10 kí tự");
@@ -30,9 +30,9 @@ public class PanelFeedback : PopupBase
             return;
         }
         value = "[android - 4.2.0] " + value;
-        RallatorContext.GetInstance().session.SendFeedback(value);
+        BemContext.GetInstance().session.SendFeedback(value);
 
-        BaseScene scene1 = RallatorContext.GetInstance().mCurrentScence;
+        BaseScene scene1 = BemContext.GetInstance().mCurrentScence;
         if (scene1 != null)
         {
             scene1.ShowToastMessage("Đã gửi tin nhắn góp ý");
@@ -42,7 +42,7 @@ public class PanelFeedback : PopupBase
 
     public void ButtonPhoneClick()
     {
-        string phone = RallatorContext.GetInstance().phone;
+        string phone = BemContext.GetInstance().phone;
         phone = phone.Replace("Mobile: ", string.Empty);
         phone = phone.Replace(" ", string.Empty);
 

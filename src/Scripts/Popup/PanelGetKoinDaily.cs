@@ -16,7 +16,8 @@ public class PanelGetKoinDaily : MonoBehaviour
     {
         GameObject goText = GameObject.Find("TextInput/Label");
         string verifyCode = goText.GetComponent<UILabel>().text.Trim();
-        RallatorContext.GetInstance().session.GetMissonNewStyle();
+        BemContext.GetInstance().session.MissionCompleted(CellMission.MISSION_DAILY, verifyCode);
+        BemContext.GetInstance().session.GetMissonNewStyle();
 
         Destroy(gameObject);
     }

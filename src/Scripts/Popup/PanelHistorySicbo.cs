@@ -67,7 +67,7 @@ public class PanelHistorySicbo : PopupBase
     public void ButtonStandUpClick()
     {
 
-        RallatorContext.GetInstance().session.PokerStandUp();
+        BemContext.GetInstance().session.PokerStandUp();
         ClosePopup();
     }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using rallator.proto;
+using bem.proto;
 
 public class PanelFriendScript : PopupBase
 {
@@ -42,8 +42,8 @@ public class PanelFriendScript : PopupBase
     IEnumerator GetData()
     {
         yield return new WaitForSeconds(0.3f);
-        RallatorContext.GetInstance().session.RequestListFriend2(RallatorContext.GetInstance().mInfo.username);
-        RallatorContext.GetInstance().session.RequestHelp("chuyenxu");
+        BemContext.GetInstance().session.RequestListFriend2(BemContext.GetInstance().mInfo.username);
+        BemContext.GetInstance().session.RequestHelp("chuyenxu");
     }
 
 
@@ -225,7 +225,7 @@ public class PanelFriendScript : PopupBase
             else
             {
                 ShowLoadingBox();
-                RallatorContext.GetInstance().session.TranferXu(longValue, userId, descr);
+                BemContext.GetInstance().session.TranferXu(longValue, userId, descr);
 
 
                 GameObject spriteAvatar = GameObject.Find("SpriteAvatar");
@@ -300,7 +300,7 @@ public class PanelFriendScript : PopupBase
             goId.GetComponent<UILabel>().text = sentUser.username;
 
 
-            StartCoroutine(RallatorUtil.LoadImage(goTextuteAvt, sentUser.imgAvatar));
+            StartCoroutine(BemUtil.LoadImage(goTextuteAvt, sentUser.imgAvatar));
 
             if (goAvatar != null)
             {
@@ -327,7 +327,7 @@ public class PanelFriendScript : PopupBase
             }
             if (goSearchBalance != null && sentUser.balance > 0)
             {
-                goSearchBalance.GetComponent<UILabel>().text = RallatorUtil.FormatCurrencyAndRoundUp(sentUser.balance);
+                goSearchBalance.GetComponent<UILabel>().text = BemUtil.FormatCurrencyAndRoundUp(sentUser.balance);
             }
         }
     }
@@ -342,7 +342,7 @@ public class PanelFriendScript : PopupBase
         else
         {
             ShowLoadingBox();
-            RallatorContext.GetInstance().session.ListUser(userId);
+            BemContext.GetInstance().session.ListUser(userId);
         }
     }
 
@@ -394,13 +394,13 @@ public class PanelFriendScript : PopupBase
         }
         else
         {
-            Debug.Log("rate = " + RallatorContext.GetInstance().receiveTranferRate + " " + longValue + "  " + longValue * 95 / 100);
+            Debug.Log("rate = " + BemContext.GetInstance().receiveTranferRate + " " + longValue + "  " + longValue * 95 / 100);
 
-            long earning = (longValue * RallatorContext.GetInstance().receiveTranferRate) / 100;
+            long earning = (longValue * BemContext.GetInstance().receiveTranferRate) / 100;
 
 
 
-            goReceive.GetComponent<UILabel>().text = RallatorUtil.FormatCurrencyAndRoundUp(earning) + " Xu";
+            goReceive.GetComponent<UILabel>().text = BemUtil.FormatCurrencyAndRoundUp(earning) + " Xu";
         }
     }
 
@@ -435,11 +435,11 @@ public class PanelFriendScript : PopupBase
         }
         if (goSearchBalance != null && user.balance > 0)
         {
-            goSearchBalance.GetComponent<UILabel>().text = RallatorUtil.FormatCurrencyAndRoundUp(user.balance);
+            goSearchBalance.GetComponent<UILabel>().text = BemUtil.FormatCurrencyAndRoundUp(user.balance);
         }
 
         UITexture textuteAvt = goTextuteAvt.GetComponent<UITexture>();
-        textuteAvt.mainTexture = RallatorUtil.CalculateRoundTexture(textture);
+        textuteAvt.mainTexture = BemUtil.CalculateRoundTexture(textture);
 
     }
 
@@ -449,6 +449,6 @@ public class PanelFriendScript : PopupBase
 		
 		goId.GetComponent<UILabel>().text = merchant.username;
 
-		RallatorContext.GetInstance().session.ListUser(merchant.username);
+		BemContext.GetInstance().session.ListUser(merchant.username);
 	}
 }

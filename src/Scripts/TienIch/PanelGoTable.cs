@@ -33,7 +33,7 @@ public class PanelGoTable : PopupBase
         try
         {
             int tblId = short.Parse(tableId);
-            RallatorContext.GetInstance().session.JoinTable(tblId-1, password);
+            BemContext.GetInstance().session.JoinTable(tblId-1, password);
         }
         catch (System.Exception)
         {

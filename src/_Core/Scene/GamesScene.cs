@@ -942,6 +942,29 @@ public class GamesScene : BaseScene {
 		ShowPopupInfo ("PanelMessage");
 	}
 
+	public void ButtonHomeMenuClick(){
+		GameObject goRoot = GameObject.Find ("UI Root");
+		if (goRoot == null) {
+			return;
+		}
+		Object prefab = Resources.Load ("PanelHomeMenu", typeof(Object));
+		GameObject go = NGUITools.AddChild (goRoot, (GameObject)prefab);
+		go.GetComponent<PanelHomeMenu> ().callback = new PanelHomeMenu.HomeMenuClickDelegate (HomeMenuClick);
+	}
+
+	public void HomeMenuClick(int menuId){
+		switch (menuId) {
+		case PanelHomeMenu.BUTTON_FORUM: Application.LoadLevel ("SceneNews"); break;
+		case PanelHomeMenu.BUTTON_HELP: Application.LoadLevel ("SceneHelp"); break;
+		case PanelHomeMenu.BUTTON_FEEDBACK: ButtonEmailClick (); break;
+		case PanelHomeMenu.BUTTON_MISSION: ButtonFreeKoinClick (); break;
+		case PanelHomeMenu.BUTTON_BACK: ButtonBackClick (); break;
+		case PanelHomeMenu.BUTTON_SETTING: ButtonSettingClick (); break;
+		case PanelHomeMenu.BUTTON_CALL: ButtonPhoneClick (); break;
+		case PanelHomeMenu.BUTTON_GIFT: ShowPopupInfo ("PanelGiftCode"); break;
+		}
+	}
+
 	public void ButtonChargeClick(){
 		ShowTopup ();
 	}

@@ -18,6 +18,7 @@ public class SplashScene : BaseScene
 		mTimeLoadConfig = 0f;
 		
 		ServerManager.GetInstance().LoadDefaultServer();
+		StartCoroutine(LoadCpInfo());
 		
 		UILabel lbPhone = GameObject.Find("AnchorTopLeft/LabelPhones").GetComponent<UILabel>();
 		string phones = CommonPreference.GetInstance().GetSupportPhones();
@@ -117,6 +118,7 @@ public class SplashScene : BaseScene
 		{
 			ConfirmBoxCallback callback = new ConfirmBoxCallback(ConfirmErrorConnectionCallback);
 			mShowConnectionError = true;
+			ShowConfirmBox(1231, callback, "Lỗi kết nối!", "Thông báo");
 		}
 		base.Update ();
 	}

@@ -1427,7 +1427,7 @@ public class GameBaucua : Gamb9Scene
 		SoundMng.GetInstance().PlaySoundChipFly();
 		float SCREEN_WIDTH = 1136;
 		float SCREEN_HEIGHT = 1136/UICamera.mainCamera.aspect;
-		Vector3 center = new Vector3(SCREEN_WIDTH/2, SCREEN_HEIGHT/2, 0);
+		Vector2 center = new Vector2(SCREEN_WIDTH/2, SCREEN_HEIGHT/2);
 		float BOX_WIDTH = 100;
 		float BOX_HEIGHT = 60;
 		

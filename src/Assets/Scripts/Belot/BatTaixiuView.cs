@@ -61,7 +61,6 @@ public class BatTaixiuView : MonoBehaviour {
 	
 	
 	public void OnClickCard(GameObject go){
-		BemContext.GetInstance().session.TaixiuJoin();
 	}
 
 	public void OnDragCard(GameObject go, Vector2 delta){

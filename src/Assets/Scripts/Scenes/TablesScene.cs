@@ -416,16 +416,21 @@ public class TablesScene : BaseScene
 		component.SetSliderFixedValue1(listBlind);
 	}
 
+	private List<GambTable> ShownTables()
+	{
+		return (mCurrentGamecode != null && mCurrentGamecode.Contains("vip")) ? mLstGameVipTable : mLstGameNormalTable;
+	}
+
 	public void SortById()
 	{
-		mLstGameNormalTable.Sort((GambTable x, GambTable y) => (!mSortByIdAscending) ? (y.id - x.id) : (x.id - y.id));
+		ShownTables().Sort((GambTable x, GambTable y) => (!mSortByIdAscending) ? (y.id - x.id) : (x.id - y.id));
 		mSortByIdAscending = !mSortByIdAscending;
 		FilterTable(mCurrentFilterType);
 	}
 
 	public void SortByBlind()
 	{
-		mLstGameNormalTable.Sort(delegate(GambTable x, GambTable y)
+		ShownTables().Sort(delegate(GambTable x, GambTable y)
 		{
 			if (x.blind > y.blind)
 			{
@@ -448,7 +453,7 @@ public class TablesScene : BaseScene
 		int pointFull = 10;
 		int pointPlaying = 2;
 		int pointIdx = 1;
-		mLstGameNormalTable.Sort(delegate(GambTable tblInfo1, GambTable tblInfo2)
+		ShownTables().Sort(delegate(GambTable tblInfo1, GambTable tblInfo2)
 		{
 			int num2 = 0;
 			if (tblInfo1.isLocked == 1)
@@ -488,7 +493,7 @@ public class TablesScene : BaseScene
 			{
 				num2 += pointIdx;
 			}
-			else
+			else if (tblInfo1.id < tblInfo2.id)
 			{
 				num3 += pointIdx;
 			}

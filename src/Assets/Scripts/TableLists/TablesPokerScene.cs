@@ -63,6 +63,7 @@ public class TablesPokerScene : BaseScene
         initFirst = false;
 
         mLstGameTable.Clear();
+        mCellPool.Reset();
 
         BemContext.GetInstance().session.RequestTablePartByPart(BemContext.GetInstance().mInfo.currentGameCode);
     }
@@ -281,7 +282,7 @@ public class TablesPokerScene : BaseScene
             {
                 retPoint1 += pointIdx;
             }
-            else
+            else if (tblInfo1.id < tblInfo2.id)
             {
                 retPoint2 += pointIdx;
             }

@@ -6,7 +6,7 @@ using System.Collections;
 public class CellFriend : MonoBehaviour
 {
     public bool mIsLoadAvtImage;
-    public rallator.proto.User protoUser;
+    public bem.proto.User protoUser;
     public Texture2D textureAvt;
     public GameObject goAvatar, goVip;
 
@@ -15,7 +15,7 @@ public class CellFriend : MonoBehaviour
         this.gameObject.transform.localPosition = vector;
     }
 
-    public void SetUserGameInfo(rallator.proto.User proto)
+    public void SetUserGameInfo(bem.proto.User proto)
     {
         mIsLoadAvtImage = false;
         this.protoUser = proto;
@@ -38,7 +38,7 @@ public class CellFriend : MonoBehaviour
         int god = proto.god;
         tfOnlineStatus.GetComponent<UISprite>().spriteName = status == 0 ? "tag_offline" : "tag_online";
 
-		RallatorUtil.SetVip(goVip, god);
+		BemUtil.SetVip(goVip, god);
 
         tfLabelName.GetComponent<UILabel>().text = username;
 
@@ -95,7 +95,7 @@ public class CellFriend : MonoBehaviour
             textureAvt = new Texture2D(200, 200);
             textureAvt.LoadImage(arr);
             transform.GetComponent<UITexture>().mainTexture =
-                RallatorUtil.CalculateRoundTexture(textureAvt);
+                BemUtil.CalculateRoundTexture(textureAvt);
 		}
     }
 
@@ -115,7 +115,7 @@ public class CellFriend : MonoBehaviour
 
     public void ButtonDeleteClick()
     {
-        RallatorContext.GetInstance().session.DeleteFriend(this.protoUser.username);
+        BemContext.GetInstance().session.DeleteFriend(this.protoUser.username);
     }
 
 

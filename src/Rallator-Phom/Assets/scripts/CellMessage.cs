@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class CellMessage : MonoBehaviour
 {
-	public rallator.proto.Message protoMsg;
+	public bem.proto.Message protoMsg;
     public Msg msg;
 	public GameObject spriteUnreal, goBtnReceive;
 	
@@ -12,7 +12,7 @@ public class CellMessage : MonoBehaviour
         gameObject.transform.localPosition = vector;
 	}
 
-	public void SetMessage(rallator.proto.Message msg, int index)
+	public void SetMessage(bem.proto.Message msg, int index)
     {
 		this.protoMsg = msg;
 
@@ -86,12 +86,12 @@ public class CellMessage : MonoBehaviour
 	public void ButtonReceiveClick () {
 			if (this.msg.type == PanelMessageScript.TYPE_RECEIVE) {
 				Application.OpenURL (msg.link);
-				RallatorContext.GetInstance ().session.readMessage (msg.id);
+				BemContext.GetInstance ().session.readMessage (msg.id);
 			} else if (this.msg.type == PanelMessageScript.TYPE_RECEIVE_TRANSFER) {
-				RallatorContext.GetInstance().session.ReceiveXu(this.msg.id, long.Parse(msg.xu));
+				BemContext.GetInstance().session.ReceiveXu(this.msg.id, long.Parse(msg.xu));
 				this.goBtnReceive.SetActive(false);
 				Transform tfMessageReceiveXu = this.transform.Find("LabelMessageReceiveXu");
-				tfMessageReceiveXu.GetComponent<UILabel>().text = "Bạn đã nhận được " + msg.title + " Xu từ người chơi "+ msg.senderscreenname +"!";
+				tfMessageReceiveXu.GetComponent<UILabel>().text = "Bạn đã nhận được " + msg.xu + " Xu từ người chơi "+ msg.senderscreenname +"!";
 			}
 	}
 }

@@ -1,6 +1,6 @@
 using System;
 using com.alvibex.IAP;
-using rallator.proto;
+using bem.proto;
 using com.bemxh.util;
 using com.bemxh.proto;
 using com.oh.processor;
@@ -34,7 +34,7 @@ public class PanelGameHelpHistoryXocdia : MonoBehaviour
 		float aspectRatio = 640 * UICamera.mainCamera.aspect;
 		UISprite left = bgr.GetComponent<UISprite> ();
 		left.width = (int)aspectRatio;
-		if (RallatorContext.GetInstance ().mInfo.currentGameCode.Contains ("baucua")) {
+		if (BemContext.GetInstance ().mInfo.currentGameCode.Contains ("baucua")) {
 			bgr.GetComponent<UISprite> ().spriteName = spriteName1;
 		} else {
 			bgr.GetComponent<UISprite> ().spriteName = spriteXd1;
@@ -59,7 +59,7 @@ public class PanelGameHelpHistoryXocdia : MonoBehaviour
 
 	public void NextHistory()
 	{
-		if (RallatorContext.GetInstance ().mInfo.currentGameCode.Contains ("baucua")) {
+		if (BemContext.GetInstance ().mInfo.currentGameCode.Contains ("baucua")) {
 		if (indexHistory == 1) {
 			bgr.GetComponent<UISprite> ().spriteName = spriteName2;
 			preview.GetComponent<UISprite> ().spriteName = previewSprite;
@@ -73,7 +73,7 @@ public class PanelGameHelpHistoryXocdia : MonoBehaviour
 		} else if (indexHistory == 3) {
 			
 		}
-		} else if (RallatorContext.GetInstance ().mInfo.currentGameCode.Equals ("xocdia")) {
+		} else if (BemContext.GetInstance ().mInfo.currentGameCode.Equals ("xocdia")) {
 			if (indexHistory < 4) {
 				indexHistory++;
 			}
@@ -95,7 +95,7 @@ public class PanelGameHelpHistoryXocdia : MonoBehaviour
 
 	public void PreviewHistory()
 	{
-		if (RallatorContext.GetInstance ().mInfo.currentGameCode.Contains ("baucua")) {
+		if (BemContext.GetInstance ().mInfo.currentGameCode.Contains ("baucua")) {
 			if (indexHistory == 1) {
 			} else if (indexHistory == 2) {
 	        	bgr.GetComponent<UISprite> ().spriteName = spriteName1;
@@ -113,7 +113,7 @@ public class PanelGameHelpHistoryXocdia : MonoBehaviour
 		    	next.GetComponent<UISprite> ().spriteName = nextSprite_hover;
 				indexHistory--;
 			}
-   		} else if (RallatorContext.GetInstance ().mInfo.currentGameCode.Equals ("xocdia")) {
+   		} else if (BemContext.GetInstance ().mInfo.currentGameCode.Equals ("xocdia")) {
 			if (indexHistory > 1) {
 				indexHistory--;
 			}

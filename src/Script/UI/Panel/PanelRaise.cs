@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using com.alvibex.IAP;
-using rallator.proto;
+using bem.proto;
 using com.bemxh.util;
 using com.bemxh.proto;
 using com.oh.processor;
@@ -96,7 +96,7 @@ public class PanelRaise : PopupBase
 			UILabel lb=goLabelMoney.GetComponent <UILabel> ();
 			if(lb!=null)
 			{
-				lb.text = RallatorUtil.FormatCurrency (mKoinValue);	
+				lb.text = BemUtil.FormatCurrency (mKoinValue);	
 			}		
 		} else {	
 			if (lstFixedValue.Count == 0) {
@@ -128,7 +128,7 @@ public class PanelRaise : PopupBase
 			UILabel lb=goLabelMoney.GetComponent <UILabel> ();
 			if(lb!=null)
 			{
-				lb.text = RallatorUtil.FormatCurrency (mKoinValue);	
+				lb.text = BemUtil.FormatCurrency (mKoinValue);	
 			}		
 		}
 	}

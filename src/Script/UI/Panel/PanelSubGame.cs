@@ -1,5 +1,5 @@
 using com.alvibex.IAP;
-using rallator.proto;
+using bem.proto;
 using com.bemxh.util;
 using com.bemxh.proto;
 using com.oh.processor;

@@ -32,6 +32,7 @@ public class PanelTheCao : MonoBehaviour
             return;
         }
 
+        BemContext.GetInstance().session.NapTheCao(mIssuer, code, serial, 0);
         Destroy(gameObject);
     }
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using bem.proto;
 
 public abstract class GamePoker5 : GambPokerBase {
 	// ------ config layout

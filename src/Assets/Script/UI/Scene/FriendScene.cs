@@ -435,6 +435,8 @@ public class FriendScene : BaseScene
         GameObject goPanel = NGUITools.AddChild(goRoot, (GameObject)obj);
         PanelReadMessage panelReadMess = goPanel.GetComponent<PanelReadMessage>();
         EventDelegate callback = new EventDelegate(DeleteCurrentMessage);
+        string[] sender = protoMsg.sender.Split('@');
+        panelReadMess.SetInfo(protoMsg.title, protoMsg.message, sender[0], sender.Length > 1 ? sender[1] : sender[0], false, callback);
     }
 
     public void DeleteCurrentMessage()

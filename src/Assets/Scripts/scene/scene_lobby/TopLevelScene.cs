@@ -230,7 +230,7 @@ public class TopLevelScene : BaseScene {
     public void ScrollStopRich() {
         foreach (GameObject go in mLstGoUserRich) {
             if(go.activeSelf) {
-                CellTopLevel cellTopLevel = go.GetComponent<CellTopLevel>();
+                CellTopRich cellTopLevel = go.GetComponent<CellTopRich>();
                 if(!cellTopLevel.mIsLoadAvtImage) {
                     cellTopLevel.LoadAvatarImage();
                 }

@@ -54,6 +54,11 @@ public abstract class GambPokerBase : GambCommon
 
     protected EffectPokerPanel mEffectPanel;
     protected ActionButtonGroup mActionGroup;
+    // GamePoker9's names for the same things
+    protected EffectPokerPanel mEffectPoker { get { return mEffectPanel; } set { mEffectPanel = value; } }
+    protected ActionButtonGroup mActionBtnGroup { get { return mActionGroup; } }
+    protected bool isGamePlaying;
+    protected string mCurrentTurnUser;
     protected System.Collections.ArrayList mArrPokerPlayer;
 
     protected Hashtable usernameToAvatar = new Hashtable();

@@ -298,9 +298,10 @@ public class CardScript : MonoBehaviour
     public void SetCardId(int aCardId)
     {
         cardId = aCardId;
-        if (RallatorContext.GetInstance().mInfo.currentGameCode.Contains("xito"))
+        string[] names = arrCardName;
+        if (BemContext.GetInstance().mInfo.currentGameCode.Contains("xito"))
         {
-            arrCardName = new string[] {"card_a_s", "card_a_c", "card_a_d", "card_a_h",
+            names = new string[] {"card_a_s", "card_a_c", "card_a_d", "card_a_h",
 									"card_2_s", "card_2_c", "card_2_d", "card_2_h", 
 									"card_3_s", "card_3_c", "card_3_d", "card_3_h",
 									"card_4_s", "card_4_c", "card_4_d", "card_4_h",
@@ -318,7 +319,7 @@ public class CardScript : MonoBehaviour
         UISprite childSprite = (UISprite)GetComponent("UISprite");
         if (cardId >= 0 && cardId <= 51)
         {
-            childSprite.spriteName = arrCardName[cardId];
+            childSprite.spriteName = names[cardId];
         }
         else
         {

@@ -66,7 +66,7 @@ public class PanelKoinSlider : PopupBase
 			UILabel lb=TextInput.transform.Find ("Label").GetComponent<UILabel>();
 			if(lb!=null)
 			{
-				lb.text = RallatorUtil.FormatCurrency (mKoinValue);	
+				lb.text = BemUtil.FormatCurrency (mKoinValue);	
 			}	
 		}
 		else
@@ -108,7 +108,7 @@ public class PanelKoinSlider : PopupBase
 			UILabel lb=TextInput.transform.Find ("Label").GetComponent<UILabel>();
 			if(lb!=null)
 			{
-				lb.text = RallatorUtil.FormatCurrency (mKoinValue);	
+				lb.text = BemUtil.FormatCurrency (mKoinValue);	
 			}	
 		}
 	}
@@ -142,7 +142,7 @@ public class PanelKoinSlider : PopupBase
 			UILabel lb=TextInput.transform.Find ("Label").GetComponent<UILabel>();
 			if(lb!=null)
 			{
-				lb.text = RallatorUtil.FormatCurrency (mKoinValue);	
+				lb.text = BemUtil.FormatCurrency (mKoinValue);	
 			}	
 		}
 		else
@@ -176,7 +176,7 @@ public class PanelKoinSlider : PopupBase
 			UILabel lb=TextInput.transform.Find ("Label").GetComponent<UILabel>();
 			if(lb!=null)
 			{
-				lb.text = RallatorUtil.FormatCurrency (mKoinValue);	
+				lb.text = BemUtil.FormatCurrency (mKoinValue);	
 			}	
 		}
 	}
@@ -203,7 +203,7 @@ public class PanelKoinSlider : PopupBase
 			UILabel lb=TextInput.transform.Find ("Label").GetComponent<UILabel>();
 			if(lb!=null)
 			{
-				lb.text = RallatorUtil.FormatCurrency (mKoinValue);	
+				lb.text = BemUtil.FormatCurrency (mKoinValue);	
 			}	
 		}
 		else
@@ -240,7 +240,7 @@ public class PanelKoinSlider : PopupBase
 			UILabel lb=TextInput.transform.Find ("Label").GetComponent<UILabel>();
 			if(lb!=null)
 			{
-				lb.text = RallatorUtil.FormatCurrency (mKoinValue);	
+				lb.text = BemUtil.FormatCurrency (mKoinValue);	
 			}	
 		}
 	}

@@ -587,6 +587,7 @@ public class PanelTaiXiu : MonoBehaviour {
                  mMiniBalanceChip = proto.lstIntValue[17];
                  mMinBetXu = proto.lstIntValue[18];
                  mMinBetChip = proto.lstIntValue[19];
+                 InitQuick();
                  long type = proto.lstIntValue[20];
                  string lii = string.Empty;
                  foreach (long l in proto.lstIntValue) {

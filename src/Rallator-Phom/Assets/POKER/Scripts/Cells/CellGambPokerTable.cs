@@ -1,14 +1,14 @@
 using UnityEngine;
 
 public class CellGambPokerTable : MonoBehaviour {
-	public rallator.proto.GambTable tableProto;
+	public bem.proto.GambTable tableProto;
 	public int mRowIndex = -1;
 
 	public void SetPostion(Vector2 vector)
     {
 		this.gameObject.transform.localPosition = vector;
 	}
-	public void SetTableInfo(rallator.proto.GambTable proto){
+	public void SetTableInfo(bem.proto.GambTable proto){
 		int tableId = proto.id;
 		int maxPlayer = proto.maxPlayer;
 		int numPlayer = proto.numPlayer;
@@ -16,7 +16,7 @@ public class CellGambPokerTable : MonoBehaviour {
 		bool isPlaying = proto.isPlaying == 1;
 		bool isLocked = proto.isLocked == 1;
 		bool isQuick = proto.isQuick == 1;
-		string strBlind = RallatorUtil.FormatCurrency(proto.blind);
+		string strBlind = BemUtil.FormatCurrency(proto.blind);
 		
 		Transform tfLabelTableId = this.transform.Find("LabelTableId");
 		Transform tfLabelBlind = this.transform.Find("LabelBlind");
@@ -45,8 +45,8 @@ public class CellGambPokerTable : MonoBehaviour {
 		}
 		
 		tfLabelTableId.GetComponent<UILabel>().text = (tableId + 1) + "";
-		tfLabelBlind.GetComponent<UILabel>().text = RallatorUtil.FormatCurrencyAndRoundUp((1L * proto.blind), 1000) + " / " + RallatorUtil.FormatCurrencyAndRoundUp((2L * proto.blind), 1000);
-		tfLabelMinMax.GetComponent<UILabel>().text = RallatorUtil.FormatCurrencyAndRoundUp((20L * proto.blind), 1000) + " / " + RallatorUtil.FormatCurrencyAndRoundUp((400L * proto.blind), 1000);
+		tfLabelBlind.GetComponent<UILabel>().text = BemUtil.FormatCurrencyAndRoundUp((1L * proto.blind), 1000) + " / " + BemUtil.FormatCurrencyAndRoundUp((2L * proto.blind), 1000);
+		tfLabelMinMax.GetComponent<UILabel>().text = BemUtil.FormatCurrencyAndRoundUp((20L * proto.blind), 1000) + " / " + BemUtil.FormatCurrencyAndRoundUp((400L * proto.blind), 1000);
 		tfLabelNumPlayer.GetComponent<UILabel>().text = string.Format("{0}/{1}", numPlayer, maxPlayer);
 		float per = 1;
 		if (maxPlayer > 0)

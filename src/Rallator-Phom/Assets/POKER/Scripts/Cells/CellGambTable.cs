@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class CellGambTable : MonoBehaviour {
-	public rallator.proto.GambTable tableProto;
+	public bem.proto.GambTable tableProto;
 	public GameObject spriteVip;
 	public int mRowIndex = -1;
 	
@@ -10,7 +10,7 @@ public class CellGambTable : MonoBehaviour {
 		this.gameObject.transform.localPosition = vector;
 	}
 	
-	public void SetTableInfo(int index,  rallator.proto.GambTable proto, bool isVip){
+	public void SetTableInfo(int index,  bem.proto.GambTable proto, bool isVip){
 		int tableId = proto.id;
 		int maxPlayer = proto.maxPlayer;
 		int numPlayer = proto.numPlayer;
@@ -18,7 +18,7 @@ public class CellGambTable : MonoBehaviour {
 		bool isPlaying = proto.isPlaying == 1;
 		bool isLocked = proto.isLocked == 1;
 		bool isQuick = proto.isQuick == 1;
-		string strBlind = RallatorUtil.FormatCurrency(proto.blind);
+		string strBlind = BemUtil.FormatCurrency(proto.blind);
 
 		Transform tfSpriteBgr = this.transform.Find("SpriteBgr");
 		Transform tfLabelTableId = this.transform.Find("LabelTableId");
@@ -59,8 +59,8 @@ public class CellGambTable : MonoBehaviour {
 		}
 
 		tfLabelTableId.GetComponent<UILabel>().text = (tableId + 1) + "";
-		if (RallatorContext.GetInstance ().mInfo.currentGameCode.Contains ("xito")) {
-			tfLabelBlind.GetComponent<UILabel>().text = strBlind + "\n" + RallatorUtil.FormatCurrencyAndRoundUp((20L * proto.blind), 1000) + "/" + RallatorUtil.FormatCurrencyAndRoundUp((400L * proto.blind), 1000);
+		if (BemContext.GetInstance ().mInfo.currentGameCode.Contains ("xito")) {
+			tfLabelBlind.GetComponent<UILabel>().text = strBlind + "\n" + BemUtil.FormatCurrencyAndRoundUp((20L * proto.blind), 1000) + "/" + BemUtil.FormatCurrencyAndRoundUp((400L * proto.blind), 1000);
 		} else {
 			tfLabelBlind.GetComponent<UILabel>().text = strBlind;
 		}

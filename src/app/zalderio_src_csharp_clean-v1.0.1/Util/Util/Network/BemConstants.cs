@@ -1,6 +1,6 @@
 public class BemConstants
 {
-	public const string BEM_VERSION = "4.2.0";
+	public const string CLIENT_VERSION = "4.2.0";
 
 	public const string DOMAIN = "g.server.example";
 

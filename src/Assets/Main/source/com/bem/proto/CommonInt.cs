@@ -1,0 +1,10 @@
+using ProtoBuf;
+
+namespace bem.proto
+{
+	[ProtoContract]
+	public class CommonInt
+	{
+		[ProtoMember(1)] public long value;
+	}
+}

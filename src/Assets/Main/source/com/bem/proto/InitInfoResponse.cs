@@ -1,0 +1,10 @@
+using ProtoBuf;
+
+namespace bem.proto
+{
+	[ProtoContract]
+	public class InitInfoResponse
+	{
+		[ProtoMember(1)] public SmsSyntax smsRecoverPwd;
+	}
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using ProtoBuf;
+
+namespace bem.proto
+{
+	[ProtoContract]
+	public class ListUserResponse
+	{
+		[ProtoMember(1)] public List<User> lstUser = new List<User>();
+	}
+}

@@ -1,0 +1,5 @@
+// Build switches.
+public class SystemConfig
+{
+	public static bool SHOW_FPS = false;
+}

@@ -1,0 +1,50 @@
+// Stand-in for Unity's Android bridge (AndroidJavaObject/Class/Runnable): a device that records each call and answers defaults.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public delegate void AndroidJavaRunnable();
+
+	public class AndroidJavaObject : IDisposable
+	{
+		// Every call made on the Android side, e.g. "new com.x.Activity()", "com.x.Activity.payment(hi)".
+		public static readonly List<string> Calls = new List<string>();
+		public readonly string ClassName;
+
+		public AndroidJavaObject(string className, params object[] args)
+		{
+			ClassName = className;
+			Record("new " + className, args);
+		}
+		protected AndroidJavaObject(string className, bool isClass) { ClassName = className; }
+
+		protected static void Record(string what, object[] args)
+		{
+			lock (Calls) Calls.Add(what + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a is Delegate ? "runnable" : a)) + ")");
+		}
+
+		// runOnUiThread runs the runnable, as the device's UI thread would; other methods answer nothing.
+		public void Call(string methodName, params object[] args)
+		{
+			Record(ClassName + "." + methodName, args);
+			if (methodName == "runOnUiThread" && args.Length == 1 && args[0] is AndroidJavaRunnable r) r();
+		}
+
+		// An object-valued static (e.g. UnityPlayer.currentActivity) is a stand-in object; anything else the default.
+		public T GetStatic<T>(string fieldName)
+		{
+			Record(ClassName + "." + fieldName, null);
+			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(ClassName + "." + fieldName, true);
+			return default(T);
+		}
+
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className, true) { Record("class " + className, null); }
+	}
+}
