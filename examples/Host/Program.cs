@@ -59,6 +59,7 @@ public static class HostProgram
 				Console.WriteLine("error: " + e.Message);
 			}
 		}
+		BemContext.GetInstance().DisconnectSocket();
 		return 0;
 	}
 
@@ -97,12 +98,13 @@ public static class Commands
 		return true;
 	}
 
-	/// <summary>The active object at a path ("a/b/c", matched at any depth), or null.</summary>
+	/// <summary>The active object at a path ("a/b/c", matched at any depth; "path#2" the second such), or null.</summary>
 	public static GameObject Find(string path)
 	{
-		GameObject go = GameObject.Find(path);
-		if (go != null) return go;
-		return All().FirstOrDefault(g => g.activeInHierarchy && ("/" + PathOf(g)).EndsWith("/" + path));
+		int hash = path.LastIndexOf('#');
+		int nth = hash < 0 ? 1 : int.Parse(path.Substring(hash + 1));
+		if (hash >= 0) path = path.Substring(0, hash);
+		return All().Where(g => g.activeInHierarchy && ("/" + PathOf(g)).EndsWith("/" + path)).Skip(nth - 1).FirstOrDefault();
 	}
 
 	public static void Click(string path)

@@ -1073,6 +1073,7 @@ public class InputHandler {
             case 508:
             case 510:
             case 511:
+            case 514:
             case 516:
             case 518:
             case 3500:

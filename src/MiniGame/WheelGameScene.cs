@@ -74,6 +74,7 @@ public class WheelGameScene:BaseScene {
 	}
 	
 	public void BtnQuayClick(){
+		if (BemContext.GetInstance().mQuayInfo.mQuayTotal <= 0) return;
 		wheelScript.StartQuay();
 	}
 	

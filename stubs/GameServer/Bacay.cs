@@ -46,16 +46,17 @@ namespace GameServer
 				deck.RemoveRange(0, 3);
 				Server.Push(s.Username, 54, new CommonVectorValue { lstIntValue = r.Hands[s.Username].Select(x => (long)x).ToList() });
 			}
-			foreach (Seat s in t.Seats.Where(x => x.InRound)) Bot(t, r, s.Username, 1500);
+			foreach (Seat s in t.Seats.Where(x => x.InRound && !Server.Online(x))) Bot(t, r, s.Username, 1500);
 			Server.After(FlipSeconds * 1000, () => { if (t.Round == r) Finish(t, r); });
 		}
 
-		// Bots, and players whose connection dropped, turn all their cards up.
+		// Bots (and seats with no player connected at the deal) turn all their cards up; a player whose connection drops
+		// later keeps the cards down until the round ends.
 		void Bot(Table t, BacayRound r, string user, int ms)
 		{
 			Server.After(ms, () =>
 			{
-				if (t.Round == r && r.Hands.ContainsKey(user) && !Server.Online(t.SeatOf(user))) Flip(t, r, user, r.Hands[user]);
+				if (t.Round == r && r.Hands.ContainsKey(user)) Flip(t, r, user, r.Hands[user]);
 			});
 		}
 
@@ -155,6 +156,7 @@ namespace GameServer
 		{
 			Table t = TableOf(s);
 			if (t != null && t.Game is Bacay) ((Bacay)t.Game).FlipRequest(t, s.Account.Username, req.lstIntValue.Select(x => (int)x).ToList());
+			if (t != null && t.Game is Chuong) ((Chuong)t.Game).Flip(t, s.Account.Username, req.lstIntValue.Select(x => (int)x).ToList());   // Chuong.cs
 		}
 	}
 }

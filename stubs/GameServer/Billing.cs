@@ -49,7 +49,8 @@ namespace GameServer
 			foreach (string[] sms in BillingSettings.Sms) r.smsNap.Add(new SmsSyntax { serviceNumber = sms[0], serviceCode = sms[1], tag = sms[2] });
 		}
 
-		// After login: the price lists (20001), the cash-out card list (20007) and the top-up type (3005).
+		// After login: the price lists (20001) and the cash-out card list (20007), kept by InputHandler itself, and the
+		// top-up type (3005).
 		[Service(LoggedIn)]
 		void SendBillingInfo(Session s)
 		{
@@ -63,7 +64,9 @@ namespace GameServer
 			cards.lstCommonVector.Add(new CommonVectorValue { lstStringValue = BillingSettings.CashoutIssuers.ToList() });
 			cards.lstCommonVector.Add(new CommonVectorValue { lstIntValue = BillingSettings.CashoutCards.ToList() });
 			Send(s, 20007, cards);
-			CheckTopUpType(s);
+			// the client takes 3005 in its scenes' queue; sent once the lobby has replaced the login scene
+			Account a = s.Account;
+			After(1000, () => { if (s.Account == a) CheckTopUpType(s); });
 		}
 
 		// 3005 -> the top-up type (event 149).

@@ -27,6 +27,7 @@ namespace GameServer
 		public const int MaxRaise = 5;
 		public const int Anh = 1000, LiengRun = 2000, Sap = 3000, Folded = -1;
 		static readonly int[] TurnSeats = { 0, 9, 6, 3 };
+		protected virtual int[] Turns { get { return TurnSeats; } }   // seats in turn order (Chuong.cs: Lieng 9, 9 seats)
 		readonly Dictionary<Table, string> lastWinner = new Dictionary<Table, string>();
 
 		public override string[] Codes { get { return new[] { "lieng", "viplieng" }; } }
@@ -61,7 +62,7 @@ namespace GameServer
 			LiengRound r = new LiengRound();
 			t.Round = r;
 			List<int> deck = Enumerable.Range(0, 52).OrderBy(x => Server.NextRandom(0, 1 << 30)).ToList();
-			foreach (int pos in TurnSeats)
+			foreach (int pos in Turns)
 			{
 				Seat s = t.SeatAt(pos);
 				if (s == null || !s.InRound) continue;
@@ -156,10 +157,12 @@ namespace GameServer
 			else Schedule(t, r);
 		}
 
-		// Bots, and players whose connection dropped, follow the bet ("theo"), or fold when they cannot pay it.
+		// Bots, and after Phom.HeldSeconds players whose connection dropped, follow the bet ("theo"), or fold when they
+		// cannot pay it.
 		void Schedule(Table t, LiengRound r)
 		{
-			Server.After(700, () =>
+			Seat seat = r.Turn == null ? null : t.SeatOf(r.Turn);
+			Server.After(seat == null || seat.Bot ? 700 : Phom.HeldSeconds * 1000, () =>
 			{
 				if (t.Round != r || r.Turn == null || Server.Online(t.SeatOf(r.Turn))) return;
 				if (t.Funds(t.SeatOf(r.Turn).Account) >= r.Bet) To(t, r, r.Turn, r.Bet);

@@ -16,13 +16,12 @@ namespace GameServer
 		public const long TransferRate = 95;        // % of a transfer that reaches the receiver
 		public const long BigWin = 100000;          // a win at least this big goes to the ticker and the marquee
 		public const int TickerSize = 20;
-		public const int GiftCodeNewsId = 10001;    // a news item with this id opens "PanelGift" on lobby entry
 		public const string VipBenefits = "VIP được dùng mọi biểu cảm và nhận thêm Xu khi nạp thẻ.";
 
 		// News and announcements (title, content), shown at lobby entry and in SceneNews.
 		public static readonly string[][] News =
 		{
-			new[] { "Chào mừng", "Chào mừng bạn đến với cổng game bài.\\nChúc bạn chơi vui!" },
+			new[] { "Chào mừng", "Chào mừng bạn đến với cổng game bài. Chúc bạn chơi vui!" },
 			new[] { "Chuyển Xu", "Bạn có thể chuyển Xu cho bạn bè, người nhận được " + TransferRate + "% số Xu chuyển." },
 		};
 
@@ -56,7 +55,7 @@ namespace GameServer
 	{
 		public readonly List<string> Feedback = new List<string>();
 		readonly List<CommonVectorValue> ticker = new List<CommonVectorValue>();   // one line each: S nick, I type, amount
-		readonly Dictionary<string, byte[]> avatars = new Dictionary<string, byte[]>();
+		int avatarCount;
 
 		// ---- pushes (any scene shows them through BaseScene.OnDispatch) ----
 
@@ -89,9 +88,10 @@ namespace GameServer
 			}
 		}
 
-		// The end of a player's round (called by the game files): keeps the per-game record that User.exp shows,
-		// and announces a big win.
-		public void RecordMatch(string username, string gameCode, bool win, long amount)
+		// The end of a player's round (called by the game files): keeps the per-game record that User.exp and the
+		// top lists show. A win the ticker names (tickerType: Phỏm Ù 3-7, Tiến lên 3 bích 8/9) goes to the ticker
+		// and the marquee; any other win of at least LobbySettings.BigWin to the marquee.
+		public void RecordMatch(string username, string gameCode, bool win, long amount, int tickerType = -1)
 		{
 			Account a = State.Find(username);
 			if (a == null) return;
@@ -105,12 +105,9 @@ namespace GameServer
 			if (win) e.winMatch++; else e.looseMatch++;
 			e.level = 1 + (e.winMatch + e.looseMatch) / 10;
 			a.Experience += win ? 2 : 1;
-			if (!win || amount < LobbySettings.BigWin) return;
-			string code = gameCode.StartsWith("vip") ? gameCode.Substring(3) : gameCode;
-			int type = code == "phom" ? 6 : code.StartsWith("tienlen") ? 8 : -1;
-			if (type >= 0 && gameCode.StartsWith("vip")) type++;
+			if (!win || (tickerType < 0 && amount < LobbySettings.BigWin)) return;
 			string text = "Chúc mừng " + a.ScreenName + " vừa thắng " + BemUtil.FormatCurrency(amount) + (gameCode.StartsWith("vip") ? " Chip" : " Xu") + " trong bàn " + title + "!";
-			if (type >= 0) AnnounceTicker(a.ScreenName, type, amount, text);
+			if (tickerType >= 0) AnnounceTicker(a.ScreenName, tickerType, amount, text);
 			else foreach (Session o in sessions.ToArray()) if (o.Account != null) Marquee(o, text);
 		}
 
@@ -121,7 +118,7 @@ namespace GameServer
 		// ---- services ----
 
 		// 20006 -> I [gift code on, chip open, missions badge, events badge, exchange on, transfer rate %, pending
-		// transfers], S [help domain, Facebook page].
+		// transfers], S [help domain, Facebook page, support phone].
 		[Service(20006)]
 		void GetMoreConfig(Session s)
 		{
@@ -133,6 +130,7 @@ namespace GameServer
 			v.lstIntValue.AddRange(new long[] { 1, 1, missions, events, 1, LobbySettings.TransferRate, PendingTransfers(s.Account.Username) });
 			v.lstStringValue.Add(LobbySettings.HelpDomain);
 			v.lstStringValue.Add(LobbySettings.FacebookPage);
+			v.lstStringValue.Add("Mobile: " + Settings.SupportPhones);
 			Send(s, 20006, v);
 		}
 
@@ -149,7 +147,7 @@ namespace GameServer
 			Send(s, 3550, v);
 		}
 
-		// 3507 -> S (title, content) pairs, I ids. Also pushed after each login: SceneLogin keeps it for the lobby.
+		// 3507 -> S (title, content) pairs, I ids. Also sent just before each login reply (Login.cs): SceneLogin keeps it for the lobby.
 		[Service(3507)]
 		void GetNotifyContent(Session s)
 		{
@@ -161,12 +159,6 @@ namespace GameServer
 				v.lstIntValue.Add(i + 1);
 			}
 			Send(s, 3507, v);
-		}
-
-		[Service(LoggedIn)]
-		void SendNewsAtLogin(Session s)
-		{
-			GetNotifyContent(s);
 		}
 
 		// 332: [code] -> the help text (event 345).
@@ -213,7 +205,11 @@ namespace GameServer
 			Session at = SessionOf(a.Username);
 			u.online = at != null ? 1 : 0;
 			u.gameName = at != null && at.Table != null ? at.Table.GameCode : "";
-			if (u.gameName != "") u.tableId = at.Table.Id;
+			if (u.gameName != "")
+			{
+				u.tableId = at.Table.Id;
+				u.roomId = RoomId(u.gameName);
+			}
 			u.exp.AddRange(a.Records);
 			return u;
 		}
@@ -231,7 +227,7 @@ namespace GameServer
 			Send(s, 41, new CommonVectorValue());
 		}
 
-		// 3003: the picture's bytes -> its stored name (event 1331); the client then sets it with 251.
+		// 3003: the picture's bytes -> the name it is kept under (event 1331); the client then sets it with 251.
 		[Service(3003)]
 		void UploadAvatarImage(Session s, byte[] raw)
 		{
@@ -240,8 +236,7 @@ namespace GameServer
 				Toast(s, "Không tải được ảnh");
 				return;
 			}
-			string name = "avatar_" + s.Account.Username + "_" + (avatars.Count + 1) + ".png";
-			avatars[name] = raw;
+			string name = "avatar_" + s.Account.Username + "_" + (++avatarCount) + ".png";
 			Send(s, 3003, new CommonString { value = name });
 		}
 
@@ -254,11 +249,15 @@ namespace GameServer
 			Toast(s, "Đã cập nhật ảnh đại diện");
 		}
 
-		public byte[] AvatarBytes(string name)
+		// User.roomId of a player at a table: the index of its game code here. FriendScene's "play together"
+		// sends JoinTable(roomId, tableId) (51) with no game code, so the join reads the code back from it.
+		public readonly List<string> RoomCodes = new List<string>();
+
+		public int RoomId(string gameCode)
 		{
-			byte[] b;
-			avatars.TryGetValue(name, out b);
-			return b;
+			if (!RoomCodes.Contains(gameCode)) RoomCodes.Add(gameCode);
+			return RoomCodes.IndexOf(gameCode);
 		}
+
 	}
 }

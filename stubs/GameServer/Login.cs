@@ -11,16 +11,25 @@ using bem.proto;
 
 namespace GameServer
 {
+	public partial class Session
+	{
+		public string ClientVersion = "";   // from the init config (150)
+		public bool LobbyPending;           // logged in, the lobby pushes held back by an update prompt
+	}
+
 	public partial class Server
 	{
 		public const int LoggedIn = -2;   // hook: [Service(Server.LoggedIn)] handlers run after each login
 		public readonly int LoginSeed = new System.Random().Next(1, 100000);
 		int quickCount;
+		// The versions sent with each login (a test raises them to see the update prompt).
+		public string VersionRecommended = Settings.VersionRecommended, VersionForced = Settings.VersionForced;
 
 		// 150: [version, cp, platform] -> the SMS syntax for password recovery.
 		[Service(150)]
 		void InitConfig(Session s, CommonVectorValue req)
 		{
+			s.ClientVersion = req.lstStringValue.Count > 0 ? req.lstStringValue[0] : "";
 			SmsSyntax sms = new SmsSyntax { serviceNumber = Settings.RecoverPwdNumber, serviceCode = Settings.RecoverPwdCode, tag = "" };
 			Send(s, 150, new InitInfoResponse { smsRecoverPwd = sms });
 		}
@@ -104,9 +113,18 @@ namespace GameServer
 			s.Account = a;
 			LoginResponse r = new LoginResponse { user = a.ToUser(), payment = Settings.Payment, hasKM = false };
 			FillLogin(r);
-			r.version = new Version { versionRcmUpdate = Settings.VersionRecommended, versionForceUpdate = Settings.VersionForced, msgRcmUpdate = "Đã có phiên bản mới", msgForceUpdate = "Bạn cần cập nhật phiên bản mới", wap = Settings.UpdateUrl };
+			r.version = new Version { versionRcmUpdate = VersionRecommended, versionForceUpdate = VersionForced, msgRcmUpdate = "Đã có phiên bản mới", msgForceUpdate = "Bạn cần cập nhật phiên bản mới", wap = Settings.UpdateUrl };
+			GetNotifyContent(s);   // the announcements (3507) reach SceneLogin before it leaves for the lobby (Lobby.cs)
 			Send(s, 1, r);
-			RunHooks(LoggedIn, s);
+			// A client due an update shows the prompt first: the lobby pushes wait for its 152 ("later"); a forced one never gets them.
+			s.LobbyPending = Older(s.ClientVersion, VersionRecommended) || Older(s.ClientVersion, VersionForced);
+			if (!s.LobbyPending) RunHooks(LoggedIn, s);
+		}
+
+		static bool Older(string client, string version)
+		{
+			System.Version a, b;
+			return System.Version.TryParse(client, out a) && System.Version.TryParse(version, out b) && a < b;
 		}
 
 		// 0: [usn, pwd (plain), sessionId, token, phone, ...] -> [0] + reason, or [1] + message.
@@ -144,6 +162,11 @@ namespace GameServer
 		[Service(152)]
 		void GetBlinds(Session s)
 		{
+			if (s.LobbyPending && s.Account != null)
+			{
+				s.LobbyPending = false;
+				RunHooks(LoggedIn, s);
+			}
 			LstCommonVectorValue r = new LstCommonVectorValue();
 			r.lstCommonVector.Add(new CommonVectorValue { lstIntValue = new List<long>(Settings.Blinds) });
 			r.lstCommonVector.Add(new CommonVectorValue { lstIntValue = new List<long>(Settings.BlindsVip) });

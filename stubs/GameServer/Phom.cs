@@ -37,6 +37,7 @@ namespace GameServer
 
 	public class Phom : TableGame
 	{
+		public const int HeldSeconds = 10;
 		static readonly int[] TurnSeats = { 0, 9, 6, 3 };
 		readonly Dictionary<Table, string> lastWinner = new Dictionary<Table, string>();
 
@@ -420,12 +421,13 @@ namespace GameServer
 			else Schedule(t, r);
 		}
 
-		// ---- bots (and players whose connection dropped): draw, drop the highest card outside the best phỏm, lay down the
+		// ---- bots (and, after HeldSeconds, players whose connection dropped): draw, drop the highest card outside the best phỏm, lay down the
 		// best phỏm, send every card that fits ----
 
 		void Schedule(Table t, PhomRound r)
 		{
-			Server.After(500, () =>
+			Seat seat = r.Turn == null ? null : t.SeatOf(r.Turn);
+			Server.After(seat == null || seat.Bot ? 500 : HeldSeconds * 1000, () =>
 			{
 				if (t.Round != r || r.Turn == null || Server.Online(t.SeatOf(r.Turn))) return;
 				string u = r.Turn;

@@ -175,14 +175,20 @@ namespace GameServer
 			Push(to, 15, v);
 		}
 
+		// Requests made while the player was away, once the client has left its login scene.
 		[Service(LoggedIn)]
 		void PushWaitingFriendRequests(Session s)
 		{
-			foreach (string f in s.Account.FriendRequests)
+			Account me = s.Account;
+			After(1500, () =>
 			{
-				Account from = State.Find(f);
-				if (from != null) PushFriendRequest(s.Account.Username, from);
-			}
+				if (s.Account != me) return;
+				foreach (string f in me.FriendRequests)
+				{
+					Account from = State.Find(f);
+					if (from != null) PushFriendRequest(me.Username, from);
+				}
+			});
 		}
 
 		// 16: [username], [1 accept / 0 deny] -> both lists change; both told by toast (reply event 144 is not shown).
@@ -292,7 +298,7 @@ namespace GameServer
 			s.Account.Balance += t.Receive;
 			Send(s, 3516, null);
 			Send(s, 25, new CommonVectorValue { lstIntValue = new List<long> { s.Account.Balance, s.Account.BalanceVip } });
-			Toast(s, "Bạn đã nhận " + BemUtil.FormatCurrency(t.Receive) + " Xu");
+			FallText(s, "Bạn đã nhận " + BemUtil.FormatCurrency(t.Receive) + " Xu", "+" + BemUtil.FormatCurrency(t.Receive));
 		}
 
 		// 3520 -> per merchant S [username, screen name, address, mobile, facebook, email].

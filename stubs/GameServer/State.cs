@@ -13,7 +13,7 @@ namespace GameServer
 		public const string RecoverPwdCode = "MK";           // SMS "serviceCode"
 		public const string VersionRecommended = "4.2.0";    // client 4.2.0 is up to date
 		public const string VersionForced = "4.2.0";
-		public const string UpdateUrl = "";
+		public const string UpdateUrl = "http://portal.example/update";
 		public const int Payment = (1 << 1) | (1 << 2) | (1 << 3) | (1 << 8) | (1 << 9); // card gates, Xu and Vàng top-up shown
 		public const long StartBalance = 100000;             // Xu given to a new account
 		public const long StartBalanceVip = 0;               // Vàng given to a new account

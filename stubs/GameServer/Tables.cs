@@ -89,6 +89,7 @@ namespace GameServer
 		public virtual void Left(Table t, Seat seat) { }   // a seat in the round goes away (before it is removed)
 		public virtual void FillPlayer(Table t, Seat s, GambPlayer p) { }
 		public virtual void FillJoin(Table t, JoinTableResponse r) { r.maxTo = t.Blind * 10; }
+		public virtual void FillLeave(Table t, Seat seat, bool kicked, CommonVectorValue v) { }   // the leave message (52) as the game's client reads it
 	}
 
 	// The round of a game played in turns: whose turn it is, and whether the cards on the table were just cleared.
@@ -334,6 +335,7 @@ namespace GameServer
 			v.lstStringValue.AddRange(new[] { seat.Username, t.Host ?? "", t.Playing ? TurnOf(t) : "" });
 			v.lstIntValue.Add(kicked ? 1 : 0);
 			v.lstIntValue.Add(t.Round is TurnRound && ((TurnRound)t.Round).NewTrick ? 1 : 0);
+			t.Game.FillLeave(t, seat, kicked, v);
 			Broadcast(t, 52, v);
 			if (kicked && !seat.Bot) Push(seat.Username, 52, v);
 			if (!t.Seeded && !t.Seats.Any(x => !x.Bot)) TablesOf(t.GameCode).Remove(t);
@@ -530,19 +532,16 @@ namespace GameServer
 			if (!Push(req.value, 69, v)) Toast(s, "Người chơi không còn trực tuyến");
 		}
 
-		// A login while a seat is held at a table: the join again (51, turn = game code; event 7 on SceneLogin).
+		// A login while a seat is held at a table: the join again (51, turn = game code; event 7 on SceneLogin),
+		// sent after the other replies to the login so that it is the last scene change SceneLogin makes.
 		[Service(LoggedIn)]
 		void BackToSeat(Session s)
 		{
-			foreach (Table t in tables.Values.SelectMany(x => x))
-			{
-				Seat seat = t.SeatOf(s.Account.Username);
-				if (seat == null) continue;
-				s.Room = t.GameCode;
-				s.Table = t;
-				Send(s, 51, JoinReply(t, seat, t.Seats));
-				return;
-			}
+			Table t = tables.Values.SelectMany(x => x).FirstOrDefault(x => x.SeatOf(s.Account.Username) != null);
+			if (t == null) return;
+			s.Room = t.GameCode;
+			s.Table = t;
+			After(0, () => { if (s.Account != null && s.Table == t && t.SeatOf(s.Account.Username) != null) Send(s, 51, JoinReply(t, t.SeatOf(s.Account.Username), t.Seats)); });
 		}
 
 		// Logout or dropped connection: outside a round the seat is given up; in a round it is held (bots play it).

@@ -49,7 +49,6 @@ namespace GameServer
 	public partial class Server
 	{
 		const int TxBet = 320, TxShake = 249, TxResult = 247;
-		static readonly bool taixiuHelp = LobbySettings.Help.TryAdd("taixiusv", TaixiuSettings.Help);
 
 		class TaixiuStake { public string User; public int Side, MoneyType; public long Money; public bool Bot; }
 
@@ -187,6 +186,7 @@ namespace GameServer
 		void TaixiuJoin(Session s)
 		{
 			if (s.Account == null) return;
+			LobbySettings.Help.TryAdd("taixiusv", TaixiuSettings.Help);   // the panel's help button (332 "taixiusv")
 			TaixiuRun();
 			s.InTaixiu = true;
 			Send(s, 322, new CommonVectorValue());

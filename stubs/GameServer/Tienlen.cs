@@ -359,17 +359,27 @@ namespace GameServer
 			long pay = Math.Min(13 * t.Blind, t.Funds(seat.Account));
 			t.Pay(seat.Account, -pay);
 			foreach (string o in others) t.Pay(t.SeatOf(o).Account, pay / others.Count);
-			if (r.Turn == u) r.Turn = Next(r, u);
+			int i = r.Order.IndexOf(u);
 			r.Order.Remove(u);
 			r.Passed.Remove(u);
 			r.Chose.Remove(u);
 			if (r.SamCaller == u) r.SamCaller = null;
-			if (r.TrickOwner == u || r.Turn == r.TrickOwner)
+			if (r.Turn == u)
+			{
+				r.Turn = r.Order[i % r.Order.Count];
+				if (r.Passed.Contains(r.Turn)) r.Turn = Next(r, r.Turn);
+			}
+			if (r.TrickOwner == u || (r.Turn != null && r.Turn == r.TrickOwner))
 			{
 				r.Trick = new List<int>();
 				r.Passed.Clear();
 				r.NewTrick = true;
-				r.TrickOwner = r.Turn ?? others.FirstOrDefault();
+				r.TrickOwner = r.Turn ?? r.Order[i % r.Order.Count];
+			}
+			if (r.Choosing && r.Chose.Count == r.Order.Count)
+			{
+				r.Choosing = false;
+				r.Turn = r.SamCaller ?? r.TrickOwner;
 			}
 			if (r.Order.Count == 1) Server.After(500, () => { if (t.Round == r) Finish(t, r, r.Order[0], 0, 0); });
 			else ScheduleBots(t, r);

@@ -61,6 +61,7 @@ namespace GameServer
 		{
 			User u = a.ToUser();
 			u.online = SessionOf(a.Username) != null ? 1 : 0;
+			u.gameName = "";
 			u.level = game != null ? game.level : a.Level;
 			u.winMatch = game != null ? game.winMatch : a.Records.Sum(e => e.winMatch);
 			u.looseMatch = game != null ? game.looseMatch : a.Records.Sum(e => e.looseMatch);

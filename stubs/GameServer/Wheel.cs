@@ -35,14 +35,20 @@ namespace GameServer
 
 	public partial class Server
 	{
-		// After login: 3511 [inside values], [outside triples], [day pairs], [friend pairs], [spins left].
+		// A second after login (once the client has left its login scene, which drops events that come while it
+		// changes scene): 3511 [inside values], [outside triples], [day pairs], [friend pairs], [spins left].
 		[Service(LoggedIn)]
 		void SendWheelInfo(Session s)
 		{
-			var r = new LstCommonVectorValue();
-			foreach (long[] list in new[] { WheelSettings.Inside, WheelSettings.Outside, WheelSettings.Days, WheelSettings.Friends, new long[] { s.Account.WheelSpins } })
-				r.lstCommonVector.Add(new CommonVectorValue { lstIntValue = list.ToList() });
-			Send(s, 3511, r);
+			Account a = s.Account;
+			After(1000, () =>
+			{
+				if (s.Account != a) return;
+				var r = new LstCommonVectorValue();
+				foreach (long[] list in new[] { WheelSettings.Inside, WheelSettings.Outside, WheelSettings.Days, WheelSettings.Friends, new long[] { a.WheelSpins } })
+					r.lstCommonVector.Add(new CommonVectorValue { lstIntValue = list.ToList() });
+				Send(s, 3511, r);
+			});
 		}
 
 		// 3512 -> [inner index, wheel money, day index, day money, outer index, friend index, friend money, total].

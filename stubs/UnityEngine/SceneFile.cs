@@ -212,6 +212,7 @@ namespace UnityEngine
 				// Unity finds resources whatever the case of the name ("PanelTopUp" and "PanelTopup" are one prefab).
 				if (!File.Exists(file) && Directory.Exists(Path.GetDirectoryName(file)))
 					file = Directory.GetFiles(Path.GetDirectoryName(file), "*.txt").FirstOrDefault(f => string.Equals(f, file, StringComparison.OrdinalIgnoreCase)) ?? file;
+				if (File.Exists(file)) name = Path.GetFileNameWithoutExtension(file);
 				var lines = new[] { name }.Concat(File.Exists(file) ? File.ReadAllLines(file) : new string[0]);
 				GameObject prefab = SceneFile.Build(lines.ToArray(), true)[name];
 				o = type == typeof(Object) || type == typeof(GameObject) ? prefab : (Object)prefab.GetComponent(type);

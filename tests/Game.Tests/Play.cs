@@ -28,13 +28,20 @@ public static class Play
 	/// <summary>A fresh player on SceneSplash against the server stand-in, run until SceneLogin.</summary>
 	public static void StartGame()
 	{
-		BemContext.GetInstance().DisconnectSocket();
-		ServerManager.SERVER_SETTING = "127.0.0.1:" + Server.Port;
-		Player.Reset();
-		PlayerPrefs.DeleteAll();
-		Player.Start("SceneSplash");
+		StartOn(Server.Port);
 		Assert.True(Until(() => Application.loadedLevelName == "SceneLogin"), "the splash did not reach SceneLogin");
 		Player.Frame();
+	}
+
+	/// <summary>A fresh player on SceneSplash against 127.0.0.1:port, once the last scene's connect thread has stopped.</summary>
+	public static void StartOn(int port)
+	{
+		Player.Reset();
+		System.Threading.Thread.Sleep(1100);
+		BemContext.GetInstance().DisconnectSocket();
+		ServerManager.SERVER_SETTING = "127.0.0.1:" + port;
+		PlayerPrefs.DeleteAll();
+		Player.Start("SceneSplash");
 	}
 
 	/// <summary>From SceneLogin: types the account in, taps Login and runs until the lobby.</summary>

@@ -27,7 +27,7 @@ public class StartTests
 		closed.Start();
 		int port = ((IPEndPoint)closed.LocalEndpoint).Port;
 		closed.Stop();
-		StartOn(port);
+		Play.StartOn(port);
 		Assert.True(Play.Until(() => Commands.Tree("").Contains("Lỗi kết nối!"), 15f));
 		Assert.Equal("SceneSplash", Application.loadedLevelName);
 	}
@@ -37,7 +37,7 @@ public class StartTests
 	{
 		var listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
-		StartOn(((IPEndPoint)listener.LocalEndpoint).Port);
+		Play.StartOn(((IPEndPoint)listener.LocalEndpoint).Port);
 		Socket client = null;
 		Assert.True(Play.Until(() => (client = client ?? (listener.Pending() ? listener.AcceptSocket() : null)) != null));
 		Assert.True(Play.Until(() => client.Available >= 10), "no init config request");
@@ -60,14 +60,6 @@ public class StartTests
 		Assert.Equal("8x85", BemContext.GetInstance().mSyntaxRecoverPwd.serviceNumber);
 		client.Close();
 		listener.Stop();
-	}
-
-	static void StartOn(int port)
-	{
-		BemContext.GetInstance().DisconnectSocket();
-		ServerManager.SERVER_SETTING = "127.0.0.1:" + port;
-		Player.Reset();
-		Player.Start("SceneSplash");
 	}
 
 	static byte[] Packet(int service, object message)

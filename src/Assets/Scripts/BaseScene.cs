@@ -61,6 +61,12 @@ public abstract class BaseScene : MonoBehaviour {
 			checkThread.Start();
 		}
 
+		BaseScene previous = BemContext.GetInstance().mCurrentScence;
+		if ((object)previous != null && (object)previous != this && previous.mReconnected)
+		{
+			previous.mReconnected = false; // a connect made while the scenes changed: this scene answers it
+			mReconnected = true;
+		}
 		BemContext.GetInstance().mCurrentScence = this;
 
 		//fps info
@@ -836,6 +842,18 @@ public abstract class BaseScene : MonoBehaviour {
 		break;
 		case 322:
 			break;
+		case 3511:
+		{
+			// the lucky wheel's info, pushed just after login: it reaches the lobby (or whichever scene is open), not only SceneLogin
+			List<CommonVectorValue> quay = ((LstCommonVectorValue) kEvent.dataObject).lstCommonVector;
+			QuayInfo info = BemContext.GetInstance().mQuayInfo;
+			info.lstValueInside = quay[0].lstIntValue;
+			info.lstValueOutside = quay[1].lstIntValue;
+			info.lstValueByDateLogin = quay[2].lstIntValue;
+			info.lstValueByFriendList = quay[3].lstIntValue;
+			info.mQuayTotal = quay[4].lstIntValue[0];
+		}
+		break;
 			
 		case 3510:
 		{
@@ -1036,6 +1054,7 @@ public abstract class BaseScene : MonoBehaviour {
 	{
 		int pos = (int) tag;
 		ServerManager.GetInstance().ChoosenServer(pos);
+		BemContext.GetInstance().session.DisconnectSocket();
 	}
 	 
 	GameObject goSetting;

@@ -379,6 +379,11 @@ public class GamePhom : Gamb4Scene {
             case ACTION_HA:
 
                 List<List<int>> listPhomCanHa = mCard6h.GetListPhomTotNhatSauKhiUserChon();
+                if (listPhomCanHa == null)
+                {
+                    ShowToastMessage("Phỏm hạ phải có quân đã ăn");
+                    break;
+                }
                 ShowDelayLoadingBox();
                 BemContext.GetInstance().session.PhomHa(listPhomCanHa);
 

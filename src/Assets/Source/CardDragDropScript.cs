@@ -799,7 +799,7 @@ public class CardDragDropScript:MonoBehaviour
 	
 	private List<List<int>> CloneListPhom(List<List<int>> lstInput)
 	{
-		return new List<List<int>>(lstInput);
+		return lstInput.ConvertAll(phom => new List<int>(phom));
 	}
 	
 	private bool HasPhomOnListCard(List<int> arrCardId)

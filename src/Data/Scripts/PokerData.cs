@@ -66,7 +66,7 @@ public class PokerData
 		
 		if (cards.Count < 3)
 				return null;
-		for (int i = 0; i < cards.Count - 2; i++) {
+		for (int i = cards.Count - 3; i >= 0; i--) {
 			if (cards [i] / 4 == cards [i + 2] / 4) {
 				newArr.Add (cards [i]);
 				newArr.Add (cards [i + 1]);

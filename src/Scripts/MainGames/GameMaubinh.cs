@@ -490,6 +490,7 @@ public class GameMaubinh : Gamb4Scene
 			mGamePlaying = true;
 			mMePlaying = true;
 			mCurrentChi = 0;
+			mIsSuperWin = false;
 			
 			CommonVectorValue protoCmonVector = (CommonVectorValue)kEvent.dataObject;
 			List<int> lstCardInt1 = BemUtil.ConvertListLongToInt(protoCmonVector.lstIntValue);

@@ -771,6 +771,10 @@ public class GamesScene : BaseScene {
 					Debug.Log("-----facebook =" + cvvstr[1]);
 					BemContext.GetInstance().mFacebook = cvvstr[1];
 				}
+				if(cvvstr.Count >= 3){
+					BemContext.GetInstance().phone = cvvstr[2];
+					CommonPreference.GetInstance().SaveSupportPhones(cvvstr[2]);
+				}
 
 				SetMoreConfigData();
 				break;

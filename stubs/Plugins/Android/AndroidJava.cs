@@ -1,4 +1,5 @@
-// Stand-in for Unity's Android bridge (AndroidJavaObject/Class/Runnable): a device that records each call and answers defaults.
+// Stand-in for Unity's Android bridge (AndroidJavaObject/Class/Runnable): a device that records each call and answers defaults
+// (its Facebook sign-in answers with the test account of the Prime31 stand-in).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,6 +31,12 @@ namespace UnityEngine
 		{
 			Record(ClassName + "." + methodName, args);
 			if (methodName == "runOnUiThread" && args.Length == 1 && args[0] is AndroidJavaRunnable r) r();
+			// The activity's Facebook sign-in answers the scene (UnitySendMessage) with the test account: "fbId@@@token".
+			if (methodName == "loginFacebook")
+			{
+				GameObject root = GameObject.Find("UI Root");
+				if (root != null) root.SendMessage("AndroidLoggedFacebook", Prime31.WinPhoneSocialNetworking.FacebookAccess.TestUserId + "@@@" + Prime31.WinPhoneSocialNetworking.FacebookAccess.TestAccessToken);
+			}
 		}
 
 		// An object-valued static (e.g. UnityPlayer.currentActivity) is a stand-in object; anything else the default.

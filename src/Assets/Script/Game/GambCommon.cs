@@ -160,10 +160,10 @@ public abstract class GambCommon : BaseScene {
 			return ;
 		}
 		if (BemContext.GetInstance ().mInfo.currentGameCode.Contains ("xocdia")) {
-			Object prefab = Resources.Load ("PanelGameHelpBaucua", typeof (UnityEngine.Object));		
+			Object prefab = Resources.Load ("PanelGameHelpXocdia", typeof (UnityEngine.Object));		
 			GameObject chat = NGUITools.AddChild (uiRoot, (GameObject)prefab);
 		} else {
-			Object prefab = Resources.Load ("PanelGameHelpXocdia", typeof (UnityEngine.Object));		
+			Object prefab = Resources.Load ("PanelGameHelpBaucua", typeof (UnityEngine.Object));		
 			GameObject chat = NGUITools.AddChild (uiRoot, (GameObject)prefab);
 		}
 	}

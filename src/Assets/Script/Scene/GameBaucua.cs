@@ -1150,7 +1150,7 @@ public class GameBaucua : Gamb9Scene
 		long koinMe = lstMoneyReport[15];
 		
 		
-		lstMoney[userDat,Type] = (int)moneyType;
+		lstMoney[userDat,Type] += (int)moneyType;
 		
 		int clientPos = (int)mapServerPosToClientPos[((int)userDat)];
 		string userNameChecker = getUsernameFromSvPos((int)userDat);

@@ -1244,7 +1244,7 @@ public class GambPokerHelp : BaseScene {
 				mPot.Add(vMoney[i+1]);
 		}
 		List<PokerPot> pots= new List<PokerPot>();
-		for (int i = 0; i < (vMoney.Count - 1 -mPot.Count)/3 ; i++) {
+		for (int i = 0; i < (vMoney.Count - 1 -nPot)/3 ; i++) {
 			pots.Add(new PokerPot(vMoney[nPot + 1 + 3 * i] ,
 			                      vMoney[nPot + 1 + 3 * i + 1],
 			                      vMoney[nPot + 1 + 3 * i + 2]));
@@ -1343,7 +1343,7 @@ public class GambPokerHelp : BaseScene {
 		while (eventsQueue.Count > 0) {
 			OnDispatch(eventsQueue[0]);
 			eventsQueue.RemoveAt(0);
-			yield return new WaitForSeconds(300f);
+			yield return new WaitForSeconds(0.2f);
 		}
 	}
 	
@@ -1354,6 +1354,9 @@ public class GambPokerHelp : BaseScene {
 		}
 		base.OnDispatch(kEvent);
 		switch (kEvent.eventId) {
+		case 138:
+			BemContext.GetInstance().session.JoinTable((int)((CommonInt)kEvent.dataObject).value);
+			break;
 		case 7:
 			JoinTableResponse jtr = (JoinTableResponse) kEvent.dataObject;
 			TablesPokerScene.DoJoinTable(jtr, false);

@@ -136,7 +136,7 @@ public class GameXocdia : Gamb9Scene
         {
             return;
         }
-        UnityEngine.Object popupCasino = Resources.Load("PanelGameHelpBaucua", typeof(UnityEngine.Object));
+        UnityEngine.Object popupCasino = Resources.Load("PanelGameHelpXocdia", typeof(UnityEngine.Object));
         NGUITools.AddChild(AnchorCenter, (GameObject)popupCasino);
     }
 
@@ -1168,7 +1168,7 @@ public class GameXocdia : Gamb9Scene
     public void Button3Le1ChanClick()
     {
         Debug.Log("3Le1Chan Click");
-        if (!mMePlaying)
+        if (!mGamePlaying)
         {
             return;
         }

@@ -1491,7 +1491,7 @@ public class GameXito : GambCommon
         }
         List<PokerPot> pots = new List<PokerPot> ();
 
-        for (int i=0; i<((vMoney.Count-1-mPot.Count)/3); i++) {
+        for (int i=0; i<((vMoney.Count-1-nPot)/3); i++) {
 
             pots.Add (new PokerPot (vMoney [nPot + 1 + 3 * i], vMoney [nPot + 1 + 3 * i + 1], vMoney [nPot + 1 + 3 * i + 2]));
             

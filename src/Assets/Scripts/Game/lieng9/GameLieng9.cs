@@ -768,7 +768,7 @@ public class GameLieng9 : Gamb9Scene
 				StartCoroutine(ShowGameResult(arrResult));
 				mGamePlaying = false;
 				mMePlaying = false;
-				mActionBtnGroup.SetActiveGroup(GROUP_NONE);
+				mActionBtnGroup.SetActiveGroup(GROUP_END_GAME);
 				foreach (BasePlayer bp in mArrLiengPlayer)
 					{
 					bp.isPlaying = false;

@@ -1170,7 +1170,7 @@ public abstract class GambPokerBase : GambCommon
             }
         }
         List<long[]> vTemp = new List<long[]>();
-        for (int i = 0; i < (vMoney.Count - 1 - mPot.Count) / 3; i++)
+        for (int i = 0; i < (vMoney.Count - 1 - nPot) / 3; i++)
         {
             vTemp.Add(new long[] { vMoney[nPot + 1 + 3 * i], vMoney[nPot + 1 + 3 * i + 1], vMoney[nPot + 1 + 3 * i + 2] });
         }

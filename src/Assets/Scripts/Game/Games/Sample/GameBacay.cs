@@ -465,7 +465,7 @@ public class GameBacay : Gamb4Scene
                     mLstCardIdToFlip.Add((int)arr[i + 2]);
                 }
                 mGamePlaying = true;
-                int card_num = (int)arr[4];
+                int card_num = (int)arr[1];
                 mCard6h.InitCard(
                     new List<int>(new int[3] { -1, -1, -1 }), false
                     );

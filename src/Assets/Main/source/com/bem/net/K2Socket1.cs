@@ -50,7 +50,7 @@ public class K2Socket1
             mConnected = true;
             BemContext instance = BemContext.GetInstance();
             instance.mCurrentScence.mReconnected = true;
-            mSocket.BeginReceive(_recieveBuffer, 0, _recieveBuffer.Length, SocketFlags.None, new AsyncCallback(ReceiveCallback), null);
+            mSocket.BeginReceive(_recieveBuffer, 0, _recieveBuffer.Length, SocketFlags.None, new AsyncCallback(ReceiveCallback), mSocket);
 
         }
         catch (SocketException se)
@@ -62,9 +62,10 @@ public class K2Socket1
 
     private void ReceiveCallback(IAsyncResult AR)
     {
+        Socket socket = (Socket)AR.AsyncState; // the socket this receive belongs to, not a newer one
         try
         {
-            int totalTransfered = mSocket.EndReceive(AR);
+            int totalTransfered = socket.EndReceive(AR);
 
             //I have got some bytes, so i process them
             if (totalTransfered > 0)
@@ -98,14 +99,15 @@ public class K2Socket1
                         ProcessReceiveData(dataArray, 0, 0, lenData);
                     }
             }
-            mSocket.BeginReceive(_recieveBuffer, 0, _recieveBuffer.Length, SocketFlags.None, new AsyncCallback(ReceiveCallback), null);
+            if (totalTransfered == 0) throw new IOException("closed by the server");
+            socket.BeginReceive(_recieveBuffer, 0, _recieveBuffer.Length, SocketFlags.None, new AsyncCallback(ReceiveCallback), socket);
             _clientDone.Set();
         }
         catch (Exception ex)
         {
             SuperLog("Log 3", ex.Message);
             Debug.Log(ex.StackTrace);
-            mConnected = false;
+            if (socket == mSocket) mConnected = false;
         }
     }
 

@@ -1,0 +1,168 @@
+// Top lists (rich, level per game, VIP), a ranked player's info, the events and an event's ranking.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("game")]
+public class TopsTests
+{
+	// True once some active label of the scene shows the text.
+	internal static bool Shows(string text, float seconds = 10f)
+	{
+		return Play.Until(() => Commands.Tree("").Contains(text), seconds);
+	}
+
+	// A new account of the server stand-in, logged in to the lobby.
+	internal static string NewPlayer(long balance = 300000, long vang = 0)
+	{
+		string name = "pl" + Guid.NewGuid().ToString("N").Substring(0, 8);
+		lock (Play.Server.Sync)
+		{
+			GameServer.Account a = Play.Server.State.NewAccount(name, "123456");
+			a.Balance = balance;
+			a.BalanceVip = vang;
+			a.Gender = 1;
+		}
+		Play.StartGame();
+		Play.Login(name, "123456");
+		return name;
+	}
+
+	internal static T[] Objects<T>()
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+	}
+
+	// Accounts of the server stand-in, made as the test needs them; returns their names in the order given.
+	static string[] Accounts(int count, Action<GameServer.Account, int> setup)
+	{
+		string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+		string[] names = new string[count];
+		lock (Play.Server.Sync)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				names[i] = "top" + tag + i;
+				setup(Play.Server.State.NewAccount(names[i], "123456"), i);
+			}
+		}
+		return names;
+	}
+
+	// The lobby's top button with this id, tapped (the buttons carry ButtonBaseScript ids 120-122).
+	static void TapLobbyButton(int id)
+	{
+		GameObject button = new GameObject("Button Top");
+		button.AddComponent<ButtonBaseScript>().buttonId = id;
+		GameObject.Find("UI Root").GetComponent<GamesScene>().ButtonGameClick(button);
+	}
+
+	// The cells' name labels under a scroll view, top to bottom, of these accounts only (other tests add accounts too).
+	static string[] Names(string scroll, string[] accounts)
+	{
+		string[] names = null;
+		Play.Until(() => (names = Commands.Find(scroll).GetComponentsInChildren<UILabel>().Where(l => l.name == "LabelName" && accounts.Contains(l.text)).Select(l => l.text).ToArray()).Length >= accounts.Length);
+		return names;
+	}
+
+	// Lets replies already on their way arrive.
+	static void Settle()
+	{
+		Play.Until(() => false, 1f);
+	}
+
+	[Fact]
+	public void TopRichListsTheRichestInOrder()
+	{
+		string[] rich = Accounts(3, (a, i) => a.Balance = 9000000000000 - i * 1000);
+		NewPlayer();
+		TapLobbyButton(121);
+		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneTopRich"));
+		Assert.Equal(rich, Names("Scroll View", rich));
+		Assert.True(Shows("8.999.999.999.000"), "the second one's Xu");
+		Assert.Equal("rich", ((bem.proto.CommonString)Play.Server.WaitFor(45, 5000).Body).value);
+	}
+
+	[Fact]
+	public void TopLevelPerGameFollowsTheGameTab()
+	{
+		string[] best = Accounts(2, (a, i) => a.Records.Add(new bem.proto.ExperienceInfo { gameTitle = BemUtil.GetGameTitleFromCode("phom"), level = 90 - i, winMatch = 500 }));
+		NewPlayer();
+		TapLobbyButton(122);
+		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneTopLevel"));
+		Settle();
+		Commands.Call("TopLevelScene.ButtonTopLevelClick");
+		Settle();
+		UICamera.Notify(Objects<ButtonToggle>().First(t => (string)t.mTag == "phom").gameObject, "OnClick", null);
+		Assert.Equal(best, Names("ScrollLevel", best));
+		Assert.True(Shows("Level 90"));
+		// the same list in the lobby's popup
+		Commands.Call("TopLevelScene.ButtonBackClick");
+		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneGames"));
+		Commands.Call("GamesScene.ButtonTopLevelClick");
+		Settle();
+		UICamera.Notify(Objects<ButtonToggle>().First(t => (string)t.mTag == "phom").gameObject, "OnClick", null);
+		Assert.Equal(best, Names("PanelTopLevel/Box/ScrollTop", best));
+	}
+
+	[Fact]
+	public void TopVipListsByVipLevel()
+	{
+		string[] vip = Accounts(2, (a, i) => { a.Vip = 5; a.Balance = 8000000000000 - i; });
+		NewPlayer();
+		TapLobbyButton(120);
+		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneTopVip"));
+		Assert.Equal(vip, Names("Scroll View", vip));
+		Transform cell = Objects<CellTopVip>().First(c => c.protoUser.username == vip[0]).transform;
+		int rank = int.Parse(cell.Find("LabelIndex").GetComponent<UILabel>().text);
+		Assert.Equal(Math.Max(0, 6 - rank), Enumerable.Range(1, 5).Count(i => cell.Find("SpriteVip" + i).gameObject.activeSelf));
+	}
+
+	[Fact]
+	public void ARankedPlayerOpensTheirInfo()
+	{
+		string[] rich = Accounts(1, (a, i) => { a.Balance = 9500000000000; a.BalanceVip = 4321; });
+		NewPlayer();
+		TapLobbyButton(121);
+		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneTopRich"));
+		Names("Scroll View", rich);
+		UICamera.Notify(Objects<CellTopRich>().First(c => c.protoUser.username == rich[0]).gameObject, "OnClick", null);
+		Assert.True(Play.Until(() => Commands.Find("PanelPlayerInfo") != null));
+		Assert.Equal(rich[0], Play.Label("PanelPlayerInfo/Box/LabelName"));
+		Assert.Equal("Đang offline", Play.Label("PanelPlayerInfo/Box/LabelPlaying"));
+	}
+
+	[Fact]
+	public void EventsListWithCountdownAndOpenTheirPages()
+	{
+		NewPlayer();
+		Commands.Run("load SceneEvent");
+		Assert.True(Shows("Đua top Tiến lên"));
+		Assert.True(Shows("Vòng quay vật phẩm"));
+		Assert.True(Play.Until(() => Play.Label("CellEvent/LabelTime") != null && Play.Label("CellEvent/LabelTime").Contains("Ngày")), "the countdown");
+		CellEventScript wheel = Objects<CellEventScript>().First(c => c.eventData.id == 51);
+		Assert.Equal(GameServer.WheelSettings.ItemSpins, wheel.eventData.numberQuay);
+		UICamera.Notify(wheel.gameObject, "OnClick", null);
+		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneWheelGameForItem"));
+		Commands.Run("load SceneEvent");
+		Assert.True(Shows("Vua Phỏm"));
+		UICamera.Notify(Objects<CellEventScript>().First(c => c.eventData.id == 2).gameObject, "OnClick", null);
+		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneTopEvent"));
+		Assert.Equal(2, StaticData.eventId);
+	}
+
+	[Fact]
+	public void EventRankingShowsPointsAndMine()
+	{
+		string title = BemUtil.GetGameTitleFromCode("phom");
+		string[] best = Accounts(2, (a, i) => a.Records.Add(new bem.proto.ExperienceInfo { gameTitle = title, level = 1, winMatch = 9000 - i }));
+		string me = NewPlayer();
+		lock (Play.Server.Sync) Play.Server.State.Find(me).Records.Add(new bem.proto.ExperienceInfo { gameTitle = title, level = 1, winMatch = 7 });
+		StaticData.eventId = 2;
+		Commands.Run("load SceneTopEvent");
+		Assert.True(Shows("Hiện tại bạn đang được 7 điểm"));
+		Assert.Equal(best, Names("ScrollEvent", best));
+		Assert.Equal("9000", Play.Label("ScrollEvent/CellPlayerTopEvent/LabelEvent"));
+	}
+}
