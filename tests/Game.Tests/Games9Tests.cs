@@ -12,19 +12,7 @@ public class Games9Tests
 {
 	const int XocdiaButton = 100, BaucuaButton = 111, PokerButton = 9, Lieng9Button = 51, ChuongButton = 8, XitoButton = 110;
 
-	static IEnumerable<GameObject> All()
-	{
-		List<GameObject> all = new List<GameObject>();
-		Stack<Transform> todo = new Stack<Transform>(Player.Roots.Select(r => r.transform));
-		while (todo.Count > 0)
-		{
-			Transform t = todo.Pop();
-			if (!t.gameObject.activeInHierarchy) continue;
-			all.Add(t.gameObject);
-			for (int i = t.childCount - 1; i >= 0; i--) todo.Push(t.GetChild(i));
-		}
-		return all;
-	}
+	static IEnumerable<GameObject> All() { return Game4.All(); }
 
 	static string PathOf(GameObject go)
 	{
@@ -215,6 +203,12 @@ public class Games9Tests
 		lock (Play.Server.Sync) stack = poker.Stack[me];
 		Assert.True(stack == 0 || stack == 18000 || stack == 20000 || stack == 22000 || stack == 40000, "stack " + stack);
 		Assert.Equal(BemUtil.FormatCurrencyAndRoundUp(stack), Play.Label("Avatar_3/PanelMain/Label Koin"));
+		// a street whose three pots are still empty: the one bet after them goes to its pot once
+		GamePoker9 game = Commands.Find("UI Root").GetComponent<GamePoker9>();
+		PokerDeck table9 = Commands.Find("PanelDeck").GetComponent<PokerDeck>();
+		long before = table9.htbCommonBlindPot[2];
+		game.StartCoroutine(game.ChipToCommonPot(new List<long> { 3, 0, 0, 0, 0, 2, 700 }, 0));
+		Assert.True(Play.Until(() => table9.htbCommonBlindPot[2] == before + 700, 5), "the bet in its pot");
 		// stand up: the stack goes back to the balance
 		Commands.Call("GamePoker9.ButtonStandUpClick");
 		Assert.True(Play.Until(() => Commands.Find("ButtonStandUp") == null, 10), "stood up");

@@ -36,19 +36,7 @@ public class TablesTests
 		return name;
 	}
 
-	static IEnumerable<GameObject> All()
-	{
-		List<GameObject> all = new List<GameObject>();
-		Stack<Transform> todo = new Stack<Transform>(Player.Roots.Select(r => r.transform));
-		while (todo.Count > 0)
-		{
-			Transform t = todo.Pop();
-			if (!t.gameObject.activeInHierarchy) continue;
-			all.Add(t.gameObject);
-			for (int i = t.childCount - 1; i >= 0; i--) todo.Push(t.GetChild(i));
-		}
-		return all;
-	}
+	static IEnumerable<GameObject> All() { return Game4.All(); }
 
 	// A tap on this very object (names repeat: rows, cards, buttons).
 	static void Tap(GameObject go)

@@ -663,11 +663,11 @@ public class GameBacayChuong : Gamb9Scene
 			int serverPos = (int)lstData[1];
 			int serverNewHostPos = (int)lstData[2];
 			int cPos = (int)mapServerPosToClientPos[serverPos];
-			int clientNewHostPos = (int)mapServerPosToClientPos[serverNewHostPos];
+			int clientNewHostPos = serverNewHostPos < 0 ? -1 : (int)mapServerPosToClientPos[serverNewHostPos];
 			BasePlayer kickPlayer = this.GetPlayer(cPos);
 			BasePlayer newHostPlayer = this.GetPlayer( clientNewHostPos);
 			string kickedUsername = kickPlayer.username;
-			string newHostUsername = newHostPlayer.username;
+			string newHostUsername = newHostPlayer == null ? null : newHostPlayer.username;
 			mHostName = newHostUsername;
 			CheckShowHostIcon();
 
