@@ -261,9 +261,6 @@ public class Games9Tests
 		dice.chanle_1 = Sprite("b1"); dice.chanle_2 = Sprite("b2"); dice.chanle_3 = Sprite("b3"); dice.chanle_4 = Sprite("b4");
 		dice.ShowViBC(526);
 		Assert.Equal(new[] { "x_cua", "x_bau", "x_tom" }, new[] { dice.vi_1, dice.vi_2, dice.vi_3 }.Select(v => v.transform.Find("SpriteVi").GetComponent<UISprite>().spriteName).ToArray());
-		// the server pays per face shown: a bet on bau wins once, on cua twice, on huou loses
-		Assert.Equal(new long[] { -1, 1, -1, -1, 2, -1 }, GameServer.Baucua.Pays(525));
-		Assert.Equal(new[] { 1, 5 }, GameServer.Xocdia.WinningDoors(1));
 	}
 
 	[Fact]

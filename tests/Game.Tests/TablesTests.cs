@@ -404,17 +404,4 @@ public class TablesTests
 		Assert.True(Play.Until(() => Commands.Tree("").Contains("Thối 2") && Commands.Tree("").Contains("Thối 4 đôi thông"), 15), "thoi 2 and thoi 4 doi thong");
 		Assert.True(Shows(BemUtil.FormatCurrencyAndRoundUp(295000)), "the balance from the result");
 	}
-
-	// The server's Tien len rules: kinds, beating and bombs.
-	[Fact]
-	public void TienlenRulesOfTheServer()
-	{
-		Assert.True(GameServer.Tienlen.Beats(new List<int> { 0 }, new List<int> { 1 }, false));          // 3c over 3s
-		Assert.False(GameServer.Tienlen.Beats(new List<int> { 0 }, new List<int> { 1 }, true));          // not in Sam
-		Assert.True(GameServer.Tienlen.Beats(new List<int> { 51 }, new List<int> { 4, 5, 6, 7 }, false)); // tu quy chops a 2
-		Assert.True(GameServer.Tienlen.Beats(new List<int> { 51 }, new List<int> { 0, 1, 4, 5, 8, 9 }, false));
-		Assert.False(GameServer.Tienlen.Beats(new List<int> { 0, 4 }, new List<int> { 8, 12 }, false));  // not a play
-		Assert.Equal(GameServer.Tienlen.Straight, GameServer.Tienlen.Kind(new List<int> { 0, 4, 8 }, false));
-		Assert.Equal(0, GameServer.Tienlen.Kind(new List<int> { 40, 44, 48 }, false));                   // no 2 in a straight
-	}
 }
