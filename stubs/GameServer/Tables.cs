@@ -30,6 +30,7 @@ namespace GameServer
 			new object[] { 500000L, 1, "", false }, new object[] { 2000000L, 1, "", false } };
 		public const long BotBalance = 100000000;
 		public const int QuickSeconds = 15, NormalSeconds = 30;
+		public static bool InstantWins = true;   // Tien len's instant wins at the deal (tests that play a hand turn them off)
 		public static readonly string[] BotNames = { "An", "Bình", "Chi", "Dũng", "Hà", "Khoa", "Lan", "Minh", "Nam", "Phúc", "Quang", "Tâm" };
 	}
 

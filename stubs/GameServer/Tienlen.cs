@@ -160,7 +160,7 @@ namespace GameServer
 				v.lstStringValue.Add(first);
 				Server.Push(u, 54, v);
 			}
-			string instant = r.Sam ? null : r.Order.FirstOrDefault(u => InstantWin(r.Hands[u]) > 0);
+			string instant = r.Sam || !TableSettings.InstantWins ? null : r.Order.FirstOrDefault(u => InstantWin(r.Hands[u]) > 0);
 			if (instant != null)
 			{
 				Server.After(500, () => { if (t.Round == r) Finish(t, r, instant, 13, InstantWin(r.Hands[instant])); });

@@ -19,6 +19,7 @@ public static class Play
 			if (server == null)
 			{
 				server = new GameServer.Server(0);
+				GameServer.TableSettings.InstantWins = false;   // a test hand is played, not won at the deal
 				server.Start();
 			}
 			return server;
