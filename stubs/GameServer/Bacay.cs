@@ -34,18 +34,24 @@ namespace GameServer
 			return bets.TryGetValue(t, out b) && b.TryGetValue(user, out v) ? Math.Max(v, t.Blind) : t.Blind;
 		}
 
-		public override void Start(Table t)
+		// Three cards to each seat in the round: 54 int [my cards] (event 13); none turned up yet.
+		public static void DealThree(Server server, Table t, BacayRound r)
 		{
-			BacayRound r = new BacayRound();
-			t.Round = r;
-			List<int> deck = Enumerable.Range(0, 52).OrderBy(x => Server.NextRandom(0, 1 << 30)).ToList();
+			List<int> deck = Enumerable.Range(0, 52).OrderBy(x => server.NextRandom(0, 1 << 30)).ToList();
 			foreach (Seat s in t.Seats.Where(x => x.InRound))
 			{
 				r.Hands[s.Username] = deck.Take(3).ToList();
 				r.Up[s.Username] = new List<int>();
 				deck.RemoveRange(0, 3);
-				Server.Push(s.Username, 54, new CommonVectorValue { lstIntValue = r.Hands[s.Username].Select(x => (long)x).ToList() });
+				server.Push(s.Username, 54, new CommonVectorValue { lstIntValue = r.Hands[s.Username].Select(x => (long)x).ToList() });
 			}
+		}
+
+		public override void Start(Table t)
+		{
+			BacayRound r = new BacayRound();
+			t.Round = r;
+			DealThree(Server, t, r);
 			foreach (Seat s in t.Seats.Where(x => x.InRound && !Server.Online(x))) Bot(t, r, s.Username, 1500);
 			Server.After(FlipSeconds * 1000, () => { if (t.Round == r) Finish(t, r); });
 		}

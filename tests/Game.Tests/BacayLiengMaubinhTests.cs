@@ -89,11 +89,7 @@ public class BacayLiengMaubinhTests
 		Assert.True(Play.Until(() => Game4.Action("Lật tất") != null && Cards().Count == 3), "dealt face down");
 		UICamera.Notify(Cards()[0].gameObject, "OnClick", null);   // turn one card up
 		Assert.NotNull(Play.Server.WaitFor(r => r.Service == 200 && r.Username == me, 5000));
-		Play.StartGame();
-		Commands.Type("TextFieldUsername", me);
-		Commands.Type("TextFieldPassword", "123456");
-		Commands.Call("LoginScene.ButtonLoginClick");
-		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneGame4" && Play.Server.WaitFor(r => r.Service == 222 && r.Username == me, 0) != null, 15), "back at the table, resumed");
+		Game4.LogInAgain(me);
 		// one card up, two still down, "Lật tất" for the rest
 		Assert.True(Play.Until(() => Cards().Count == 3 && Cards().Count(c => c.cardId >= 0) == 1 && Game4.Action("Lật tất") != null, 10), "the cards resumed");
 	}
@@ -136,11 +132,7 @@ public class BacayLiengMaubinhTests
 		string me = Game4.Sit(Game4.LiengButton);
 		Assert.True(Game4.ClickAction("Bắt đầu"));
 		Assert.True(Play.Until(() => Game4.Find<CardDragDropScript>() != null && Game4.Find<CardDragDropScript>().transform.childCount == 3), "dealt");
-		Play.StartGame();
-		Commands.Type("TextFieldUsername", me);
-		Commands.Type("TextFieldPassword", "123456");
-		Commands.Call("LoginScene.ButtonLoginClick");
-		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneGame4" && Play.Server.WaitFor(r => r.Service == 222 && r.Username == me, 0) != null, 15), "back at the table, resumed");
+		Game4.LogInAgain(me);
 		// my three cards face up; my turn to bet (bots have followed while I was away)
 		Assert.True(Play.Until(() =>
 		{

@@ -100,11 +100,7 @@ public class PhomTests
 		string me = Game4.Sit(Game4.PhomButton);
 		Assert.True(Game4.ClickAction("Bắt đầu"));
 		Assert.True(Play.Until(() => Game4.Find<CardDragDropScript>() != null && Game4.Find<CardDragDropScript>().transform.childCount >= 9), "dealt");
-		Play.StartGame();
-		Commands.Type("TextFieldUsername", me);
-		Commands.Type("TextFieldPassword", "123456");
-		Commands.Call("LoginScene.ButtonLoginClick");
-		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneGame4" && Play.Server.WaitFor(r => r.Service == 222 && r.Username == me, 0) != null, 15), "back at the table, resumed");
+		Game4.LogInAgain(me);
 		// the hand (with the cards eaten) as the server keeps it, the turn's buttons when it is mine
 		Assert.True(Play.Until(() =>
 		{
@@ -174,6 +170,16 @@ public static class Game4
 		slider.transform.Find("Box/ControlSlider").GetComponent<UISlider>().value = value;
 		slider.ValueChanged();
 		slider.ButtonOkClick();
+	}
+
+	// A new start of the game, the same account logged in again: back at its table, the game resumed (222).
+	public static void LogInAgain(string me)
+	{
+		Play.StartGame();
+		Commands.Type("TextFieldUsername", me);
+		Commands.Type("TextFieldPassword", "123456");
+		Commands.Call("LoginScene.ButtonLoginClick");
+		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneGame4" && Play.Server.WaitFor(r => r.Service == 222 && r.Username == me, 0) != null, 15), "back at the table, resumed");
 	}
 
 	public static IEnumerable<GameObject> All()
