@@ -59,6 +59,8 @@ public static class HostProgram
 				Console.WriteLine("error: " + e.Message);
 			}
 		}
+		Player.Reset();   // as Unity does when the player quits: every object disabled and destroyed, so the scene's threads end
+		Thread.Sleep(1100);   // the connection check wakes once a second: it ends before the socket closes, not reconnecting
 		BemContext.GetInstance().DisconnectSocket();
 		return 0;
 	}

@@ -24,6 +24,7 @@ namespace GameServer
 		int quickCount;
 		// The versions sent with each login (a test raises them to see the update prompt).
 		public string VersionRecommended = Settings.VersionRecommended, VersionForced = Settings.VersionForced;
+		public string SwitchTo;   // "host:port": each login is then ordered to that server (Program's --switch)
 
 		// 150: [version, cp, platform] -> the SMS syntax for password recovery.
 		[Service(150)]
@@ -119,6 +120,16 @@ namespace GameServer
 			// A client due an update shows the prompt first: the lobby pushes wait for its 152 ("later"); a forced one never gets them.
 			s.LobbyPending = Older(s.ClientVersion, VersionRecommended) || Older(s.ClientVersion, VersionForced);
 			if (!s.LobbyPending) RunHooks(LoggedIn, s);
+		}
+
+		// A second after the lobby opens, the player is ordered to the other server.
+		[Service(LoggedIn)]
+		void SwitchAfterLogin(Session s)
+		{
+			if (SwitchTo == null) return;
+			string username = s.Account.Username;
+			string[] hostPort = SwitchTo.Split(':');
+			After(1000, () => OrderSwitch(username, hostPort[0], int.Parse(hostPort[1]), "Chuyển sang máy chủ " + SwitchTo));
 		}
 
 		static bool Older(string client, string version)
