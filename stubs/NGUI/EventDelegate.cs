@@ -1,14 +1,16 @@
-// Stand-in for NGUI's EventDelegate: a callback (delegate, or target script + method name) kept in the lists that widgets fire.
+// Stand-in for NGUI's EventDelegate: a callback (delegate, or target script + method name) kept in the lists that widgets fire;
+// serialized as in NGUI (target and method name), so a prefab's lists are copied with it onto the instance's scripts.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
-	MonoBehaviour mTarget;
-	string mMethodName;
+	[SerializeField] MonoBehaviour mTarget;
+	[SerializeField] string mMethodName;
 	Callback mCallback;
 
 	public EventDelegate() { }

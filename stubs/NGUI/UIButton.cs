@@ -84,6 +84,15 @@ public class UIProgressBar : MonoBehaviour
 			finally { current = null; }
 		}
 	}
+
+	// as NGUI: a bar runs its onChange once when it starts
+	protected void Start()
+	{
+		if (current != null) return;
+		current = this;
+		try { EventDelegate.Execute(onChange); }
+		finally { current = null; }
+	}
 }
 
 public class UISlider : UIProgressBar

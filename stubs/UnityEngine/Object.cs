@@ -74,7 +74,7 @@ namespace UnityEngine
 		}
 	}
 
-	// Deep copy of a hierarchy: same component types, serialized fields copied, inner references remapped.
+	// Deep copy of a hierarchy: same component types, serialized fields copied, inner references remapped (also inside lists and serializable classes).
 	static class Cloner
 	{
 		public static GameObject Clone(GameObject src, Dictionary<Object, Object> map)
@@ -131,6 +131,15 @@ namespace UnityEngine
 				var nl = (IList)Activator.CreateInstance(v.GetType());
 				foreach (object e in l) nl.Add(Remap(e, map));
 				return nl;
+			}
+			// a [Serializable] class of a script or toolkit (NGUI's EventDelegate) is copied with its serialized fields, as Unity does
+			Type t = v?.GetType();
+			if (t != null && t.IsClass && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
+				&& !(t.Namespace ?? "").StartsWith("System"))
+			{
+				object copy = Activator.CreateInstance(t, true);
+				foreach (FieldInfo f in Serialization.Fields(t)) f.SetValue(copy, Remap(f.GetValue(v), map));
+				return copy;
 			}
 			return v;
 		}

@@ -10,6 +10,7 @@ using System.Reflection;
 namespace UnityEngine
 {
 	// Lines: "path/of/object: Script Script", "path/of/object.Script.field = value", "path/of/object.active = false", "# comment".
+	// An event list (UISlider.onChange, UITweener.onFinished) takes "path/of/object.Script.Method", as the inspector sets it.
 	static class SceneFile
 	{
 		public static Dictionary<string, GameObject> Build(string[] lines, bool asset)
@@ -42,16 +43,8 @@ namespace UnityEngine
 					string[] parts = left.Split('.');
 					if (parts.Length == 2 && parts[1] == "active") { Obj(parts[0], objs, asset).activeFlag = value == "true"; continue; }
 					if (parts.Length < 3) { Debug.LogError("Scene file: bad line " + line); continue; }
-					GameObject go = Obj(string.Join(".", parts.Take(parts.Length - 2)), objs, asset);
-					string script = parts[parts.Length - 2];
-					Component comp = go.components.FirstOrDefault(c => c.GetType().Name == script);
-					if (comp == null)
-					{
-						Type t = Player.FindType(script);
-						if (t == null) { Debug.LogError("Scene file: unknown script " + script); continue; }
-						made.Add(comp = go.AddComponentRaw(t));
-					}
-					Set(comp, parts[parts.Length - 1], value, objs, asset, made);
+					Component comp = Script(string.Join(".", parts.Take(parts.Length - 1)), objs, asset, made);
+					if (comp != null) Set(comp, parts[parts.Length - 1], value, objs, asset, made);
 				}
 				foreach (Component c in made) Placeholders.Fill(c);
 			}
@@ -68,6 +61,20 @@ namespace UnityEngine
 			if (slash > 0) go.transform.SetParent(Obj(path.Substring(0, slash), objs, asset).transform, false);
 			objs[path] = go;
 			return go;
+		}
+
+		// "path/of/object.Script": that script on that object, added when the file has not given it yet.
+		static Component Script(string pathDotScript, Dictionary<string, GameObject> objs, bool asset, List<Component> made)
+		{
+			int dot = pathDotScript.LastIndexOf('.');
+			GameObject go = Obj(pathDotScript.Substring(0, dot), objs, asset);
+			string script = pathDotScript.Substring(dot + 1);
+			Component comp = go.components.FirstOrDefault(c => c.GetType().Name == script);
+			if (comp != null) return comp;
+			Type t = Player.FindType(script);
+			if (t == null) { Debug.LogError("Scene file: unknown script " + script); return null; }
+			made.Add(comp = go.AddComponentRaw(t));
+			return comp;
 		}
 
 		static void Set(Component comp, string member, string value, Dictionary<string, GameObject> objs, bool asset, List<Component> made)
@@ -100,6 +107,13 @@ namespace UnityEngine
 				var list = (IList)Activator.CreateInstance(type);
 				foreach (object o in items) list.Add(o);
 				return list;
+			}
+			// an event list's entry (NGUI's EventDelegate, made from a script and a method name): "path/of/object.Script.Method"
+			ConstructorInfo call = type.GetConstructor(new[] { typeof(MonoBehaviour), typeof(string) });
+			if (call != null)
+			{
+				int dot = value.LastIndexOf('.');
+				return call.Invoke(new object[] { Script(value.Substring(0, dot), objs, asset, made), value.Substring(dot + 1) });
 			}
 			if (type == typeof(GameObject)) return Obj(value, objs, asset);
 			if (typeof(Component).IsAssignableFrom(type))

@@ -176,7 +176,6 @@ public class Games9Tests
 		PanelBuyIn buyIn = null;
 		Assert.True(Play.Until(() => (buyIn = All().SelectMany(g => g.GetComponents<PanelBuyIn>()).FirstOrDefault()) != null), "the buy-in popup");
 		buyIn.transform.Find("Box/ControlSlider").GetComponent<UISlider>().value = 0f;
-		buyIn.ValueChanged();
 		Assert.Equal("20.000", buyIn.transform.Find("Box/TextInput/Label").GetComponent<UILabel>().text);
 		buyIn.ButtonOkClick();
 		Assert.True(Play.Until(() => Play.Label("Avatar_3/PanelMain/Label Koin") == "20.000"), "my stack on my seat");
@@ -294,7 +293,6 @@ public class Games9Tests
 		PanelKoinSlider slider = null;
 		Assert.True(Play.Until(() => (slider = All().SelectMany(g => g.GetComponents<PanelKoinSlider>()).FirstOrDefault()) != null), "the amount popup");
 		slider.transform.Find("Box/ControlSlider").GetComponent<UISlider>().value = value;
-		slider.ValueChanged();
 		slider.ButtonOkClick();
 		Play.Until(() => slider == null, 2);
 	}
@@ -374,7 +372,6 @@ public class Games9Tests
 		PanelBuyIn buyIn = null;
 		Assert.True(Play.Until(() => (buyIn = All().SelectMany(g => g.GetComponents<PanelBuyIn>()).FirstOrDefault()) != null), "the buy-in popup");
 		buyIn.transform.Find("Box/ControlSlider").GetComponent<UISlider>().value = 0f;
-		buyIn.ValueChanged();
 		buyIn.ButtonOkClick();
 		GameServer.Table table = Play.Server.TablesOf("xito")[0];
 		GameServer.PokerTable xito = ((GameServer.Poker)table.Game).Of(table);

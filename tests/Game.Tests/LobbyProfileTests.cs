@@ -68,9 +68,10 @@ public class LobbyProfileTests
 		Commands.Call("GamesScene.ButtonInfoClick");
 		Commands.Call("PanelMyInfoScript.ChangeAvatar");
 		Assert.Contains("vn.game.gdg2016.UnityPlayerActivity.uploadAvatar(" + name + ")", AndroidJavaObject.Calls);
-		Commands.Call("GamesScene.AndroidReceiveUploadedAvatar {\"status\":1,\"message\":\"Đã_đổi_ảnh\",\"link\":\"anh.png\"}");
-		Assert.True(LobbyTests.Shows("Đã_đổi_ảnh"));
-		Assert.Equal("anh.png", BemContext.GetInstance().mInfo.imageAvatarName);
+		Assert.True(LobbyTests.Shows(AndroidJavaObject.UploadedAvatarMessage), "the device's message");
+		PanelMyInfoScript info = Commands.Find("PanelMyInfo").GetComponent<PanelMyInfoScript>();
+		Assert.True(Play.Until(() => info.goTextuteAvt.GetComponent<UITexture>().mainTexture?.width == 64), "the new picture");
+		Assert.Equal(AndroidJavaObject.UploadedAvatarLink + name + ".png", BemContext.GetInstance().mInfo.imageAvatarName);
 	}
 
 	[Fact]

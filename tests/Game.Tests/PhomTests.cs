@@ -168,7 +168,6 @@ public static class Game4
 		PanelKoinSlider slider = null;
 		Assert.True(Play.Until(() => (slider = Find<PanelKoinSlider>()) != null), "the amount slider");
 		slider.transform.Find("Box/ControlSlider").GetComponent<UISlider>().value = value;
-		slider.ValueChanged();
 		slider.ButtonOkClick();
 	}
 

@@ -144,8 +144,8 @@ public class TablesTests
 	{
 		string name = OpenTables(TienlenDcButton);
 		Commands.Call("TablesScene.ButtonCreateTableClick");
-		Commands.Call("PanelCreateTable.ValueSliderChanged");
-		Commands.Call("PanelCreateTable.ButtonCongClick");
+		string shown = null;
+		Assert.True(Play.Until(() => !string.IsNullOrEmpty(shown = Play.Label("PanelCreateTable/Box/TextBlind/Label"))), "the slider's blind on show");
 		Commands.Call("PanelCreateTable.ButtonCreateClick");
 		Assert.True(AtTable(), "the creator sits at the new table");
 		GameServer.Request create = Play.Server.WaitFor(r => r.Service == 350 && r.Username == name, 5000);
@@ -154,6 +154,7 @@ public class TablesTests
 		{
 			GameServer.Table t = Play.Server.TableOf(Play.Server.SessionOf(name));
 			Assert.Equal(8, t.Id);
+			Assert.Equal(shown, BemUtil.FormatCurrency(t.Blind));
 			Assert.Contains(t, Play.Server.TablesOf("tienlenmndc"));
 		}
 	}
@@ -263,14 +264,20 @@ public class TablesTests
 	[Fact]
 	public void HostMenuSetsTheBlindAndLeavingWhilePlayingAsksFirst()
 	{
-		string name = OpenTables(TienlenButton);
+		string name = OpenTables(TienlenButton, 90000);
 		ClickRow(3);
 		Assert.True(AtTable());
 		Press(7);
 		Commands.Call("PanelHostMenu.ButtonSetBlindClick");
-		Commands.Call("PanelKoinSlider.ValueChanged");
+		Commands.Call("PanelKoinSlider.setCongClick");
+		Commands.Call("PanelKoinSlider.setCongClick");
 		Commands.Call("PanelKoinSlider.ButtonOkClick");
-		Assert.True(Play.Until(() => Play.Label("LabelTableInfo").EndsWith("Cược:10.000")), "the new blind");
+		Assert.True(Play.Until(() => Play.Label("LabelTableInfo").EndsWith("Cược:5.000")), "two blinds up");
+		lock (Play.Server.Sync) Assert.Equal(5000, Play.Server.TableOf(Play.Server.SessionOf(name)).Blind);
+		Assert.True(Play.Until(() => Commands.Find("PanelHostMenu") == null), "the menu closed");
+		Press(7);
+		Commands.Call("PanelHostMenu.OutsideClick");
+		Assert.True(Play.Until(() => Commands.Find("PanelHostMenu") == null), "no menu left behind");
 		Press(1);
 		Assert.True(Play.Until(() => Cards().Count == 13));
 		Commands.Call("GameScriptFactory.ButtonBackClick");
@@ -278,7 +285,7 @@ public class TablesTests
 		Assert.Equal("SceneGame4", Application.loadedLevelName);
 		Commands.Call("GameTienlen.ConfirmBoxClose 1 true");
 		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneTables"), "left after yes");
-		lock (Play.Server.Sync) Assert.Equal(300000 - 13 * 10000, Play.Server.State.Find(name).Balance);
+		lock (Play.Server.Sync) Assert.Equal(90000 - 13 * 5000, Play.Server.State.Find(name).Balance);
 	}
 
 	// A second client at the same table (a bare K2 connection) receives the moves the first one makes.

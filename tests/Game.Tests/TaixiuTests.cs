@@ -33,7 +33,6 @@ public class TaixiuTests
 	{
 		Commands.Call("PanelTaiXiu." + button);
 		Commands.Find("PanelTaixiuBuyIn/Box/ControlSlider").GetComponent<UISlider>().value = share;
-		Commands.Call("PanelTaixiuBuyin.ValueChanged");
 		Commands.Call("PanelTaixiuBuyin.ButtonOkClick");
 		Assert.True(Play.Until(() => GameObject.Find("PanelTaixiuBuyIn") == null), "the popup closes");
 	}

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Android bridge (AndroidJavaObject/Class/Runnable): a device that records each call and answers defaults
-// (its Facebook sign-in answers with the test account of the Prime31 stand-in).
+// (its Facebook sign-in answers with the test account of the Prime31 stand-in; its avatar upload with a blank picture).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +13,16 @@ namespace UnityEngine
 		// Every call made on the Android side, e.g. "new com.x.Activity()", "com.x.Activity.payment(hi)".
 		public static readonly List<string> Calls = new List<string>();
 		public readonly string ClassName;
+		// What the device answers to an avatar upload: its message, and a link to the uploaded (blank 64x64) picture.
+		public const string UploadedAvatarMessage = "Cập nhật ảnh đại diện thành công";
+		public const string UploadedAvatarLink = "https://device.invalid/avatar/";
+		static readonly byte[] BlankPicture = Convert.FromBase64String(
+			"iVBORw0KGgoAAAANSUhEUgAAAEAAAABACAYAAACqaXHeAAAAJ0lEQVR42u3BAQ0AAADCoPdPbQ43oAAAAAAAAAAAAAAAAAAAAIB3A0BAAAGveg7oAAAAAElFTkSuQmCC");
+
+		static AndroidJavaObject()
+		{
+			lock (WWW.Handlers) WWW.Handlers.Add(url => url.StartsWith(UploadedAvatarLink) ? BlankPicture : null);
+		}
 
 		public AndroidJavaObject(string className, params object[] args)
 		{
@@ -36,6 +46,12 @@ namespace UnityEngine
 			{
 				GameObject root = GameObject.Find("UI Root");
 				if (root != null) root.SendMessage("AndroidLoggedFacebook", Prime31.WinPhoneSocialNetworking.FacebookAccess.TestUserId + "@@@" + Prime31.WinPhoneSocialNetworking.FacebookAccess.TestAccessToken);
+			}
+			// The activity's avatar upload (the user picks a picture, it is uploaded) answers the scene with {status, message, link}.
+			if (methodName == "uploadAvatar")
+			{
+				GameObject root = GameObject.Find("UI Root");
+				if (root != null) root.SendMessage("AndroidReceiveUploadedAvatar", "{\"status\":1,\"message\":\"" + UploadedAvatarMessage + "\",\"link\":\"" + UploadedAvatarLink + args[0] + ".png\"}");
 			}
 		}
 
