@@ -90,6 +90,7 @@ public class WheelGameScene:BaseScene {
 		               "-Tiền thưởng vòng quay: "+BemUtil.FormatCurrency(moneyAddedByQuay)+"\n"+
 		               "-Tiền thưởng số lượng bạn: "+BemUtil.FormatCurrency(moneyAddedByFriend)+"\n"+
 		               "-Tiền thưởng đăng nhập hàng ngày: "+BemUtil.FormatCurrency(moneyAddedByLogn));
+		BemContext.GetInstance().mInfo.balance += moneyAdded;
 	}
 
 	public void ShowMessageQuayXong()
@@ -107,5 +108,6 @@ public class WheelGameScene:BaseScene {
 		                                            "-Tiền thưởng vòng quay: "+BemUtil.FormatCurrency(moneyAddedByQuay)+"\n"+
 		                                            "-Tiền thưởng số lượng bạn: "+BemUtil.FormatCurrency(moneyAddedByFriend)+"\n"+
 		                                            "-Tiền thưởng đăng nhập hàng ngày: "+BemUtil.FormatCurrency(moneyAddedByLogn));
+		BemContext.GetInstance().mInfo.balance += moneyAdded;
 	}
 }

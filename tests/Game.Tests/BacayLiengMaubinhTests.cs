@@ -183,6 +183,18 @@ public class BacayLiengMaubinhTests
 		Assert.Equal(BemUtil.FormatCurrencyAndRoundUp(300000 + Delta(me)), Play.Label("Avatar6h/Label Koin"));
 	}
 
+	// SceneCards (opened with the host's "load"): the deck at 12h, 3h and 9h; its button turns up chi 1 of each.
+	[Fact]
+	public void SceneCardsShowsTheDeck()
+	{
+		Play.StartGame();
+		Commands.Run("load SceneCards");
+		Func<IEnumerable<UISprite>> deck = () => Game4.All().Where(g => g.GetComponents<CardScript>().Length > 0 && g.transform.parent.name == "PanelMbDeck").Select(g => g.GetComponent<UISprite>());
+		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneCards" && deck().Count() == 39), "the deck");
+		Commands.Call("CardsScene.ButtonConnect");
+		Assert.True(Play.Until(() => deck().Count(c => c.spriteName != "card_back") == 15), "chi 1 turned up at 12h, 3h and 9h");
+	}
+
 	// The names of chi 1, 2, 3 of an arrangement (chi 1 first) as the client's own checks give them.
 	static List<string> Names(List<int> cards)
 	{

@@ -21,27 +21,16 @@ public class Games9Tests
 		return path;
 	}
 
-	// A new Xu account, logged in, joined to table 1 of the game behind a lobby button; returns the username.
-	static string JoinTable(int gameButton, string scene, long balance = 1000000, int tableNumber = 1)
+	// A new account (Xu, or Vàng when vip > 0), logged in, joined to table 1 of the game behind a lobby button; returns the username.
+	static string JoinTable(int gameButton, string scene, long balance = 1000000, int tableNumber = 1, long vip = 0)
 	{
 		string name = "g9" + Guid.NewGuid().ToString("N").Substring(0, 8);
-		lock (Play.Server.Sync) Play.Server.State.NewAccount(name, "123456").Balance = balance;
+		lock (Play.Server.Sync) { GameServer.Account a = Play.Server.State.NewAccount(name, "123456"); a.Balance = balance; a.BalanceVip = vip; }
 		Play.StartGame();
 		Play.Login(name, "123456");
 		GameObject button = null;
-		if (gameButton == Lieng9Button)
-		{
-			// the lobby shows no Lieng 9 button: the lobby's game tap with that button's id
-			Assert.True(Play.Until(() => Commands.Find("UI Root").GetComponents<GamesScene>().Length > 0));
-			button = new GameObject("ButtonGame");
-			button.AddComponent<ButtonBaseScript>().buttonId = gameButton;
-			Commands.Find("UI Root").GetComponent<GamesScene>().ButtonGameClick(button);
-		}
-		else
-		{
-			Assert.True(Play.Until(() => (button = All().FirstOrDefault(g => g.GetComponents<ButtonBaseScript>().Any(b => b.buttonId == gameButton))) != null), "the lobby button");
-			UICamera.Notify(button, "OnClick", null);
-		}
+		Assert.True(Play.Until(() => (button = All().FirstOrDefault(g => g.GetComponents<ButtonBaseScript>().Any(b => b.buttonId == gameButton))) != null), "the lobby button");
+		UICamera.Notify(button, "OnClick", null);
 		GameObject row = null;
 		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneTables" && (row = All().FirstOrDefault(g => g.name == "CellGambTable" && g.transform.Find("LabelTableId").GetComponent<UILabel>().text == tableNumber.ToString())) != null), "the table list");
 		UICamera.Notify(row, "OnClick", null);
@@ -101,13 +90,6 @@ public class Games9Tests
 		long expected = 1000000 + (odd ? 10000 : -10000);
 		Assert.Equal(expected, Balance(me));
 		Assert.True(Play.Until(() => Play.Label("BoardMyKoin/Label") == BemUtil.FormatCurrency(expected), 5), "the balance after the result");
-		// the help pages (4 for xoc dia)
-		Commands.Find("UI Root").GetComponent<GameXocdia>().ButtonHelpClick(null);
-		PanelGameHelpHistoryXocdia help = null;
-		Assert.True(Play.Until(() => (help = All().SelectMany(g => g.GetComponents<PanelGameHelpHistoryXocdia>()).FirstOrDefault()) != null && help.bgr.GetComponent<UISprite>().spriteName == "xd_help_1"), "the xoc dia help");
-		help.NextHistory();
-		Assert.Equal("xd_help_2", help.bgr.GetComponent<UISprite>().spriteName);
-		help.CloseMessageBox();
 		// becoming the bank
 		Commands.Call("GameXocdia.ButtonLamCaiClick");
 		GameServer.Table table = Play.Server.TablesOf("xocdia")[0];
@@ -119,6 +101,20 @@ public class Games9Tests
 		UICamera.Notify(sell, "OnClick", null);
 		Assert.NotNull(Play.Server.WaitFor(r => r.Service == 206 && r.Username == me, 5000));
 		Assert.True(Play.Until(() => Play.Label("BetChan/SumMoney") == "0", 5), "the even door sold");
+	}
+
+	[Fact]
+	public void XocdiaHelpPagesTurnInTheVangRoom()
+	{
+		JoinTable(XocdiaButton, "SceneGameXocdia", vip: 100000);
+		Assert.Equal("vipxocdia", BemContext.GetInstance().mInfo.currentGameCode);
+		Commands.Call("GameScriptFactory.ButtonGuideClick");
+		PanelGameHelpHistoryXocdia help = null;
+		Assert.True(Play.Until(() => (help = All().SelectMany(g => g.GetComponents<PanelGameHelpHistoryXocdia>()).FirstOrDefault()) != null && help.bgr.GetComponent<UISprite>().spriteName == "xd_help_1"), "the xoc dia help");
+		Commands.Call("PanelGameHelpHistoryXocdia.NextHistory");
+		Assert.Equal("xd_help_2", help.bgr.GetComponent<UISprite>().spriteName);
+		Commands.Call("PanelGameHelpHistoryXocdia.PreviewHistory");
+		Assert.Equal("xd_help_1", help.bgr.GetComponent<UISprite>().spriteName);
 	}
 
 	[Fact]
@@ -314,13 +310,18 @@ public class Games9Tests
 		UICamera.Notify(PlayButton(6), "OnClick", null);
 		Slide(0.5f);
 		Assert.True(Play.Until(() => Play.Server.Received.Any(r => r.Username == me && r.Service == 70)), "my bet");
-		// a side bet of 1.000 offered to the other player, who accepts
-		BoxPrivateBet box = All().SelectMany(g => g.GetComponents<BoxPrivateBet>()).First(b => b.ButtonBet.activeSelf);
-		box.ButtonBetClick();
-		Slide(0f);
-		Assert.True(Play.Until(() => box.confirmed && box.LabelMoney.text == "1.000", 5), "the side bet accepted");
+		// the other player offers me a side bet of 1.000; I accept with the confirm button of its box
 		string other;
-		lock (Play.Server.Sync) other = table.Seats.First(x => x.Position != table.SeatOf(me).Position && x.Username != chuong.Bank(table)).Username;
+		lock (Play.Server.Sync)
+		{
+			GameServer.Seat o = table.Seats.First(x => x.Username != me && x.Username != chuong.Bank(table));
+			other = o.Username;
+			chuong.Offer(table, o, table.SeatOf(me).Position, 1000);
+		}
+		BoxPrivateBet box = null;
+		Assert.True(Play.Until(() => (box = All().SelectMany(g => g.GetComponents<BoxPrivateBet>()).FirstOrDefault(b => b.ButtonConfirm.activeInHierarchy)) != null, 5), "the offer");
+		Commands.Click(PathOf(box.ButtonConfirm));
+		Assert.True(Play.Until(() => box.confirmed && box.LabelMoney.text == "1.000", 5), "the side bet agreed");
 		// the cards, all turned up, and the result against the bank
 		Assert.True(Play.Until(() => PlayButton(7) != null, 10), "the deal");
 		GameServer.ChuongRound round = (GameServer.ChuongRound)table.Round;

@@ -110,6 +110,11 @@ public class TaixiuTests
 		Assert.True(Sent(name, 1, 1000));
 		Bet("Xiu", "X1");
 		Assert.True(Sent(name, 0, 1000));
+		// a tap on the lid asks for the room again (322, answered with 248): the panel keeps my bets and the round goes on
+		Assert.True(Play.Until(() => Commands.Find("Taixiu/Bat") != null, 15f), "the lid");
+		Commands.Click("Taixiu/Bat");
+		Assert.True(Play.Until(() => Play.Server.Received.Count(r => r.Service == 322 && r.Username == name) == 2, 5f), "the room asked again");
+		Assert.True(Shows("GameTaiXiu/Box/LabelMyMoneyTai", "1.000") && Shows("GameTaiXiu/Box/LabelMyMoney", "Xu: 8.000"), "my bets kept");
 		Assert.True(Play.Until(() => Commands.Find("BoxResult/Tx3") != null, 15f), "the dice show");
 		int sum = new[] { "Tx1", "Tx2", "Tx3" }.Sum(d => int.Parse(Commands.Find("BoxResult/" + d).GetComponent<UISprite>().spriteName.Substring("taixiu_".Length)));
 		Assert.InRange(sum, 3, 18);

@@ -31,20 +31,28 @@ public class WheelTests
 		lock (Play.Server.Sync)
 		{
 			a = Play.Server.State.NewAccount(name, "123456");
-			a.WheelSpins = 1;
+			a.WheelSpins = 2;
 		}
 		Play.StartGame();
 		Play.Login(name, "123456");
-		Assert.True(Play.Until(() => BemContext.GetInstance().mQuayInfo.mQuayTotal == 1), "the wheel info after login");
+		Assert.True(Play.Until(() => BemContext.GetInstance().mQuayInfo.mQuayTotal == 2), "the wheel info after login");
 		Application.LoadLevel("SceneWheelGame");
 		Assert.True(Play.Until(() => Play.Label("AnchorRight/BtnDay0/Label") == "Ngày 1/1000"), "the wheel scene");
 		Assert.Equal("X1", Play.Label("OutsideWheel/Sprite_0/LabelX"));
+		// each spin's message shows the balance the server holds
 		Commands.Call("WheelGameScene.BtnQuayClick");
+		Assert.True(Play.Until(() => Play.Label("PanelMessageBox/Box/LabelContent") != null, 20f), "the wheel stops, a spin left");
+		long first;
+		lock (Play.Server.Sync) first = a.Balance;
+		Assert.Contains("tài khoản hiện tại của bạn là:" + BemUtil.FormatCurrency(first), Play.Label("PanelMessageBox/Box/LabelContent"));
+		Commands.Call("MsgBoxScript.ButtonCloseClick");
+		// the next spin once the outer wheel has stopped too
+		Assert.True(Play.Until(() => { Commands.Call("WheelGameScene.BtnQuayClick"); return Play.Server.Received.Count(r => r.Service == 3512 && r.Username == name) == 2; }, 20f), "the second spin");
 		Assert.True(Play.Until(() => Play.Label("PanelQuayXong/Box/LabelMessage") != null, 20f), "the wheel stops on the last spin");
 		long added;
-		lock (Play.Server.Sync) added = a.Balance - GameServer.Settings.StartBalance;
+		lock (Play.Server.Sync) added = a.Balance - first;
 		Assert.True(added > 0);
-		Assert.Contains("cộng " + BemUtil.FormatCurrency(added) + " vào tài khoản", Play.Label("PanelQuayXong/Box/LabelMessage"));
+		Assert.Contains("cộng " + BemUtil.FormatCurrency(added) + " vào tài khoản, tài khoản hiện tại của bạn là:" + BemUtil.FormatCurrency(a.Balance), Play.Label("PanelQuayXong/Box/LabelMessage"));
 		Commands.Call("WheelGameScene.BtnGoTpGame");
 		Assert.True(Play.Until(() => Play.Label("Button Xu/Label") == BemUtil.FormatCurrencyAndRoundUp(a.Balance)), "the new balance in the lobby");
 	}

@@ -241,6 +241,11 @@ public class GamesScene : BaseScene {
 			GameInfo lieng = new GameInfo("lieng","game_lieng",BUTTON_GAME_LIENG);
 			lstGame.Add(lieng);
 		}
+		//lieng 9
+		if(!DisableGame("lieng9p")){
+			GameInfo lieng9 = new GameInfo("lieng9p","game_lieng9p",BUTTON_GAME_LIENG_9P);
+			lstGame.Add(lieng9);
+		}
 		//xoc dia
 		if(!DisableGame("xocdia")){
 			GameInfo xocdia = new GameInfo("xocdia","game_xocdia",BUTTON_GAME_XOCDIA);

@@ -61,6 +61,7 @@ public class BatTaixiuView : MonoBehaviour {
 	
 	
 	public void OnClickCard(GameObject go){
+		BemContext.GetInstance().session.TaixiuJoin();
 	}
 
 	public void OnDragCard(GameObject go, Vector2 delta){

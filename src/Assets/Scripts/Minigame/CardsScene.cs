@@ -6,6 +6,11 @@ public class CardsScene : MonoBehaviour {
     // Use this for initialization
     public void Start () {
         this.TestCard();
+        MaubinhDeck _maubinhDeck = GameObject.Find("PanelMbDeck").GetComponent<MaubinhDeck>();
+        _maubinhDeck.GetAvatarScreenPos = _maubinhDeck.TestGetAvtPos;
+        _maubinhDeck.InitCardView(3);
+        _maubinhDeck.InitCardView(0);
+        _maubinhDeck.InitCardView(9);
     }
     
     public void ButtonConnect() {

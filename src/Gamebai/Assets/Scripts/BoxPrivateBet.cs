@@ -16,6 +16,12 @@ public class BoxPrivateBet : MonoBehaviour
 	ButtonPBetClickDelegate mBetCallback;
 	ButtonPConfirmClickDelegate mConfirmCallback;
 
+	void Start()
+	{
+		UIEventListener.Get(ButtonBet).onClick = go => ButtonBetClick();
+		UIEventListener.Get(ButtonConfirm).onClick = go => ButtonConfirmClick();
+	}
+
 	public void SetPBetCallback(ButtonPBetClickDelegate callback)
 	{
 		mBetCallback = callback;

@@ -73,7 +73,7 @@ public class PanelGameHelpHistoryXocdia : MonoBehaviour
 		} else if (indexHistory == 3) {
 			
 		}
-		} else if (BemContext.GetInstance ().mInfo.currentGameCode.Equals ("xocdia")) {
+		} else if (BemContext.GetInstance ().mInfo.currentGameCode.Contains ("xocdia")) {
 			if (indexHistory < 4) {
 				indexHistory++;
 			}
@@ -113,7 +113,7 @@ public class PanelGameHelpHistoryXocdia : MonoBehaviour
 		    	next.GetComponent<UISprite> ().spriteName = nextSprite_hover;
 				indexHistory--;
 			}
-   		} else if (BemContext.GetInstance ().mInfo.currentGameCode.Equals ("xocdia")) {
+   		} else if (BemContext.GetInstance ().mInfo.currentGameCode.Contains ("xocdia")) {
 			if (indexHistory > 1) {
 				indexHistory--;
 			}

@@ -198,6 +198,7 @@ public class TaixiuView : MonoBehaviour {
 	}
 	
 	public void OnClickCard(GameObject go) {
+		BemContext.GetInstance().session.TaixiuJoin ();
 	}
 	
     public void OnDragCard(GameObject go, Vector2 delta)
