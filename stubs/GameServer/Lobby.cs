@@ -88,14 +88,14 @@ namespace GameServer
 			}
 		}
 
-		// The end of a player's round (called by the game files): keeps the per-game record that User.exp and the
+		// The end of a player's round (RecordResult): keeps the per-game record that User.exp and the
 		// top lists show. A win the ticker names (tickerType: Phỏm Ù 3-7, Tiến lên 3 bích 8/9) goes to the ticker
 		// and the marquee; any other win of at least LobbySettings.BigWin to the marquee.
 		public void RecordMatch(string username, string gameCode, bool win, long amount, int tickerType = -1)
 		{
 			Account a = State.Find(username);
 			if (a == null) return;
-			string title = BemUtil.GetGameTitleFromCode(gameCode);
+			string title = BemUtil.GetShortGameTitleFromCode(gameCode);   // one record per game, whatever the room (the tops ask by game)
 			ExperienceInfo e = a.Records.Find(x => x.gameTitle == title);
 			if (e == null)
 			{
@@ -109,6 +109,13 @@ namespace GameServer
 			string text = "Chúc mừng " + a.ScreenName + " vừa thắng " + BemUtil.FormatCurrency(amount) + (gameCode.StartsWith("vip") ? " Chip" : " Xu") + " trong bàn " + title + "!";
 			if (tickerType >= 0) AnnounceTicker(a.ScreenName, tickerType, amount, text);
 			else foreach (Session o in sessions.ToArray()) if (o.Account != null) Marquee(o, text);
+		}
+
+		// A player's result of a round at a table (EndRound, and the poker and xi to hands, which end without it): a win
+		// or a loss by the money won; an even result (a bowl-game seat that placed no bet) is no match.
+		public void RecordResult(Table t, string username, long money, int tickerType = -1)
+		{
+			if (money != 0) RecordMatch(username, t.GameCode, money > 0, money, tickerType);
 		}
 
 		// Counts other areas may fill for the lobby badges (20006 I[2], I[3]).

@@ -71,7 +71,7 @@ namespace GameServer
 				do name = "khach" + (++quickCount); while (State.Find(name) != null);
 				a = State.NewAccount(name, null);
 				a.DeviceId = deviceId;
-				a.ScreenName = "Khách " + quickCount;
+				a.ScreenName = "Khách" + quickCount;
 			}
 			LogIn(s, a);
 		}

@@ -4,7 +4,8 @@
 // A phỏm is three or four cards of one rank, or three or more cards of one suit in a row (A only low).
 // Deal: the first player (last round's winner, else the lowest card) gets 10 cards, the others 9; turns go through
 // seats 0, 9, 6, 3. On a turn a player draws from the deck (55) or eats the last card dropped (56, two hand cards that
-// make a phỏm with it, each eaten card in a different phỏm), then drops one card (57; an eaten card cannot be dropped).
+// make a phỏm with it, each eaten card in a different phỏm), then drops one card (57; an eaten card cannot be dropped,
+// nor a card without which an eaten card is left out of every phỏm).
 // The dropper of an eaten card pays the eater 1 blind, 4 blinds for the fourth (last) drop.
 // After a player's fourth drop the server asks for the hạ (59): the phỏm laid down (58) must hold every eaten card;
 // then, if a card of the hand fits a phỏm already laid down by another player, it asks for the gửi (64 -> 61).
@@ -244,6 +245,7 @@ namespace GameServer
 			List<int> hand = r.Hands[user];
 			if (!hand.Contains(card)) throw new RefusedException("Bạn không có quân bài này");
 			if (r.Eaten[user].Contains(card)) throw new RefusedException("Không được đánh quân đã ăn");
+			if (BestPhoms(hand.Where(c => c != card).ToList(), r.Eaten[user]) == null) throw new RefusedException("Không được đánh quân nằm trong phỏm của quân đã ăn");
 			hand.Remove(card);
 			r.Drops[user].Add(card);
 			r.DropCount[user]++;
@@ -469,6 +471,9 @@ namespace GameServer
 			v.lstStringValue.Add(r.LastDrop.ToString());
 			Server.Send(s, 222, v);
 		}
+
+		// An Ù (bigWinner bit 2) is a ticker line: 6 in Xu, 7 in Vàng.
+		public override int TickerType(Table t, GambPlayerResult r) { return (r.bigWinner & 2) != 0 ? (t.Vip ? 7 : 6) : -1; }
 
 		public override void FillPlayer(Table t, Seat s, GambPlayer p)
 		{

@@ -409,6 +409,7 @@ namespace GameServer
 			foreach (string x in h.Players)
 			{
 				pt.Stack[x] += won[x];
+				Server.RecordResult(t, x, won[x] - h.Total[x]);
 				Seat s = SeatOf(t, x);
 				r.aUserMoney.AddRange(new[] { (long)s.Position, t.Funds(s.Account), pt.Stack[x], won[x] > 0 ? 1 : 0, won[x] - h.Total[x] > 0 ? won[x] - h.Total[x] : 0 });
 			}
@@ -659,6 +660,7 @@ namespace GameServer
 			{
 				long won = winners.Contains(x) ? pot / winners.Count + (x == winners[0] ? pot % winners.Count : 0) : 0;
 				pt.Stack[x] += won;
+				Server.RecordResult(t, x, won - h.Total[x]);
 				Seat s = SeatOf(t, x);
 				res.lstResult.Add(new GambPlayerResult { username = x, balance = pt.Stack[x], money = won - h.Total[x], lstCardId = new List<int>(h.Hole[x]), tlThoi = s.Position, position = t.Funds(s.Account) });
 			}

@@ -31,8 +31,8 @@ namespace GameServer
 		// The xu dealers the operator keeps (accounts made on first use).
 		static readonly string[][] merchants =
 		{
-			new[] { "daily1", "Đại lý Một", "1 Phố Huế, Hà Nội", "0911000001", "https://www.facebook.com/daily1", "daily1@example.com" },
-			new[] { "daily2", "Đại lý Hai", "2 Lê Lợi, TP HCM", "0911000002", "https://www.facebook.com/daily2", "daily2@example.com" },
+			new[] { "daily1", "ĐạiLýMột", "1 Phố Huế, Hà Nội", "0911000001", "https://www.facebook.com/daily1", "daily1@example.com" },
+			new[] { "daily2", "ĐạiLýHai", "2 Lê Lợi, TP HCM", "0911000002", "https://www.facebook.com/daily2", "daily2@example.com" },
 		};
 
 		void EnsureMerchants()

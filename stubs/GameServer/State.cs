@@ -32,7 +32,7 @@ namespace GameServer
 		public string Username;
 		public string Password;       // plain; null for quick/Facebook accounts
 		public string PasswordHash;   // after service 33: EncryptNew(new password, Server.LoginSeed)
-		public string ScreenName;
+		public string ScreenName;     // display name, without spaces (SceneTranferXu refuses a receiver name with one)
 		public long Balance;      // Xu (koin)
 		public long BalanceVip;   // Vàng / chip
 		public int Gender;        // 0 not set, 1 male, 2 female
@@ -61,8 +61,8 @@ namespace GameServer
 
 		public State()
 		{
-			Add(new Account { Username = "demo1", Password = "123456", ScreenName = "Demo 1", Gender = 1, Balance = 500000, BalanceVip = 10000, Level = 3, Vip = 1 });
-			Add(new Account { Username = "demo2", Password = "123456", ScreenName = "Demo 2", Gender = 2, Balance = 500000, BalanceVip = 10000, Level = 2 });
+			Add(new Account { Username = "demo1", Password = "123456", ScreenName = "Demo1", Gender = 1, Balance = 500000, BalanceVip = 10000, Level = 3, Vip = 1 });
+			Add(new Account { Username = "demo2", Password = "123456", ScreenName = "Demo2", Gender = 2, Balance = 500000, BalanceVip = 10000, Level = 2 });
 		}
 
 		public Account Add(Account a)

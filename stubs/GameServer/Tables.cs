@@ -91,6 +91,7 @@ namespace GameServer
 		public virtual void FillPlayer(Table t, Seat s, GambPlayer p) { }
 		public virtual void FillJoin(Table t, JoinTableResponse r) { r.maxTo = t.Blind * 10; }
 		public virtual void FillLeave(Table t, Seat seat, bool kicked, CommonVectorValue v) { }   // the leave message (52) as the game's client reads it
+		public virtual int TickerType(Table t, GambPlayerResult r) { return -1; }   // a win the lobby ticker names (RecordMatch), or -1
 	}
 
 	// The round of a game played in turns: whose turn it is, and whether the cards on the table were just cleared.
@@ -165,7 +166,7 @@ namespace GameServer
 		Seat SeatBot(Table t)
 		{
 			string name = TableSettings.BotNames[botCount % TableSettings.BotNames.Length];
-			Account a = State.Add(new Account { Username = "bot" + (++botCount), ScreenName = "Bot " + name, Balance = TableSettings.BotBalance, BalanceVip = TableSettings.BotBalance, Gender = 1 + botCount % 2 });
+			Account a = State.Add(new Account { Username = "bot" + (++botCount), ScreenName = "Bot" + name, Balance = TableSettings.BotBalance, BalanceVip = TableSettings.BotBalance, Gender = 1 + botCount % 2 });
 			return Sit(t, a, true);
 		}
 
@@ -231,7 +232,8 @@ namespace GameServer
 		}
 
 		// 51: {str [password], int [tableId]} or {int [roomId, tableId]} -> JoinTableResponse to the joiner
-		// (event 7), and the joiner alone to those seated (event 7); refused with a toast.
+		// (event 7), and the joiner alone to those seated (event 7); refused with a toast, or for want of money with
+		// "not enough money" (63999).
 		[Service(51)]
 		void JoinTable(Session s, CommonVectorValue req)
 		{
@@ -251,7 +253,7 @@ namespace GameServer
 		{
 			if (t.SeatOf(s.Account.Username) != null) { Send(s, 51, JoinReply(t, t.SeatOf(s.Account.Username), t.Seats)); return; }
 			if (t.Seats.Count >= t.MaxPlayer) throw new RefusedException("Bàn đã đủ người chơi");
-			if (t.Funds(s.Account) < t.Blind) throw new RefusedException("Bạn không đủ tiền để vào bàn này");
+			if (t.Funds(s.Account) < t.Blind) { NotEnoughMoney(s, t.Vip ? 1 : 0, "Bạn không đủ " + (t.Vip ? "Vàng" : "Xu") + " để vào bàn này"); return; }
 			if (s.Table != null) LeaveTable(s);
 			Seat me = Sit(t, s.Account, false);
 			s.Table = t;
@@ -289,7 +291,8 @@ namespace GameServer
 			return code.StartsWith("vip") ? s.Account.BalanceVip : s.Account.Balance;
 		}
 
-		// 351: game code -> 68 CommonInt table id (event 138) of an open table the player can afford, made if none.
+		// 351: game code -> 68 CommonInt table id (event 138) of an open table the player can afford, made if none;
+		// "not enough money" (63999) when no blind is affordable.
 		[Service(351)]
 		void QuickJoin(Session s, CommonString req)
 		{
@@ -301,7 +304,8 @@ namespace GameServer
 			if (t == null)
 			{
 				long blind = TablesOf(s.Room).Select(x => x.Blind).Where(b => b <= funds).DefaultIfEmpty(0).Min();
-				if (blind == 0) { Toast(s, "Bạn không đủ tiền để chơi"); return; }
+				bool vip = s.Room.StartsWith("vip");
+				if (blind == 0) { NotEnoughMoney(s, vip ? 1 : 0, "Bạn không đủ " + (vip ? "Vàng" : "Xu") + " để chơi"); return; }
 				t = NewTable(s.Room, blind, 0, "", false);
 			}
 			Send(s, 68, new CommonInt { value = t.Id });
@@ -386,8 +390,10 @@ namespace GameServer
 		}
 
 		// Ends a round: result 62 to those seated (event 14); players are no longer in the round, humans not ready.
+		// Each player's result goes to the records (RecordResult).
 		public void EndRound(Table t, GambResultResponse result)
 		{
+			foreach (GambPlayerResult x in result.lstResult) RecordResult(t, x.username, x.money, t.Game.TickerType(t, x));
 			t.Playing = false;
 			t.Round = null;
 			foreach (Seat x in t.Seats)

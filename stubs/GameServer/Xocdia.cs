@@ -153,6 +153,8 @@ namespace GameServer
 			if (b.Bets.Count > 0) b.LastBets = b.Bets;
 			b.Bets = new Dictionary<string, long[]>();
 			Server.EndRound(t, result);
+			// the banker's client takes its own new balance from the balance push (25, event 32), not from the result
+			if (banker != null) Server.Push(banker.Username, 25, new CommonVectorValue { lstIntValue = new List<long> { banker.Account.Balance, banker.Account.BalanceVip } });
 			Server.Broadcast(t, 209, HistoryMessage(b));
 			Server.After(BowlSettings.ResultSeconds * 1000, () => StartRound(t, id));
 		}

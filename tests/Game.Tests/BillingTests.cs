@@ -102,10 +102,14 @@ public class BillingTests
 	{
 		string me = TopsTests.NewPlayer(100);
 		Assert.True(Play.Until(() => BemContext.GetInstance().mTopUpType == 1), "top-up type (3005 -> 149)");
-		lock (Play.Server.Sync) Play.Server.NotEnoughMoney(Play.Server.SessionOf(me), 0, "Bạn không đủ Xu để vào bàn");
-		Assert.True(TopsTests.Shows("Bạn không đủ Xu để vào bàn"));
+		// a Tien len table whose blind the player cannot afford
+		UICamera.Notify(Game4.All().First(g => g.GetComponents<ButtonBaseScript>().Any(b => b.buttonId == 2)), "OnClick", null);
+		GameObject row = null;
+		Assert.True(Play.Until(() => (row = Game4.All().FirstOrDefault(g => g.name == "CellGambTable")) != null), "the table list");
+		UICamera.Notify(row, "OnClick", null);
+		Assert.True(TopsTests.Shows("Bạn không đủ Xu để vào bàn này"));
 		Assert.True(Commands.Find("PanelNotEnoughMoney/Box/Girl3").activeSelf, "the Xu picture");
-		Commands.Call("GamesScene.ShowTopup");
+		Commands.Call("TablesScene.ShowTopup");
 		Assert.True(Play.Until(() => Play.Label("PanelTopup/GroupGold/LabelCurrentCard") == "Viettel"), "its top-up button opens the top-up");
 	}
 }

@@ -113,12 +113,26 @@ public class Games9Tests
 		GameServer.Table table = Play.Server.TablesOf("xocdia")[0];
 		Assert.True(Play.Until(() => { lock (Play.Server.Sync) return ((GameServer.Xocdia)table.Game).Of(table).Banker == me; }, 5), "the bank");
 		Assert.True(Play.Until(() => Play.Label("Avatar0/Label Name") == me && Commands.Find("GamePlay/NhaCai") == null), "my avatar as the bank");
-		// the next round, betting closed: the bank sells the even door (its bets go back)
+		// the next round: the bot bets 100.000 on odd against my bank
+		GameServer.Xocdia game = (GameServer.Xocdia)table.Game;
+		Assert.True(Play.Until(() =>
+		{
+			lock (Play.Server.Sync)
+			{
+				if (!game.Of(table).Betting || game.Of(table).RoundBanker != me) return false;
+				game.Bet(table, table.Seats.First(x => x.Bot), 1, 100000);
+				return true;
+			}
+		}, 20), "a round I bank");
+		long bank = Balance(me);
+		// betting closed: the bank sells the even door (its bets go back)
 		GameObject sell = null;
 		Assert.True(Play.Until(() => (sell = PlayButton(11)) != null, 20), "the bank's choices");
 		UICamera.Notify(sell, "OnClick", null);
 		Assert.NotNull(Play.Server.WaitFor(r => r.Service == 206 && r.Username == me, 5000));
 		Assert.True(Play.Until(() => Play.Label("BetChan/SumMoney") == "0", 5), "the even door sold");
+		// the result: the bank's own balance as it is now
+		Assert.True(Play.Until(() => Balance(me) != bank && Play.Label("BoardMyKoin/Label") == BemUtil.FormatCurrency(Balance(me)), 15), "the bank's new balance");
 	}
 
 	[Fact]

@@ -21,16 +21,22 @@ public class LobbyProfileTests
 		Assert.True(LobbyTests.Shows("Cấp độ tiếp theo: Vip 1"));
 	}
 
+	// A round of Ba cay played as the host at a 100.000 table: the big win goes to the marquee, the round to the profile.
 	[Fact]
 	public void OwnProfileSceneShowsAchievements()
 	{
-		string name = LobbyTests.NewPlayer();
-		lock (Play.Server.Sync) Play.Server.RecordMatch(name, "phom", true, 1000);
+		GameServer.Table table;
+		lock (Play.Server.Sync) table = Play.Server.TablesOf("bacay").First(t => t.Blind == 100000 && !t.Playing && t.Seats.All(x => x.Bot));
+		string name = Game4.Sit(Game4.BacayButton, true, table);
+		Assert.True(Game4.ClickAction("Bắt đầu"));
+		Assert.True(Play.Until(() => Game4.ClickAction("Lật tất")), "dealt");
+		Assert.True(Play.Until(() => Game4.Action("Ván mới") != null, 20), "the result");
+		Assert.True(LobbyTests.Shows("Xu trong bàn Ba cây!"), "a win of 100.000 or more in the marquee");
 		Commands.Run("load ScenePlayerInfo");
 		Assert.True(LobbyTests.Shows("Id: " + name));
 		Assert.True(Play.Until(() => Commands.Find("CellPlayerGameInfo/LabelGame") != null));
-		Assert.Equal("Phỏm", Play.Label("CellPlayerGameInfo/LabelGame"));
-		Assert.Equal("1", Play.Label("CellPlayerGameInfo/LabelWin"));
+		Assert.Equal("Ba cây", Play.Label("CellPlayerGameInfo/LabelGame"));
+		Assert.Equal(1, int.Parse(Play.Label("CellPlayerGameInfo/LabelWin")) + int.Parse(Play.Label("CellPlayerGameInfo/LabelLose")));
 	}
 
 	[Fact]
@@ -94,7 +100,7 @@ public class LobbyProfileTests
 		Commands.Call("GamesScene.ShowPopupInfo PanelPlayerInfo");
 		PanelPlayerInfo card = Commands.Find("PanelPlayerInfo").GetComponent<PanelPlayerInfo>();
 		lock (Play.Server.Sync) card.SetPlayerInfo(Play.Server.UserInfo(Play.Server.State.Find("demo2")), null);
-		Assert.True(LobbyTests.Shows("Demo 2"));
+		Assert.True(LobbyTests.Shows("Demo2"));
 		Commands.Call("PanelPlayerInfo.ButtonAction_2_Click");
 		Assert.True(LobbyTests.Shows("Lên VIP để sử dụng bạn nhé!"));
 		Commands.Call("PanelPlayerInfo.ButtonAction_1_Click");
@@ -103,6 +109,6 @@ public class LobbyProfileTests
 		Commands.Call("GamesScene.ShowPopupInfo PanelPlayerInfo");
 		lock (Play.Server.Sync) Commands.Find("PanelPlayerInfo").GetComponent<PanelPlayerInfo>().SetPlayerInfo(Play.Server.UserInfo(Play.Server.State.Find("demo2")), null);
 		Commands.Call("PanelPlayerInfo.ButtonMakeFriendClick");
-		Assert.True(LobbyTests.Shows("Đã gửi lời mời kết bạn tới Demo 2"));
+		Assert.True(LobbyTests.Shows("Đã gửi lời mời kết bạn tới Demo2"));
 	}
 }

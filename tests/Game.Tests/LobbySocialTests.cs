@@ -121,6 +121,22 @@ public class LobbySocialTests
 		Assert.Equal(200000, Account(a).Balance);
 	}
 
+	// The search writes the player's display name into both receiver fields; the transfer goes to that name.
+	[Fact]
+	public void XuTransferToASearchedPlayer()
+	{
+		LoginAs(NewAccount());
+		Commands.Call("GamesScene.ButtonTransferClick");
+		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneTranferXu"));
+		Commands.Type("InputIdReceive", "demo2");
+		Commands.Call("TransferXuScript.BtnDoSearchClick");
+		Assert.True(Play.Until(() => Play.Label("InputReIdReceive/Label") == "Demo2"), "the display name found");
+		Commands.Type("InputValue", "1000");
+		Commands.Type("InputDescription", "qua");
+		Commands.Call("TransferXuScript.BtnDoTransferClick");
+		Assert.True(LobbyTests.Shows("Đã chuyển 1.000 Xu cho Demo2"));
+	}
+
 	[Fact]
 	public void XuTransferFromTheFriendPopup()
 	{
@@ -146,7 +162,7 @@ public class LobbySocialTests
 		LoginAs(NewAccount());
 		Commands.Call("GamesScene.ButtonMerchantClick");
 		Assert.True(Play.Until(() => Commands.Find("ScrollMerchant/CellXuMerchant") != null));
-		Assert.True(LobbyTests.Shows("Đại lý Một"));
+		Assert.True(LobbyTests.Shows("ĐạiLýMột"));
 		Commands.Click("ScrollMerchant/CellXuMerchant");
 		Assert.Equal("daily1", Play.Label("InputIdReceive/Label"));
 	}

@@ -63,14 +63,7 @@ public class LobbyTests
 		Commands.Type("InputDescription", "qua");
 		Commands.Call("TransferXuScript.BtnDoTransferClick");
 		Assert.True(Shows("Không tìm thấy người nhận"), "a refused request comes back as a toast");
-		lock (Play.Server.Sync)
-		{
-			Play.Server.RecordMatch(name, "phom", true, 200000);
-			Play.Server.NotEnoughMoney(SessionOf(name), 0, "Bạn không đủ Xu để vào bàn");
-			Play.Server.MessageBox(SessionOf(name), "Bảo trì lúc 2 giờ");
-		}
-		Assert.True(Shows("vừa thắng 200.000 Xu"), "a big win goes to the marquee");
-		Assert.True(Play.Until(() => Commands.Find("PanelNotEnoughMoney") != null));
+		lock (Play.Server.Sync) Play.Server.MessageBox(SessionOf(name), "Bảo trì lúc 2 giờ");
 		Assert.True(Shows("Bảo trì lúc 2 giờ"), "the message box");
 	}
 

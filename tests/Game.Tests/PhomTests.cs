@@ -63,31 +63,7 @@ public class PhomTests
 	{
 		string me = Game4.Sit(Game4.PhomButton);
 		Assert.True(Game4.ClickAction("Bắt đầu"), "the host starts");
-		bool done = Play.Until(() =>
-		{
-			CardDragDropScript hand = Game4.Find<CardDragDropScript>();
-			if (Game4.ClickAction("Ván mới")) return true;
-			if (Game4.Action("Bốc bài") != null)
-			{
-				// eat when the client offers it, else draw
-				int last = (int)typeof(GamePhom).GetField("mLastDropCardId", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game4.Find<GamePhom>());
-				List<int> two = hand.GetListCardCanMakePhomWithACardId(last);
-				Game4.ClickAction(two != null && two.Count == 2 ? "Ăn quân" : "Bốc bài");
-				return false;
-			}
-			if (Game4.ClickAction("Hạ bài") || Game4.ClickAction(hand.GetSelectedCard().Count > 0 ? "Gửi bài" : "Không gửi")) return false;
-			if (Game4.Action("Đánh bài") != null && hand.GetSelectedCard().Count == 0)
-			{
-				// the highest card outside the best phom, never an eaten one
-				List<List<int>> best = hand.GetListPhomTotNhat() ?? new List<List<int>>();
-				CardScript drop = Game4.All().SelectMany(g => g.GetComponents<CardScript>()).Where(c => c.transform.parent == hand.transform && !c.isCatched)
-					.OrderBy(c => best.Any(p => p.Contains(c.cardId)) ? 1 : 0).ThenByDescending(c => c.cardId / 4).FirstOrDefault();
-				if (drop != null) UICamera.Notify(drop.gameObject, "OnClick", null);
-				Game4.ClickAction("Đánh bài");
-			}
-			return false;
-		}, 90);
-		Assert.True(done, "the game reached its result");
+		Assert.True(Game4.PlayPhom(), "the game reached its result");
 		foreach (int service in new[] { 55, 57, 58 }) Assert.NotNull(Play.Server.WaitFor(r => r.Service == service && r.Username == me, 100));
 		long balance;
 		lock (Play.Server.Sync) balance = Play.Server.State.Find(me).Balance;
@@ -114,6 +90,42 @@ public class PhomTests
 				return Sorted(shown).SequenceEqual(Sorted(r.Hands[me])) && buttons;
 			}
 		}, 10), "the hand and turn resumed");
+	}
+
+	// A card that the phom of an eaten card needs cannot be dropped (the toast); another card can, and the hand goes on.
+	[Fact]
+	public void DropThatBreaksTheEatenCardsPhomIsRefused()
+	{
+		string me = Game4.Sit(Game4.PhomButton);
+		Assert.True(Game4.ClickAction("Bắt đầu"));
+		// the 5 of spades eaten to the 3 and 4 of spades; no other phom
+		Game4.Deal(me, GameServer.PhomRound.Drop, new[] { 8, 12, 16, 25, 30, 35, 41, 46, 51, 3 }, 16);
+		Func<int, GameObject> card = id => Game4.All().First(g => g.GetComponents<CardScript>().Any(c => c.cardId == id) && g.transform.parent == Game4.Find<CardDragDropScript>().transform);
+		Assert.True(Play.Until(() => Game4.Action("Đánh bài") != null && Game4.Find<CardDragDropScript>().transform.childCount >= 10), "my hand resumed");
+		UICamera.Notify(card(12), "OnClick", null);
+		Assert.True(Play.Until(() => Game4.ClickAction("Đánh bài")));
+		Assert.True(LobbyTests.Shows("Không được đánh quân nằm trong phỏm của quân đã ăn"), "the refusal");
+		UICamera.Notify(card(12), "OnClick", null);
+		UICamera.Notify(card(51), "OnClick", null);
+		Assert.True(Play.Until(() => Game4.ClickAction("Đánh bài")));
+		Assert.True(Play.Until(() => Game4.Find<CardDragDropScript>().transform.childCount == 9), "dropped");
+		Assert.True(Play.Until(() => Game4.Action("Bốc bài") != null, 10), "my next turn");
+	}
+
+	// An Ù (three phom and a card drawn) goes to the marquee and to the lobby's ticker.
+	[Fact]
+	public void UGoesToTheTicker()
+	{
+		string me = Game4.Sit(Game4.PhomButton);
+		Assert.True(Game4.ClickAction("Bắt đầu"));
+		Game4.Deal(me, GameServer.PhomRound.Draw, new[] { 8, 12, 16, 25, 26, 27, 41, 45, 49 });
+		Assert.True(Play.Until(() => Game4.ClickAction("Bốc bài")), "my turn to draw");
+		Assert.True(Play.Until(() => Game4.ClickAction("Ù")), "the Ù offered");
+		Assert.True(LobbyTests.Shows("Chúc mừng " + me + " vừa thắng"), "the marquee");
+		BemContext.GetInstance().lstHomeMsg.Clear();   // a fresh start of the app: the ticker is asked again
+		Play.StartGame();
+		Play.Login(me, "123456");
+		Assert.True(LobbyTests.Shows("Chúc mừng " + me + " vừa Ù trong bàn Phỏm"), "the ticker");
 	}
 
 	[Fact]
@@ -160,6 +172,56 @@ public static class Game4
 		UICamera.Notify(row, "OnClick", null);
 		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneGame4" && Action(host ? "Bắt đầu" : "Sẵn sàng") != null), "seated");
 		return name;
+	}
+
+	// Plays a Phom hand as a user to its result: eats when the client offers it, else draws; drops the highest card
+	// outside the best phom; lays down and sends.
+	public static bool PlayPhom()
+	{
+		return Play.Until(() =>
+		{
+			CardDragDropScript hand = Find<CardDragDropScript>();
+			if (ClickAction("Ván mới")) return true;
+			if (Action("Bốc bài") != null)
+			{
+				// eat when the client offers it, else draw
+				int last = (int)typeof(GamePhom).GetField("mLastDropCardId", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Find<GamePhom>());
+				List<int> two = hand.GetListCardCanMakePhomWithACardId(last);
+				ClickAction(two != null && two.Count == 2 ? "Ăn quân" : "Bốc bài");
+				return false;
+			}
+			if (ClickAction("Hạ bài") || ClickAction(hand.GetSelectedCard().Count > 0 ? "Gửi bài" : "Không gửi")) return false;
+			if (Action("Đánh bài") != null && hand.GetSelectedCard().Count == 0)
+			{
+				// the highest card outside the best phom, never an eaten one
+				List<List<int>> best = hand.GetListPhomTotNhat() ?? new List<List<int>>();
+				CardScript drop = All().SelectMany(g => g.GetComponents<CardScript>()).Where(c => c.transform.parent == hand.transform && !c.isCatched)
+					.OrderBy(c => best.Any(p => p.Contains(c.cardId)) ? 1 : 0).ThenByDescending(c => c.cardId / 4).FirstOrDefault();
+				if (drop != null) UICamera.Notify(drop.gameObject, "OnClick", null);
+				ClickAction("Đánh bài");
+			}
+			return false;
+		}, 90);
+	}
+
+	// My Phom hand as the server keeps it and my turn at a stage (the bot holds the lowest 9 other cards, the deck the
+	// rest, lowest first); logged in again, the client shows it (resume).
+	public static void Deal(string me, int stage, int[] mine, params int[] eaten)
+	{
+		Assert.True(Play.Until(() => Find<CardDragDropScript>() != null && Find<CardDragDropScript>().transform.childCount >= 9), "dealt");
+		lock (Play.Server.Sync)
+		{
+			GameServer.PhomRound r = (GameServer.PhomRound)Play.Server.TableOf(Play.Server.SessionOf(me)).Round;
+			List<int> rest = Enumerable.Range(0, 52).Except(mine).ToList();
+			r.Hands[me] = mine.ToList();
+			r.Hands[r.Order.First(u => u != me)] = rest.Take(9).ToList();
+			r.Deck = rest.Skip(9).ToList();
+			r.Eaten[me].AddRange(eaten);
+			r.Turn = me;
+			r.Stage = stage;
+			r.LastDrop = -1;
+		}
+		LogInAgain(me);
 	}
 
 	// Sets the amount slider (PanelSetBlind) to a position and taps OK, as a user drags it.

@@ -115,7 +115,9 @@ public class TablesTests
 		string name = OpenTables(TienlenButton);
 		ClickRow(1);
 		Assert.True(AtTable(), "joined table 1");
-		Assert.True(Shows("Bot "), "the bot seated there");
+		string bot;
+		lock (Play.Server.Sync) bot = Play.Server.TablesOf("tienlenmn")[0].Seats.First(x => x.Bot).Account.ScreenName;
+		Assert.True(Shows(bot), "the bot seated there");
 		Commands.Call("GameScriptFactory.ButtonBackClick");
 		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneTables" && Rows().Count == 8));
 		ClickRow(5);
@@ -307,7 +309,7 @@ public class TablesTests
 			join.lstStringValue.Add("");
 			join.lstIntValue.Add(1);
 			send(51, join);
-			Assert.True(Shows("Demo 2"), "the second player seated on my table");
+			Assert.True(Shows("Demo2"), "the second player seated on my table");
 			send(53, null);
 			Assert.True(Shows("Sẵn sàng"), "demo2 ready");
 			Press(1);

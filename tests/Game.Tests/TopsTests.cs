@@ -84,26 +84,33 @@ public class TopsTests
 		Assert.Equal("rich", ((bem.proto.CommonString)Play.Server.WaitFor(45, 5000).Body).value);
 	}
 
+	// A round of Ba cay played, then its tab of the level top (scene and lobby popup) lists the player.
 	[Fact]
 	public void TopLevelPerGameFollowsTheGameTab()
 	{
-		string[] best = Accounts(2, (a, i) => a.Records.Add(new bem.proto.ExperienceInfo { gameTitle = BemUtil.GetGameTitleFromCode("phom"), level = 90 - i, winMatch = 500 }));
-		NewPlayer();
+		string me = Game4.Sit(Game4.BacayButton);
+		Assert.True(Game4.ClickAction("Bắt đầu"));
+		Assert.True(Play.Until(() => Game4.ClickAction("Lật tất")), "dealt");
+		Assert.True(Play.Until(() => Game4.Action("Ván mới") != null, 20), "the result");
+		Commands.Call("GameScriptFactory.ButtonBackClick");
+		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneTables"));
+		Commands.Call("TablesScene.ButtonBackClick");
+		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneGames"));
+		Settle();
 		TapLobbyButton(122);
 		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneTopLevel"));
 		Settle();
 		Commands.Call("TopLevelScene.ButtonTopLevelClick");
 		Settle();
-		UICamera.Notify(Objects<ButtonToggle>().First(t => (string)t.mTag == "phom").gameObject, "OnClick", null);
-		Assert.Equal(best, Names("ScrollLevel", best));
-		Assert.True(Shows("Level 90"));
+		UICamera.Notify(Objects<ButtonToggle>().First(t => (string)t.mTag == "bacay").gameObject, "OnClick", null);
+		Assert.Equal(new[] { me }, Names("ScrollLevel", new[] { me }));
 		// the same list in the lobby's popup
 		Commands.Call("TopLevelScene.ButtonBackClick");
 		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneGames"));
 		Commands.Call("GamesScene.ButtonTopLevelClick");
 		Settle();
-		UICamera.Notify(Objects<ButtonToggle>().First(t => (string)t.mTag == "phom").gameObject, "OnClick", null);
-		Assert.Equal(best, Names("PanelTopLevel/Box/ScrollTop", best));
+		UICamera.Notify(Objects<ButtonToggle>().First(t => (string)t.mTag == "bacay").gameObject, "OnClick", null);
+		Assert.Equal(new[] { me }, Names("PanelTopLevel/Box/ScrollTop", new[] { me }));
 	}
 
 	[Fact]
@@ -152,17 +159,22 @@ public class TopsTests
 		Assert.Equal(2, StaticData.eventId);
 	}
 
+	// A round of Phom played: its winner has a point in the Phom event's ranking (event 2), and so do I if it was me.
 	[Fact]
 	public void EventRankingShowsPointsAndMine()
 	{
-		string title = BemUtil.GetGameTitleFromCode("phom");
-		string[] best = Accounts(2, (a, i) => a.Records.Add(new bem.proto.ExperienceInfo { gameTitle = title, level = 1, winMatch = 9000 - i }));
-		string me = NewPlayer();
-		lock (Play.Server.Sync) Play.Server.State.Find(me).Records.Add(new bem.proto.ExperienceInfo { gameTitle = title, level = 1, winMatch = 7 });
+		GameServer.Table table = Game4.FreeTable(Game4.PhomButton);
+		string bot;
+		lock (Play.Server.Sync) bot = table.Seats.First(x => x.Bot).Account.ScreenName;
+		string me = Game4.Sit(Game4.PhomButton, true, table);
+		Assert.True(Game4.ClickAction("Bắt đầu"));
+		Assert.True(Game4.PlayPhom(), "the round's result");
 		StaticData.eventId = 2;
 		Commands.Run("load SceneTopEvent");
-		Assert.True(Shows("Hiện tại bạn đang được 7 điểm"));
-		Assert.Equal(best, Names("ScrollEvent", best));
-		Assert.Equal("9000", Play.Label("ScrollEvent/CellPlayerTopEvent/LabelEvent"));
+		Assert.True(Play.Until(() => (Play.Label("LabelMyInfo") ?? "").EndsWith(" điểm")), "my points");
+		bool won = Play.Label("LabelMyInfo") == "Hiện tại bạn đang được 1 điểm";
+		Assert.True(won || Play.Label("LabelMyInfo") == "Hiện tại bạn đang được 0 điểm");
+		string winner = won ? me : bot;
+		Assert.Equal(new[] { winner }, Names("ScrollEvent", new[] { winner }));
 	}
 }
