@@ -181,21 +181,29 @@ namespace GameServer
 
 		bool CanAct(PokerHand h, string n) { return !h.Folded.Contains(n) && !h.AllIn.Contains(n); }
 
-		protected virtual void StartHand(Table t)
+		// A hand begins for those sitting: its number, the dealer moved on to the next of them, a shuffled deck.
+		protected Seat NewHand(Table t, PokerTable pt, PokerHand h, List<Seat> sitting)
 		{
-			PokerTable pt = Of(t);
-			if (pt.Hand != null || !Server.TablesOf(t.GameCode).Contains(t)) return;
-			List<Seat> sitting = Sitting(t).Where(x => pt.Stack[x.Username] > 0).ToList();
-			if (sitting.Count < 2 || !sitting.Any(x => Server.Online(x))) return;
-			PokerHand h = new PokerHand { Id = ++pt.HandCount };
+			h.Id = ++pt.HandCount;
 			h.Players = sitting.Select(x => x.Username).ToList();
-			foreach (string n in h.Players) { h.Street[n] = 0; h.Total[n] = 0; }
 			Seat dealer = sitting.FirstOrDefault(x => x.Position > pt.Dealer) ?? sitting[0];
 			pt.Dealer = dealer.Position;
 			pt.Hand = h;
 			t.Playing = true;
 			foreach (Seat x in t.Seats) x.InRound = h.Players.Contains(x.Username);
 			h.Deck = Enumerable.Range(0, 52).OrderBy(x => Server.NextRandom(0, 1 << 30)).ToList();
+			return dealer;
+		}
+
+		protected virtual void StartHand(Table t)
+		{
+			PokerTable pt = Of(t);
+			if (pt.Hand != null || !Server.TablesOf(t.GameCode).Contains(t)) return;
+			List<Seat> sitting = Sitting(t).Where(x => pt.Stack[x.Username] > 0).ToList();
+			if (sitting.Count < 2 || !sitting.Any(x => Server.Online(x))) return;
+			PokerHand h = new PokerHand();
+			Seat dealer = NewHand(t, pt, h, sitting);
+			foreach (string n in h.Players) { h.Street[n] = 0; h.Total[n] = 0; }
 			foreach (string n in h.Players) { h.Hole[n] = h.Deck.Take(2).ToList(); h.Deck.RemoveRange(0, 2); }
 			string sb = h.Players.Count == 2 ? dealer.Username : After(t, h, dealer.Position, n => true);
 			string bb = After(t, h, SeatOf(t, sb).Position, n => true);
@@ -504,14 +512,8 @@ namespace GameServer
 			if (pt.Hand != null || !Server.TablesOf(t.GameCode).Contains(t)) return;
 			List<Seat> sitting = Sitting(t).Where(x => pt.Stack[x.Username] >= t.Blind).ToList();
 			if (sitting.Count < 2 || !sitting.Any(x => Server.Online(x))) return;
-			XitoHand h = new XitoHand { Id = ++pt.HandCount };
-			h.Players = sitting.Select(x => x.Username).ToList();
-			Seat dealer = sitting.FirstOrDefault(x => x.Position > pt.Dealer) ?? sitting[0];
-			pt.Dealer = dealer.Position;
-			pt.Hand = h;
-			t.Playing = true;
-			foreach (Seat x in t.Seats) x.InRound = h.Players.Contains(x.Username);
-			h.Deck = Enumerable.Range(0, 52).OrderBy(x => Server.NextRandom(0, 1 << 30)).ToList();
+			XitoHand h = new XitoHand();
+			Seat dealer = NewHand(t, pt, h, sitting);
 			List<long> antes = new List<long>();
 			foreach (string n in h.Players)
 			{
@@ -676,45 +678,35 @@ namespace GameServer
 
 	public partial class Server
 	{
-		void AtPoker(Session s, Action<Table, Seat, Poker> action)
-		{
-			Guard(s, () =>
-			{
-				Table t = TableOf(s);
-				Poker g = t == null ? null : t.Game as Poker;
-				if (g != null) action(t, t.SeatOf(s.Account.Username), g);
-			});
-		}
-
 		// 500: int [buy-in, seat, auto re-buy] -> 500 GambPlayer to those at the table (event 268).
 		[Service(500)]
 		void PokerBuyIn(Session s, CommonVectorValue req)
 		{
-			AtPoker(s, (t, me, g) => g.BuyIn(t, me, req.lstIntValue.Count > 0 ? req.lstIntValue[0] : 0, req.lstIntValue.Count > 1 ? (int)req.lstIntValue[1] : -1, req.lstIntValue.Count > 2 && req.lstIntValue[2] == 1));
+			AtGame<Poker>(s, (t, me, g) => g.BuyIn(t, me, req.lstIntValue.Count > 0 ? req.lstIntValue[0] : 0, req.lstIntValue.Count > 1 ? (int)req.lstIntValue[1] : -1, req.lstIntValue.Count > 2 && req.lstIntValue[2] == 1));
 		}
 
 		// 501: stand up -> 501 {str [username]} (event 267).
 		[Service(501)]
-		void PokerStandUp(Session s) { AtPoker(s, (t, me, g) => g.StandUp(t, me)); }
+		void PokerStandUp(Session s) { AtGame<Poker>(s, (t, me, g) => g.StandUp(t, me)); }
 
 		[Service(506)]
-		void PokerCheck(Session s) { AtPoker(s, (t, me, g) => g.Act(t, me, 506, 0)); }
+		void PokerCheck(Session s) { AtGame<Poker>(s, (t, me, g) => g.Act(t, me, 506, 0)); }
 
 		[Service(507)]
-		void PokerCall(Session s) { AtPoker(s, (t, me, g) => g.Act(t, me, 507, 0)); }
+		void PokerCall(Session s) { AtGame<Poker>(s, (t, me, g) => g.Act(t, me, 507, 0)); }
 
 		[Service(508)]
-		void PokerBet(Session s, CommonVectorValue req) { AtPoker(s, (t, me, g) => g.Act(t, me, 508, req.lstIntValue.Count > 0 ? req.lstIntValue[0] : 0)); }
+		void PokerBet(Session s, CommonVectorValue req) { AtGame<Poker>(s, (t, me, g) => g.Act(t, me, 508, req.lstIntValue.Count > 0 ? req.lstIntValue[0] : 0)); }
 
 		[Service(509)]
-		void PokerRaise(Session s, CommonVectorValue req) { AtPoker(s, (t, me, g) => g.Act(t, me, 509, req.lstIntValue.Count > 0 ? req.lstIntValue[0] : 0)); }
+		void PokerRaise(Session s, CommonVectorValue req) { AtGame<Poker>(s, (t, me, g) => g.Act(t, me, 509, req.lstIntValue.Count > 0 ? req.lstIntValue[0] : 0)); }
 
 		[Service(510)]
-		void PokerFold(Session s) { AtPoker(s, (t, me, g) => g.Act(t, me, 510, 0)); }
+		void PokerFold(Session s) { AtGame<Poker>(s, (t, me, g) => g.Act(t, me, 510, 0)); }
 
 		// 518: xi to, the card I show.
 		[Service(518)]
-		void XitoChoose(Session s, CommonInt req) { AtPoker(s, (t, me, g) => { if (g is Xito) ((Xito)g).Choose(t, me, (int)req.value); }); }
+		void XitoChoose(Session s, CommonInt req) { AtGame<Poker>(s, (t, me, g) => { if (g is Xito) ((Xito)g).Choose(t, me, (int)req.value); }); }
 
 		// 517: the client is ready for the next hand (hands start by themselves).
 		[Service(517)]

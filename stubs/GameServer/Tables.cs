@@ -208,6 +208,17 @@ namespace GameServer
 			catch (RefusedException e) { Toast(s, e.Message); }
 		}
 
+		// Runs a handler body at the sender's table of game G and their seat; nothing when not at one.
+		void AtGame<G>(Session s, Action<Table, Seat, G> action) where G : TableGame
+		{
+			Guard(s, () =>
+			{
+				Table t = TableOf(s);
+				G g = t == null ? null : t.Game as G;
+				if (g != null) action(t, t.SeatOf(s.Account.Username), g);
+			});
+		}
+
 		// ---- the table list ----
 
 		// 354: game code -> ListGambTableResponse, sent in parts of 5 tables (event 51).

@@ -349,41 +349,29 @@ namespace GameServer
 
 	public partial class Server
 	{
-		// The sender's bowl-game table and seat; refused when not at one.
-		void AtBowl(Session s, Action<Table, Seat, BowlGame> action)
-		{
-			Guard(s, () =>
-			{
-				Table t = TableOf(s);
-				BowlGame g = t == null ? null : t.Game as BowlGame;
-				if (g == null) return;
-				action(t, t.SeatOf(s.Account.Username), g);
-			});
-		}
-
 		[Service(202)]
 		void BowlBet(Session s, CommonVectorValue req)
 		{
-			AtBowl(s, (t, me, g) => g.Bet(t, me, req.lstIntValue.Count > 0 ? (int)req.lstIntValue[0] : -1, req.lstIntValue.Count > 1 ? req.lstIntValue[1] : 0));
+			AtGame<BowlGame>(s, (t, me, g) => g.Bet(t, me, req.lstIntValue.Count > 0 ? (int)req.lstIntValue[0] : -1, req.lstIntValue.Count > 1 ? req.lstIntValue[1] : 0));
 		}
 
 		[Service(199)]
-		void BowlCancel(Session s) { AtBowl(s, (t, me, g) => g.Cancel(t, me)); }
+		void BowlCancel(Session s) { AtGame<BowlGame>(s, (t, me, g) => g.Cancel(t, me)); }
 
 		[Service(197)]
-		void BowlDouble(Session s) { AtBowl(s, (t, me, g) => g.Double(t, me)); }
+		void BowlDouble(Session s) { AtGame<BowlGame>(s, (t, me, g) => g.Double(t, me)); }
 
 		[Service(198)]
-		void BowlRetry(Session s) { AtBowl(s, (t, me, g) => g.Retry(t, me)); }
+		void BowlRetry(Session s) { AtGame<BowlGame>(s, (t, me, g) => g.Retry(t, me)); }
 
 		[Service(208)]
-		void BowlBank(Session s) { AtBowl(s, (t, me, g) => g.AskBank(t, me)); }
+		void BowlBank(Session s) { AtGame<BowlGame>(s, (t, me, g) => g.AskBank(t, me)); }
 
 		[Service(206)]
-		void BowlSell(Session s, CommonInt req) { AtBowl(s, (t, me, g) => g.SellDoor(t, me, (int)req.value)); }
+		void BowlSell(Session s, CommonInt req) { AtGame<BowlGame>(s, (t, me, g) => g.SellDoor(t, me, (int)req.value)); }
 
 		// 209: the history again.
 		[Service(209)]
-		void BowlHistory(Session s) { AtBowl(s, (t, me, g) => Send(s, 209, g.HistoryMessage(g.Of(t)))); }
+		void BowlHistory(Session s) { AtGame<BowlGame>(s, (t, me, g) => Send(s, 209, g.HistoryMessage(g.Of(t)))); }
 	}
 }
