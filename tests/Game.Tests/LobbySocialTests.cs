@@ -90,22 +90,25 @@ public class LobbySocialTests
 		Assert.True(Play.Until(() => !Account(a).Friends.Contains(b) && !Account(b).Friends.Contains(a)));
 	}
 
+	// The search writes the player's display name into both receiver fields; the transfer goes to that name.
 	[Fact]
 	public void XuTransferIsPendingThenReceived()
 	{
 		string a = NewAccount(300000), b = NewAccount(1000);
+		lock (Play.Server.Sync) Account(b).ScreenName = "Ten" + b;
 		LoginAs(a);
 		Commands.Call("GamesScene.ButtonTransferClick");
 		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneTranferXu"));
 		Commands.Type("InputIdReceive", b);
 		Commands.Call("TransferXuScript.BtnDoSearchClick");
 		Assert.True(LobbyTests.Shows("ID: " + b));
-		Commands.Type("InputReIdReceive", b);
+		Assert.True(Play.Until(() => Play.Label("InputReIdReceive/Label") == "Ten" + b), "the display name found");
 		Commands.Type("InputValue", "100000");
 		Commands.Call("TransferXuScript.OnInputValueChange");
 		Assert.True(LobbyTests.Shows("95000 Xu"), "the estimate uses the rate");
 		Commands.Type("InputDescription", "tra_no");
 		Commands.Call("TransferXuScript.BtnDoTransferClick");
+		Assert.True(LobbyTests.Shows("Đã chuyển 100.000 Xu cho Ten" + b));
 		Assert.True(LobbyTests.Shows("200.000"), "sender's balance");
 		LoginAs(b);
 		Assert.True(Play.Until(() => Play.Label("goBtnTransfer/SpriteNotify/TextNotify") == "1"), "the transfer badge");
@@ -119,22 +122,6 @@ public class LobbySocialTests
 		Assert.True(LobbyTests.Shows("Bạn đã nhận 95.000 Xu"), "toast and falling text (64001)");
 		Assert.Equal(96000, Account(b).Balance);
 		Assert.Equal(200000, Account(a).Balance);
-	}
-
-	// The search writes the player's display name into both receiver fields; the transfer goes to that name.
-	[Fact]
-	public void XuTransferToASearchedPlayer()
-	{
-		LoginAs(NewAccount());
-		Commands.Call("GamesScene.ButtonTransferClick");
-		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneTranferXu"));
-		Commands.Type("InputIdReceive", "demo2");
-		Commands.Call("TransferXuScript.BtnDoSearchClick");
-		Assert.True(Play.Until(() => Play.Label("InputReIdReceive/Label") == "Demo2"), "the display name found");
-		Commands.Type("InputValue", "1000");
-		Commands.Type("InputDescription", "qua");
-		Commands.Call("TransferXuScript.BtnDoTransferClick");
-		Assert.True(LobbyTests.Shows("Đã chuyển 1.000 Xu cho Demo2"));
 	}
 
 	[Fact]
