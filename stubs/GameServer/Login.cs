@@ -116,9 +116,9 @@ namespace GameServer
 			FillLogin(r);
 			r.version = new Version { versionRcmUpdate = VersionRecommended, versionForceUpdate = VersionForced, msgRcmUpdate = "Đã có phiên bản mới", msgForceUpdate = "Bạn cần cập nhật phiên bản mới", wap = Settings.UpdateUrl };
 			GetNotifyContent(s);   // the announcements (3507) reach SceneLogin before it leaves for the lobby (Lobby.cs)
-			Send(s, 1, r);
 			// A client due an update shows the prompt first: the lobby pushes wait for its 152 ("later"); a forced one never gets them.
 			s.LobbyPending = Older(s.ClientVersion, VersionRecommended) || Older(s.ClientVersion, VersionForced);
+			if (s.LobbyPending || !BackToSeat(s)) Send(s, 1, r);
 			if (!s.LobbyPending) RunHooks(LoggedIn, s);
 		}
 
@@ -177,6 +177,7 @@ namespace GameServer
 			{
 				s.LobbyPending = false;
 				RunHooks(LoggedIn, s);
+				After(0, () => { if (s.Account != null) BackToSeat(s); });
 			}
 			LstCommonVectorValue r = new LstCommonVectorValue();
 			r.lstCommonVector.Add(new CommonVectorValue { lstIntValue = new List<long>(Settings.Blinds) });

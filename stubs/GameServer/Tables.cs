@@ -550,16 +550,16 @@ namespace GameServer
 			if (!Push(req.value, 69, v)) Toast(s, "Người chơi không còn trực tuyến");
 		}
 
-		// A login while a seat is held at a table: the join again (51, turn = game code; event 7 on SceneLogin),
-		// sent after the other replies to the login so that it is the last scene change SceneLogin makes.
-		[Service(LoggedIn)]
-		void BackToSeat(Session s)
+		// A login while a seat is held in a running round is answered by the join again (51, turn = game code;
+		// SceneLogin's join case) in place of the login reply (Login.cs).
+		bool BackToSeat(Session s)
 		{
 			Table t = tables.Values.SelectMany(x => x).FirstOrDefault(x => x.SeatOf(s.Account.Username) != null);
-			if (t == null) return;
+			if (t == null) return false;
 			s.Room = t.GameCode;
 			s.Table = t;
-			After(0, () => { if (s.Account != null && s.Table == t && t.SeatOf(s.Account.Username) != null) Send(s, 51, JoinReply(t, t.SeatOf(s.Account.Username), t.Seats)); });
+			Send(s, 51, JoinReply(t, t.SeatOf(s.Account.Username), t.Seats));
+			return true;
 		}
 
 		// Logout or dropped connection: outside a round the seat is given up; in a round it is held (bots play it).

@@ -185,7 +185,8 @@ public class TablesTests
 		Assert.NotNull(Play.Server.WaitFor(r => r.Service == 4 && r.Username == name, 5000));
 	}
 
-	// Seated and dealt, then a new login of the same account: back at the table with the same cards.
+	// Seated and dealt, then a new login of the same account: back at the table with the same cards. The login is
+	// answered by the join alone (a login reply too would also open the lobby, and asks for the blinds a second time).
 	[Fact]
 	public void ResumeAfterReconnect()
 	{
@@ -195,11 +196,14 @@ public class TablesTests
 		Press(1);
 		Assert.True(Play.Until(() => Cards().Count == 13), "dealt");
 		Play.StartGame();
+		int before = Play.Server.Received.Count;
 		Commands.Type("TextFieldUsername", name);
 		Commands.Type("TextFieldPassword", "123456");
 		Commands.Call("LoginScene.ButtonLoginClick");
 		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneGame4" && Cards().Count > 0, 15), "back at the table");
 		Assert.NotNull(Play.Server.WaitFor(r => r.Service == 222 && r.Username == name, 5000));
+		LobbyTests.Wait(1);
+		Assert.Single(Play.Server.Received.Skip(before), r => r.Service == 152 && r.Username == name);
 	}
 
 	// ---- at the table ----
