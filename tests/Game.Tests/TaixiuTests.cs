@@ -111,6 +111,7 @@ public class TaixiuTests
 		Assert.True(Sent(name, 0, 1000));
 		// a tap on the lid asks for the room again (322, answered with 248): the panel keeps my bets and the round goes on
 		Assert.True(Play.Until(() => Commands.Find("Taixiu/Bat") != null, 15f), "the lid");
+		Player.Run(0.1f);   // a tap comes a frame after the lid shows: its Start sets onClick then
 		Commands.Click("Taixiu/Bat");
 		Assert.True(Play.Until(() => Play.Server.Received.Count(r => r.Service == 322 && r.Username == name) == 2, 5f), "the room asked again");
 		Assert.True(Shows("GameTaiXiu/Box/LabelMyMoneyTai", "1.000") && Shows("GameTaiXiu/Box/LabelMyMoney", "Xu: 8.000"), "my bets kept");
