@@ -669,6 +669,7 @@ public class FriendScene : BaseScene
                 if (goBtnPlayTogether != null)
                 {
                     goBtnPlayTogether.SetActive(true);
+                    goGamePlaying.SetActive(true);
                     goGamePlaying.GetComponent<UISprite>().spriteName = GetSpiteFromGamecode(gCode);
                 }               
             }     
