@@ -132,7 +132,7 @@ public class CellMission : MonoBehaviour
 		}
 		
 		tfLabelMessageTitle.GetComponent<UILabel>().text = title;
-		tfLabelMessageSender.GetComponent<UILabel>().text = "Người gửi: " + msg.sender.Substring(0,msg.sender.IndexOf("@"));
+		tfLabelMessageSender.GetComponent<UILabel>().text = "Người gửi: " + (msg.sender.IndexOf("@") >= 0 ? msg.sender.Substring(0,msg.sender.IndexOf("@")) : msg.sender);
 		tfLabelMessageTime.GetComponent<UILabel>().text = "Thời gian: " + msg.date;
 		
 		Debug.Log("------ status message: " + msg.status);
