@@ -114,7 +114,7 @@ public class PokerDeck : GambDeck, FlyingChipListener
 	}
 	
 	public void ClearCard(){
-		for(int i=1; i<=8; i++){
+		for(int i=0; i<=8; i++){
 			
 			List<GameObject> cards = (List<GameObject>)htbListCard[i];
 			for(int j = cards.Count -1; j >= 0; j--){
@@ -323,8 +323,9 @@ public class PokerDeck : GambDeck, FlyingChipListener
 				yPot = pot.y;
 				ppb.SetPostion(new Vector2(xPot, yPot));
 				go.SetActive(false);
-				lstCommonPot.Add(go);
+				goPot = go;
 			}
+			lstCommonPot.Add(goPot);
 		}
 	}
 	
