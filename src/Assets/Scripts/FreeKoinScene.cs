@@ -210,7 +210,7 @@ public class FreeKoinScene : BaseScene
 
             SetData();
 
-			if (!isRateStore && !isFbInvite && !isFbLike) {
+			if (missions.Count == 0 && !isRateStore && !isFbInvite && !isFbLike) {
 			} else {
 				goTxtNoMission.SetActive (false);
 			}
