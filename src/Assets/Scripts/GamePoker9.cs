@@ -423,6 +423,7 @@ public class GamePoker9 : GambPokerBase
         {
             mArrPokerPlayer = StaticData.listPlayer;
         }
+        if (mArrPokerPlayer == null) return;
         Debug.Log("-------- mArrPokerPlayer count " + mArrPokerPlayer.Count);
         foreach (PokerPlayer pi in mArrPokerPlayer)
         {
@@ -432,6 +433,7 @@ public class GamePoker9 : GambPokerBase
             }
         }
         GameObject goPanelEffect = GameObject.Find("PanelEffect");
+        if (goPanelEffect == null) return;
         mEffectPoker = goPanelEffect.AddComponent<EffectPokerPanel>();
         mEffectPoker.getAvatarPokerScreenPos =
                 new EffectPokerPanel.GetAvatarPokerScreenPositionDelegate(GetAvatarPokerScreenPosition);
