@@ -169,6 +169,11 @@ public class TaixiuView : MonoBehaviour {
 	    if (mOnMove) {
 	        return;
 	    }
+	    if (nextTo == mClosePoint) {
+	        GameObject bat = GameObject.Find("GameTaiXiu/Box/Taixiu/Bat");
+	        BatTaixiuView batOpen = bat.GetComponent<BatTaixiuView>();
+	        batOpen.Open();
+	    }
 	    
 		if (nextTo == mShakeLeftPoint || nextTo == mShakeRightPoint) {
 			Move(mClosePoint, TIME_SHAKE / 2);
