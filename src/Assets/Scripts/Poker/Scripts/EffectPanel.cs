@@ -105,6 +105,23 @@ public class EffectPanel : MonoBehaviour
                         break;
                 }
             }
+            else
+            {
+                switch (clientPos)
+                {
+                    case 1://bien 2
+                    case 2://bien 2
+                        script.SetPostion(new Vector2(posAvt.x - popSize.x / 2, posAvt.y));
+                        break;
+                    case 7://bien 4
+                    case 8://bien 4
+                        script.SetPostion(new Vector2(posAvt.x + popSize.x / 2, posAvt.y));
+                        break;
+                    default:
+                        script.SetPostion(posAvt);
+                        break;
+                }
+            }
         }
     }
 
