@@ -47,6 +47,8 @@ public class PanelChooseCard : PopupBase
 
         card1.SetActive(true);
         card2.SetActive(true);
+        card1.GetComponent<UIButton>().enabled = true;
+        card2.GetComponent<UIButton>().enabled = true;
     }
     public void card1Click()
     {
