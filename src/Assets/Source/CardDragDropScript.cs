@@ -18,7 +18,7 @@ public class CardDragDropScript:MonoBehaviour
 	public const int MODE_LIENG_9p = 5;//lieng 2-9 
 	public const int MODE_TIENLEN = 2;
 	public const int MODE_PHOM = 3;
-	public const int MODE_MAUBINH = 4;
+	public const int MODE_MAUBINH = 6;
 	private int mMode = MODE_TIENLEN;
 	private List<PhomCase> mArrPhomCase = new List<PhomCase>();
 
@@ -941,6 +941,7 @@ public class CardDragDropScript:MonoBehaviour
 			}
 			
 			mLstCardGo.Insert(index + 1, go);
+			cardIdOverlap = -1;
 		}
 		LayoutCardList();
 	}
