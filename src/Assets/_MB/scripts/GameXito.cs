@@ -473,7 +473,7 @@ public class GameXito : GambCommon
     int GetTblPs(int srv6hPos, int srvPos){
         int clientPos=0;
         
-        clientPos=srvPos-srv6hPos;
+        clientPos=srv6hPos < 0 ? srvPos : srvPos-srv6hPos;
         if(clientPos<0)
         {
             clientPos+=5;
@@ -515,7 +515,7 @@ public class GameXito : GambCommon
 	{
 		int clientPos = 0;
 		
-		clientPos = srvPos - srv6hPos;
+		clientPos = srv6hPos < 0 ? srvPos : srvPos - srv6hPos;
 		if (clientPos < 0) {
             if(StaticData.maxPlayer==9){
                 clientPos += 9;
@@ -1180,7 +1180,7 @@ public class GameXito : GambCommon
         srv6hPos = srvPosOf6h;
         
         for (int i = 0; i < maxPlayer; i++) {
-            int clientPos = i - srvPosOf6h;
+            int clientPos = srvPosOf6h < 0 ? i : i - srvPosOf6h;
             if (clientPos < 0) {
                 clientPos += maxPlayer;
             }
@@ -1640,9 +1640,9 @@ public class GameXito : GambCommon
     {
         Debug.Log("EVENT_POKER_RE_BUYIN");
         foreach (PokerPlayer player in mArrPokerPlayer) {
-            string stringKoin = BemContext.GetInstance().mInfo.currentGameCode.Contains("vip")?" Xu":" Chip";
-            AddTopMessage (player.screenName + " tự động mua vào " + buyin +stringKoin);
             if (player.serverPos == pos) {
+                string stringKoin = BemContext.GetInstance().mInfo.currentGameCode.Contains("vip")?" Xu":" Chip";
+                AddTopMessage (player.screenName + " tự động mua vào " + buyin +stringKoin);
                 player.pokerMoney = buyin;
                 GameObject goAvt = GameObject.Find (PREFIX_AVATAR + pos);
                 if (goAvt != null) {
