@@ -83,9 +83,9 @@ public class PanelHistorySicbo : PopupBase
 
     System.Collections.IEnumerator DestroyPanelDelay()
     {
-        TransformScript slideScript = transform.Find("PanelGroup").GetComponent<TransformScript>();
+        TransformScript slideScript = transform.Find("Box/PanelGroup").GetComponent<TransformScript>();
 
-        GameObject goPosLeft = transform.Find("GoPosLeft").gameObject;
+        GameObject goPosLeft = transform.Find("Box/GoPosLeft").gameObject;
 
         slideScript.MoveTo(goPosLeft.transform.localPosition, 0.2f);
         yield return new WaitForSeconds(0.1f);
