@@ -312,7 +312,8 @@ public class XitoDeck : GambDeck, FlyingChipListener
 		}
 		
 		for (int i = 0; i < iMaxPlayer; i++) {
-			GameObject sdObj = GameObject.Find (PREFIX_COMMON_POT + i);
+			Transform sdTrans = transform.Find (PREFIX_COMMON_POT + i);
+			GameObject sdObj = sdTrans != null ? sdTrans.gameObject : null;
 			if (sdObj == null) {
 				Object prefabClone = Resources.Load ("PokerPotBlind2", typeof(Object));
 				GameObject go = NGUITools.AddChild (gameObject, (GameObject)prefabClone);
@@ -321,6 +322,8 @@ public class XitoDeck : GambDeck, FlyingChipListener
 				pokerPotBlind.SetPostion (GetCommonPotPosOnTbl (i));
 				go.SetActive (false);
 				lstCommonPot.Add (go);
+			} else {
+				lstCommonPot.Add (sdObj);
 			}
 		}
 	}
@@ -506,7 +509,7 @@ public class XitoDeck : GambDeck, FlyingChipListener
 		Debug.Log ("------player fold = " + srvPos);
 		List<GameObject> lstCard = (List<GameObject>)htbListCard [srvPos];
 		
-		if (lstCard == null || lstCard.Count != 2) {
+		if (lstCard == null || lstCard.Count < 2) {
 			return;
 		}
 		
@@ -1059,10 +1062,10 @@ public class XitoDeck : GambDeck, FlyingChipListener
 	private int GetTblPs (int srv6hPos, int srvPos)
 	{
 		int result = 0;
-		result = srvPos - srv6hPos;
+		result = srv6hPos < 0 ? srvPos : srvPos - srv6hPos;
 		
 		if (result < 0) {
-			result += 5;
+			result += (StaticData.maxPlayer == 9) ? 9 : 5;
 		}
 		
 		return result;
