@@ -199,7 +199,7 @@ public class PanelMissionScript : PopupBase
 		
 		SetData ();
 
-		if (!goToLike && !goToShare && !goToVote) 
+		if (missions.Count == 0 && !goToLike && !goToShare && !goToVote) 
 		{
 		} 
 		else 
