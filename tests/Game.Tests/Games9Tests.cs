@@ -332,6 +332,7 @@ public class Games9Tests
 		}
 		BoxPrivateBet box = null;
 		Assert.True(Play.Until(() => (box = All().SelectMany(g => g.GetComponents<BoxPrivateBet>()).FirstOrDefault(b => b.ButtonConfirm.activeInHierarchy)) != null, 5), "the offer");
+		Assert.True(Play.Until(() => All().SelectMany(g => g.GetComponents<PopChatScript>()).Any(p => p.transform.localPosition != Vector3.zero), 5), "the offer's words by its avatar");
 		Commands.Click(PathOf(box.ButtonConfirm));
 		Assert.True(Play.Until(() => box.confirmed && box.LabelMoney.text == "1.000", 5), "the side bet agreed");
 		// the cards, all turned up, and the result against the bank
@@ -383,6 +384,8 @@ public class Games9Tests
 		GameServer.Xito.ChooseSeconds = 5;
 		string me = JoinTable(XitoButton, "ScenePokerGame9");
 		Assert.True(Play.Until(() => Commands.Find("Avatar_3") != null), "the seats");
+		// not seated yet: each seat has its own place round the table, none at the middle
+		Assert.True(Play.Until(() => All().Where(g => g.name.StartsWith("Avatar_")).Count(g => g.transform.localPosition != Vector3.zero) == 5, 3), "the seats laid out");
 		Commands.Call("GameXito.ClickOnAvatar true 3");
 		PanelBuyIn buyIn = null;
 		Assert.True(Play.Until(() => (buyIn = All().SelectMany(g => g.GetComponents<PanelBuyIn>()).FirstOrDefault()) != null), "the buy-in popup");

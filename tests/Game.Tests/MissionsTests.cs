@@ -23,6 +23,7 @@ public class MissionsTests
 		Commands.Call("GamesScene.ButtonFreeKoinClick");
 		Assert.True(TopsTests.Shows("Đánh giá game"), "the mission list");
 		Assert.True(TopsTests.Shows("Chia sẻ game lên Facebook để nhận 3.000 Xu"));
+		Assert.DoesNotContain("Hiện chưa có nhiệm vụ", Commands.Tree(""));
 		Tap(TopsTests.Objects<CellMissionScript>().First(c => c.missionData.id == 4));
 		Assert.True(Play.Until(() => Balance(me) == 305000), "rating the app pays 5.000 Xu");
 		Assert.True(TopsTests.Shows("305.000"), "the lobby's balance");
@@ -44,6 +45,7 @@ public class MissionsTests
 		Commands.Run("load SceneFreeKoin");
 		Assert.True(Play.Until(() => TopsTests.Objects<CellMissionScript>().Count(c => c.missionData.status == 1) == 3));
 		Assert.True(TopsTests.Shows("Thực hiện"), "the missions still to do");
+		Assert.DoesNotContain("Hiện chưa có nhiệm vụ", Commands.Tree(""));
 	}
 
 	[Fact]
