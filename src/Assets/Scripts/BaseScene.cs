@@ -130,26 +130,26 @@ public abstract class BaseScene : MonoBehaviour {
 	
 	public void DoInviteMission(List<string> friends )
 	{
-		Dictionary<string,object> mPaymentParams = new Dictionary<string,object>();
-		mPaymentParams.Add("suggestions",friends);
-		mPaymentParams.Add ("message", "Hãy cùng chơi với mình nhé!");
-		mPaymentParams.Add ("title", "Hãy cùng chơi với mình nhé!");
+		Dictionary<string,object> dialogParams = new Dictionary<string,object>();
+		dialogParams.Add("suggestions",friends);
+		dialogParams.Add ("message", "Hãy cùng chơi với mình nhé!");
+		dialogParams.Add ("title", "Hãy cùng chơi với mình nhé!");
 		Debug.Log("----------------DoInvite");
 		
-		FacebookAccess.showDialog("apprequests", mPaymentParams, delegate(string result) {
+		FacebookAccess.showDialog("apprequests", dialogParams, delegate(string result) {
 			Debug.Log("results = " + result);
 		});
 	}
 	
 	public void DoShareFacebook(string linkToShare)
 	{
-		Dictionary<string,object> mPaymentParams = new Dictionary<string,object>();
-		mPaymentParams.Add ("description", "Hãy cùng chơi với mình nhé!");
-		mPaymentParams.Add ("link", linkToShare);
+		Dictionary<string,object> dialogParams = new Dictionary<string,object>();
+		dialogParams.Add ("description", "Hãy cùng chơi với mình nhé!");
+		dialogParams.Add ("link", linkToShare);
 	
 		Debug.Log("----------------DoShare");
 		
-		FacebookAccess.showDialog("feed", mPaymentParams, delegate(string result) {
+		FacebookAccess.showDialog("feed", dialogParams, delegate(string result) {
 			Debug.Log("results = " + result);
 			if(result != null && result.Contains("post_id"))
 			{
@@ -161,12 +161,12 @@ public abstract class BaseScene : MonoBehaviour {
 	
 	public void DoInviteMission()
 	{
-		Dictionary<string,object> mPaymentParams = new Dictionary<string,object>();
-		mPaymentParams.Add ("message", "Hãy cùng chơi với mình nhé!");
-		mPaymentParams.Add ("title", "Hãy cùng chơi với mình nhé!");
+		Dictionary<string,object> dialogParams = new Dictionary<string,object>();
+		dialogParams.Add ("message", "Hãy cùng chơi với mình nhé!");
+		dialogParams.Add ("title", "Hãy cùng chơi với mình nhé!");
 		Debug.Log("----------------DonInvite");
 		
-		FacebookAccess.showDialog("apprequests", mPaymentParams, delegate(string result) {
+		FacebookAccess.showDialog("apprequests", dialogParams, delegate(string result) {
 			Debug.Log("results = " + result);
 			if(result!=null)
 			{
@@ -895,9 +895,9 @@ public abstract class BaseScene : MonoBehaviour {
 		break;
 		case 149:
 		{
-			CommonInt bigWin =  (CommonInt) kEvent.dataObject;
-			long bigwinValue = bigWin.value;
-			if(bigwinValue == 1)
+			CommonInt topUpType =  (CommonInt) kEvent.dataObject;
+			long topUpTypeValue = topUpType.value;
+			if(topUpTypeValue == 1)
 			{
 				BemContext.GetInstance().mTopUpType = 1;
 			}
@@ -944,15 +944,15 @@ public abstract class BaseScene : MonoBehaviour {
 			Debug.Log("EVENT_REQUEST_PURCHASE");
 			
 			int typeMoney = (int)proto.lstIntValue[0];
-			string moneyType = proto.lstStringValue[0];
-			SHowPanelNotEnoughMoney(moneyType,typeMoney);
+			string message = proto.lstStringValue[0];
+			SHowPanelNotEnoughMoney(message,typeMoney);
 		}
 		break;
 
 		case 1441:
 		{
-			CommonVectorValue toastFalValue = (CommonVectorValue) kEvent.dataObject;
-			List<string> rawData = toastFalValue.lstStringValue;
+			CommonVectorValue friendRequest = (CommonVectorValue) kEvent.dataObject;
+			List<string> rawData = friendRequest.lstStringValue;
 			string nickName = rawData[0];
 			string from_id = rawData[1];
 			tmpFriendUsn = from_id;
