@@ -697,7 +697,7 @@ public abstract class BaseScene : MonoBehaviour {
 			return;
 		}
 		
-		GameObject loadingBox = (GameObject)NGUITools.AddChild(goPanelTop,(GameObject) prefab);
+		GameObject loadingBox = NGUITools.AddChild(goPanelTop,(GameObject) prefab);
 		loadingBox.name = "PanelLoadingBox";
 		LoadingBoxScript loadingScript = loadingBox.GetComponent<LoadingBoxScript>();
 		
@@ -725,7 +725,7 @@ public abstract class BaseScene : MonoBehaviour {
 			return;
 		}
 		
-		GameObject loadingBox = (GameObject) NGUITools.AddChild(goPanelTop,(GameObject) prefab);
+		GameObject loadingBox = NGUITools.AddChild(goPanelTop,(GameObject) prefab);
 		LoadingBoxScript loadingScript = loadingBox.GetComponent<LoadingBoxScript>();
 		
 		loadingScript.StartDelayShowLoading(1.0f);
