@@ -24,7 +24,7 @@ public class CellXuReceive : MonoBehaviour
 		
 		Transform tfSpriteBgr = transform.Find("SpriteBgr");
 		Transform tfLabelID = transform.Find("LabelId");
-		Transform tfLabelName = transform.Find("LabelXu");
+		Transform tfLabelXu = transform.Find("LabelXu");
 		Transform tfLabelNameSend = transform.Find("LabelReceiver");
 		Transform tfLabelIDSend = transform.Find("LabelTransfer");
 		
@@ -35,7 +35,7 @@ public class CellXuReceive : MonoBehaviour
 			tfSpriteBgr.GetComponent<UISprite>().color = new Color(0, 0, 0, 0);
 		}
 		tfLabelID.GetComponent<UILabel>().text = (index +1).ToString();
-		tfLabelName.GetComponent<UILabel>().text = msg.title;
+		tfLabelXu.GetComponent<UILabel>().text = msg.title;
 		
 		Debug.Log("cut = " + msg.sender.IndexOf("@") + "  " + msg.sender.Length + " " + msg.sender);
 		
