@@ -47,31 +47,31 @@ public class BacayChuongDeck : GambDeck
 	{
 		Vector2 avatarPos = GetAvatarScreenPos (clientPos);
 		float posX=0,posY=0;
-		float fSilverAvatarSize = 120;
-		float fSilverAvatarSize1 = 160;
+		float fSilverAvatarSizeWidth = 120;
+		float fSilverAvatarSizeHeight = 160;
 		float offsetChuong = 4;
 		float sizeChuongStar = 45;
 		switch (clientPos) 
 		{
 		case 0:
-				posX = avatarPos.x + fSilverAvatarSize/4 + offsetChuong +sizeChuongStar;
-			posY = avatarPos.y + fSilverAvatarSize1/2-sizeChuongStar/3;
+				posX = avatarPos.x + fSilverAvatarSizeWidth/4 + offsetChuong +sizeChuongStar;
+			posY = avatarPos.y + fSilverAvatarSizeHeight/2-sizeChuongStar/3;
 			break;
 		case 4:
-			posX = avatarPos.x + fSilverAvatarSize/4 + offsetChuong +sizeChuongStar;
-			posY = avatarPos.y + fSilverAvatarSize1/2-sizeChuongStar/3;
+			posX = avatarPos.x + fSilverAvatarSizeWidth/4 + offsetChuong +sizeChuongStar;
+			posY = avatarPos.y + fSilverAvatarSizeHeight/2-sizeChuongStar/3;
 			break;
 		case 6:
-			posX = avatarPos.x + fSilverAvatarSize/4 + offsetChuong +sizeChuongStar;
-			posY = avatarPos.y + fSilverAvatarSize1/2-sizeChuongStar/3;
+			posX = avatarPos.x + fSilverAvatarSizeWidth/4 + offsetChuong +sizeChuongStar;
+			posY = avatarPos.y + fSilverAvatarSizeHeight/2-sizeChuongStar/3;
 			break;
 		case 7:
-			posX = avatarPos.x + fSilverAvatarSize/4 + offsetChuong +sizeChuongStar;
-			posY = avatarPos.y + fSilverAvatarSize1/2-sizeChuongStar/3;
+			posX = avatarPos.x + fSilverAvatarSizeWidth/4 + offsetChuong +sizeChuongStar;
+			posY = avatarPos.y + fSilverAvatarSizeHeight/2-sizeChuongStar/3;
 			break;
 		default:
-			posX = avatarPos.x - fSilverAvatarSize/4 - offsetChuong - sizeChuongStar;
-			posY = avatarPos.y + fSilverAvatarSize1/2-sizeChuongStar/3;
+			posX = avatarPos.x - fSilverAvatarSizeWidth/4 - offsetChuong - sizeChuongStar;
+			posY = avatarPos.y + fSilverAvatarSizeHeight/2-sizeChuongStar/3;
 			break;
 		}
 		goChuongStar.GetComponent<CommonGo> ().MoveTo(new Vector2 (posX, posY), 0.5f);
@@ -82,11 +82,11 @@ public class BacayChuongDeck : GambDeck
 		Vector2 avatarPos = GetAvatarScreenPos(clientPos);
 		UnityEngine.Object prefab = Resources.Load("PotBlind", typeof(UnityEngine.Object));
 		GameObject potBlind = NGUITools.AddChild(gameObject, (GameObject) prefab);
-		PotBlind blindPos = (PotBlind) potBlind.GetComponent<PotBlind>();
+		PotBlind blindScript = (PotBlind) potBlind.GetComponent<PotBlind>();
 		float posX = 0, posY = 0;
 		float offsetblind = 2;
-		float boardWidth = blindPos.GetSize().x;
-		float boardHeight = blindPos.GetSize().y;
+		float boardWidth = blindScript.GetSize().x;
+		float boardHeight = blindScript.GetSize().y;
 		float fSilverAvatarSizeWidth = 120;
 		float fSilverAvatarSizeHeight = 160;
 
@@ -133,7 +133,7 @@ public class BacayChuongDeck : GambDeck
 		if (bottomH) {
 			posY = avatarPos.y - fSilverAvatarSizeHeight/2 + boardHeight/2;
 		}
-		blindPos.SetPostion (new Vector2 (posX, posY));
+		blindScript.SetPostion (new Vector2 (posX, posY));
 		htbBlindPot.Add (clientPos, potBlind);
 		potBlind.SetActive (true);
 	}
