@@ -82,7 +82,7 @@ public class BacayChuongDeck : GambDeck
 		Vector2 avatarPos = GetAvatarScreenPos(clientPos);
 		UnityEngine.Object prefab = Resources.Load("PotBlind", typeof(UnityEngine.Object));
 		GameObject potBlind = NGUITools.AddChild(gameObject, (GameObject) prefab);
-		PotBlind blindScript = (PotBlind) potBlind.GetComponent<PotBlind>();
+		PotBlind blindScript = potBlind.GetComponent<PotBlind>();
 		float posX = 0, posY = 0;
 		float offsetblind = 2;
 		float boardWidth = blindScript.GetSize().x;
