@@ -158,7 +158,7 @@ public class FreeKoinFacebookScene : BaseScene
         StartCoroutine(OpenUrl("https://facebook.com/" + linkToLike));
     }
 
-	public override void LoggedFacebook (string appid, string accesstoken)
+	public override void LoggedFacebook (string fbid, string accesstoken)
 	{
 		this.ShowLoadingBox ();
         BemContext.GetInstance().session.FreeKoinWithFacebook1(BemContext.GetInstance().fbId);
