@@ -152,7 +152,7 @@ public class FreeKoinFacebookScene : BaseScene
 			return;
 		}
 
-        BemContext.GetInstance().session.MissionCompleted(7, BemContext.GetInstance().fbId);
+        BemContext.GetInstance().session.MissionCompleted(MISSION_LIKE, BemContext.GetInstance().fbId);
         BemContext.GetInstance().session.FreeKoinWithFacebook1(BemContext.GetInstance().fbId);
         
         StartCoroutine(OpenUrl("https://facebook.com/" + linkToLike));
