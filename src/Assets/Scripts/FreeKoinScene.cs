@@ -29,7 +29,7 @@ public class FreeKoinScene : BaseScene
 
     private UIScrollView uiScrollEventView;
     private string codedaily = string.Empty;
-    private List<GameObject> mLstGoUserLevel = new List<GameObject>();
+    private List<GameObject> mLstGoMissionCell = new List<GameObject>();
 
     public string linkFacebook = "http://google.com";
     public override void Start()
@@ -60,19 +60,19 @@ public class FreeKoinScene : BaseScene
     protected void SetData()
     {
         UIPanel panel = goScrollEvent.GetComponent<UIPanel>();
-        float uiWidth = panel.GetViewSize().y;
-        float fDefWidth = H_CELL;
+        float uiHeight = panel.GetViewSize().y;
+        float cellHeight = H_CELL;
         float yCal = 535;
-        float stepYPos = fDefWidth;
+        float stepYPos = cellHeight;
         float curYPos = stepYPos;
         float xCal = 0;
 
-        List<Mission> lstStatus0 = new List<Mission>();
+        List<Mission> lstSortedMission = new List<Mission>();
         for (int i = 0; i < missions.Count;i++ )
         {
             if(missions[i].status ==0)
             {
-                lstStatus0.Add(missions[i]);
+                lstSortedMission.Add(missions[i]);
             }
         }
 
@@ -80,25 +80,25 @@ public class FreeKoinScene : BaseScene
         {
             if (missions[i].status != 0)
             {
-                lstStatus0.Add(missions[i]);
+                lstSortedMission.Add(missions[i]);
             }
         }
 
 
-        Debug.Log("mission start = " + missions.Count + "  " + fDefWidth + " " + curYPos);
-        foreach (Mission item in lstStatus0)
+        Debug.Log("mission start = " + missions.Count + "  " + cellHeight + " " + curYPos);
+        foreach (Mission item in lstSortedMission)
         {
             UnityEngine.Object obj2 = Resources.Load("CellMission2", typeof(UnityEngine.Object));
             GameObject goevent = null;
             goevent = NGUITools.AddChild(this.goScrollEvent, (GameObject)obj2);
             CellMissionScript cell = goevent.GetComponent<CellMissionScript>();
-            int index = mLstGoUserLevel.Count;
+            int index = mLstGoMissionCell.Count;
             cell.SetUserGameInfo(item, index);
             cell.SetPosition(new Vector2(xCal, curYPos));
             ButtonBaseScript button = goevent.GetComponent<ButtonBaseScript>();
             button.callback = new ButtonBaseCallback(TableCellClick);
             curYPos -= stepYPos;
-            mLstGoUserLevel.Add(goevent);
+            mLstGoMissionCell.Add(goevent);
         }
     }
 
@@ -177,11 +177,11 @@ public class FreeKoinScene : BaseScene
         switch (kEvent.eventId)
         {
 		case EVENT_MISSION_LIST:
-            foreach (GameObject obj in mLstGoUserLevel)
+            foreach (GameObject obj in mLstGoMissionCell)
             {
                 UnityEngine.Object.Destroy(obj);
             }
-            mLstGoUserLevel = new List<GameObject>();
+            mLstGoMissionCell = new List<GameObject>();
             missions = new List<Mission>();
             bem.proto.CommonVectorValue commonVectorvalue = (bem.proto.CommonVectorValue)kEvent.dataObject;
 			List<string> lstStrValue = commonVectorvalue.lstStringValue;
@@ -323,11 +323,11 @@ public class FreeKoinScene : BaseScene
     #endregion
     private void runOnUiThreadInvite()
     {
-        using (AndroidJavaObject payPlugin = new AndroidJavaObject("com.game.ralvevio.UnityPlayerActivity"))
+        using (AndroidJavaObject activity = new AndroidJavaObject("com.game.ralvevio.UnityPlayerActivity"))
         {
-            if (payPlugin != null)
+            if (activity != null)
             {
-                payPlugin.Call("inviteFacebook",string.Empty);
+                activity.Call("inviteFacebook",string.Empty);
             }
         }
     }
@@ -392,11 +392,11 @@ public class FreeKoinScene : BaseScene
 
     private void runOnUiThreadShare()
     {
-        using (AndroidJavaObject payPlugin = new AndroidJavaObject("com.game.ralvevio.UnityPlayerActivity"))
+        using (AndroidJavaObject activity = new AndroidJavaObject("com.game.ralvevio.UnityPlayerActivity"))
         {
-            if (payPlugin != null)
+            if (activity != null)
             {
-                payPlugin.Call("shareFacebook", linkFacebook);
+                activity.Call("shareFacebook", linkFacebook);
             }
         }
     }
