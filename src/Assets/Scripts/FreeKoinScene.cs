@@ -105,7 +105,7 @@ public class FreeKoinScene : BaseScene
     public void TableCellClick(GameObject go)
     {
         CellMissionScript item = go.GetComponent<CellMissionScript>();
-        Mission data = item.missionData as Mission;
+        Mission data = item.missionData;
         Debug.Log("------- TableCellClick " + data.id);
         switch (data.id)
         {
