@@ -140,28 +140,28 @@ public class GameScriptFactory : MonoBehaviour
     public GameObject goTopupChip;
     public void ButtonBackClick()
     {
-        GambCommon ngo = GetSceneScript();
-        if (ngo != null)
+        GambCommon sceneScript = GetSceneScript();
+        if (sceneScript != null)
         {
-            ngo.ButtonMenuClick();
+            sceneScript.ButtonMenuClick();
         }
     }
 
     public void ButtonChatClick()
     {
-        GambCommon ngo = GetSceneScript();
-        if (ngo != null)
+        GambCommon sceneScript = GetSceneScript();
+        if (sceneScript != null)
         {
-            ngo.ShowChatInput();
+            sceneScript.ShowChatInput();
         }
     }
 
     public void ButtonGuideClick()
     {
-        GambCommon ngo = GetSceneScript();
-        if (ngo != null)
+        GambCommon sceneScript = GetSceneScript();
+        if (sceneScript != null)
         {
-            ngo.ShowGuideBaucua();
+            sceneScript.ShowGuideBaucua();
         }
     }
 
@@ -172,19 +172,19 @@ public class GameScriptFactory : MonoBehaviour
 
     public void ButtonTopupClick()
     {
-        GambCommon ngo = GetSceneScript();
-        if (ngo != null)
+        GambCommon sceneScript = GetSceneScript();
+        if (sceneScript != null)
         {
-            ngo.ShowTopup();
+            sceneScript.ShowTopup();
         }
     }
 
     public void ButtonTopupChipClick()
     {
-        GambCommon ngo = GetSceneScript();
-        if (ngo != null)
+        GambCommon sceneScript = GetSceneScript();
+        if (sceneScript != null)
         {
-            ngo.ShowTopup();
+            sceneScript.ShowTopup();
         }
     }
 
@@ -214,10 +214,10 @@ public class GameScriptFactory : MonoBehaviour
         }
         mLastInviteTime = Time.time;
 
-        GambCommon ngo = GetSceneScript();
-        if (ngo != null)
+        GambCommon sceneScript = GetSceneScript();
+        if (sceneScript != null)
         {
-            ngo.LoadInviteList();
+            sceneScript.LoadInviteList();
         }
     }
 }
