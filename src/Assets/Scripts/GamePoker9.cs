@@ -44,11 +44,11 @@ public class GamePoker9 : GambPokerBase
     private void initLayouAvatar()
     {
         //640 * screen ratio,
-        float maxWidth = 640;
-        float maxHeight = maxWidth * UICamera.mainCamera.aspect;
+        float screenHeight = 640;
+        float screenWidth = screenHeight * UICamera.mainCamera.aspect;
         float avatarWidth = 160;
         float avatarHeight = 120;
-        float avatarSpaceX = (maxHeight - 240 - 4 * avatarHeight) / (3);
+        float avatarSpaceX = (screenWidth - 240 - 4 * avatarHeight) / (3);
         Debug.Log("------aspect=" + UICamera.mainCamera.aspect);
 
         int playerMax = 9;
@@ -276,8 +276,8 @@ public class GamePoker9 : GambPokerBase
                         PokerPlayer pp = GetPlayer(BemContext.GetInstance().mInfo.username);
                         if (pp != null)
                         {
-                            long sure = pp.pokerMoney - pp.currentBlind;
-                            BemContext.GetInstance().session.PokerRaise(sure);
+                            long allInKoin = pp.pokerMoney - pp.currentBlind;
+                            BemContext.GetInstance().session.PokerRaise(allInKoin);
                         }
                     }
                     else if (actionRaiseIsBet)
@@ -345,8 +345,8 @@ public class GamePoker9 : GambPokerBase
                 PokerPlayer pp = GetPlayer(BemContext.GetInstance().mInfo.username);
                 if (pp != null)
                 {
-                    long sure = pp.pokerMoney - pp.currentBlind;
-                    BemContext.GetInstance().session.PokerRaise(sure);
+                    long allInKoin = pp.pokerMoney - pp.currentBlind;
+                    BemContext.GetInstance().session.PokerRaise(allInKoin);
                 }
             }
             else if (actionRaiseIsBet)
