@@ -125,7 +125,7 @@ public class GamePoker9 : GambPokerBase
         GameObject goPanelEffect = NGUITools.AddChild(goUIRoot);
         goPanelEffect.name = "PanelEffect";
         UIPanel upa = goPanelEffect.AddComponent<UIPanel>();
-        upa.depth = 11;
+        upa.depth = DEPTH_EFFECT;
         mEffectPoker = goPanelEffect.AddComponent<EffectPokerPanel>();
         mEffectPoker.getAvatarPokerScreenPos =
                 new EffectPokerPanel.GetAvatarPokerScreenPositionDelegate(GetAvatarPokerScreenPosition);
@@ -137,7 +137,7 @@ public class GamePoker9 : GambPokerBase
         if (isGamePlaying)
         {
 
-            mActionBtnGroup.SetActiveGroup(-1);
+            mActionBtnGroup.SetActiveGroup(GROUP_NONE);
         }
         if(srv6hPos != -1 && !isGamePlaying)
         {
@@ -196,21 +196,21 @@ public class GamePoker9 : GambPokerBase
     {
         ButtonBaseCallback btnCallback = new ButtonBaseCallback(ButtonActionClick);
 		List<ActionItem> lstAct_all_other = new List<ActionItem> ();
-		lstAct_all_other.Add(new ActionItem(11,"Xoay"));
-		lstAct_all_other.Add(new ActionItem(12,"Chia bai"));
-		mActionBtnGroup.AddActionGroup (7, lstAct_all_other, btnCallback);
+		lstAct_all_other.Add(new ActionItem(ACTION_TEST,"Xoay"));
+		lstAct_all_other.Add(new ActionItem(ACTION_TEST_CHIA_BAI,"Chia bai"));
+		mActionBtnGroup.AddActionGroup (GROUP_TEST, lstAct_all_other, btnCallback);
 
         List<ActionItem> lstAct2 = new List<ActionItem>();
-        lstAct2.Add(new ActionItem(0, TXT_ACTION_FOLD));
-        lstAct2.Add(new ActionItem(1, TXT_ACTION_CALL));
-        lstAct2.Add(new ActionItem(2, TXT_ACTION_RAISE));
-        mActionBtnGroup.AddActionGroup(0, lstAct2, btnCallback);
+        lstAct2.Add(new ActionItem(ACTION_FOLD, TXT_ACTION_FOLD));
+        lstAct2.Add(new ActionItem(ACTION_CHECK_OR_CALL, TXT_ACTION_CALL));
+        lstAct2.Add(new ActionItem(ACTION_RAISE_OR_BET, TXT_ACTION_RAISE));
+        mActionBtnGroup.AddActionGroup(GROUP_PLAY, lstAct2, btnCallback);
 
 
         List<ActionItem> lstAction3 = new List<ActionItem>();
         lstAction3.Add(new ActionItem(ACTION_CHECK_OR_FOLD, TXT_CHECK_OR_FOLD, true));
         lstAction3.Add(new ActionItem(ACTION_CALL_ANY, TXT_CALL_ANY, true));
-        mActionBtnGroup.AddActionGroup(1, lstAction3, btnCallback);
+        mActionBtnGroup.AddActionGroup(GROUP_WAITING, lstAction3, btnCallback);
 
     }
 
@@ -242,15 +242,15 @@ public class GamePoker9 : GambPokerBase
         Debug.Log("------ button action click :" + btnBase.buttonId);
         switch (btnBase.buttonId)
         {
-			case 12:
+			case ACTION_TEST_CHIA_BAI:
 			case 1111:// Test game
 				TestGame();
 				break;
-			case 11:
+			case ACTION_TEST:
 				int d = UnityEngine.Random.Range (0, 8);
 				layoutAvatar (d);
 				break;
-            case 1://Call button
+            case ACTION_CHECK_OR_CALL://Call button
                 if (actionCallIsCheck)
                 {
                     BemContext.GetInstance().session.PokerCheck();
@@ -261,7 +261,7 @@ public class GamePoker9 : GambPokerBase
                 }
                 HidePanelRaise();
                 break;
-            case 2: //Raise button
+            case ACTION_RAISE_OR_BET: //Raise button
                 if (actionRaiseOrBetIsOk)
                 {
                     BetOrRaise();
@@ -291,7 +291,7 @@ public class GamePoker9 : GambPokerBase
                     }
                 }
                 break;
-            case 0: //Fold
+            case ACTION_FOLD: //Fold
                 BemContext.GetInstance().session.PokerFold();
                 HidePanelRaise();
                 break; 
@@ -299,30 +299,30 @@ public class GamePoker9 : GambPokerBase
                 actionCallAnyChecked = !actionCallAnyChecked;
                 if (actionCallAnyChecked)
                 {
-                    mActionBtnGroup.ChangeBgrButton(1, ACTION_CALL_ANY, "btn_checked");
+                    mActionBtnGroup.ChangeBgrButton(GROUP_WAITING, ACTION_CALL_ANY, "btn_checked");
                 } else
                 {
-                    mActionBtnGroup.ChangeBgrButton(1, ACTION_CALL_ANY, "btn_uncheck");
+                    mActionBtnGroup.ChangeBgrButton(GROUP_WAITING, ACTION_CALL_ANY, "btn_uncheck");
                 }
                 if (actionCheckOrFoldChecked)
                 {
                     actionCheckOrFoldChecked = false;
-                    mActionBtnGroup.ChangeBgrButton(1, ACTION_CHECK_OR_FOLD, "btn_uncheck");
+                    mActionBtnGroup.ChangeBgrButton(GROUP_WAITING, ACTION_CHECK_OR_FOLD, "btn_uncheck");
                 }
                 break;
             case ACTION_CHECK_OR_FOLD:
                 actionCheckOrFoldChecked = !actionCheckOrFoldChecked;
                 if (actionCheckOrFoldChecked)
                 {
-                    mActionBtnGroup.ChangeBgrButton(1, ACTION_CHECK_OR_FOLD, "btn_checked");
+                    mActionBtnGroup.ChangeBgrButton(GROUP_WAITING, ACTION_CHECK_OR_FOLD, "btn_checked");
                 } else
                 {
-                    mActionBtnGroup.ChangeBgrButton(1, ACTION_CHECK_OR_FOLD, "btn_uncheck");
+                    mActionBtnGroup.ChangeBgrButton(GROUP_WAITING, ACTION_CHECK_OR_FOLD, "btn_uncheck");
                 }
                 if (actionCallAnyChecked)
                 {
                     actionCallAnyChecked = false;
-                    mActionBtnGroup.ChangeBgrButton(1, ACTION_CALL_ANY, "btn_uncheck");
+                    mActionBtnGroup.ChangeBgrButton(GROUP_WAITING, ACTION_CALL_ANY, "btn_uncheck");
                 }
                 break;
         }
@@ -339,7 +339,7 @@ public class GamePoker9 : GambPokerBase
         {
             actionRaiseOrBetIsOk = true;
             PokerPlayer myPokerPlayer = GetPlayer(BemContext.GetInstance().mInfo.username);
-            mActionBtnGroup.ChangeActionLabel(0, 2, TXT_ACTION_OK);
+            mActionBtnGroup.ChangeActionLabel(GROUP_PLAY, ACTION_RAISE_OR_BET, TXT_ACTION_OK);
             if (onRaiseIsAllIn)
             {
                 PokerPlayer pp = GetPlayer(BemContext.GetInstance().mInfo.username);
