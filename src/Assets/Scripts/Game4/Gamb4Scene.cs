@@ -176,9 +176,9 @@ public abstract class Gamb4Scene : GambCommon
 				foundIndex = foundIndex - SCREEN_NUMBER_MAX;
 			}
 			
-			int data = mScreenServerPos[foundIndex];
-			int key = mScreenServerPos[i];
-			mapServerPosToClientPos.Add(data, key);
+			int serverPos = mScreenServerPos[foundIndex];
+			int clientPos = mScreenServerPos[i];
+			mapServerPosToClientPos.Add(serverPos, clientPos);
 		}
 	}
 	
@@ -389,12 +389,12 @@ public abstract class Gamb4Scene : GambCommon
 			}
 			case 3: //password
 			{
-				GameObject uiGamblingRoom = GameObject.Find("UI Root");
-				if (uiGamblingRoom == null)
+				GameObject uiRoot = GameObject.Find("UI Root");
+				if (uiRoot == null)
 					return;
 				
 				UnityEngine.Object prefabObj = Resources.Load("PanelPassword",typeof(UnityEngine.Object));
-				GameObject goPanel = NGUITools.AddChild(uiGamblingRoom,(GameObject)prefabObj);
+				GameObject goPanel = NGUITools.AddChild(uiRoot,(GameObject)prefabObj);
 				PanelPassword panel = goPanel.GetComponent<PanelPassword>();
 				panel.mPasswordInputDone = new PanelPassword.PasswordInputDoneDelegate(TablePasswordSet);
 				panel.SetTitle("Đặt mật khẩu");
@@ -494,9 +494,9 @@ public abstract class Gamb4Scene : GambCommon
 	
 	protected void CheckShowHostIcon()
     {
-		foreach (GameObject script in mapClientPosToAvatar.Values)
+		foreach (GameObject goAvatar in mapClientPosToAvatar.Values)
         {
-			AvatarScript control = script.GetComponent<AvatarScript>();
+			AvatarScript control = goAvatar.GetComponent<AvatarScript>();
 			control.CheckShowHostIcon(mHostName);
 		}
 	}
@@ -606,8 +606,8 @@ public abstract class Gamb4Scene : GambCommon
             return;
         }
 
-        GameObject uiGamblingRoom = GameObject.Find("UI Root");
-        if (uiGamblingRoom == null)
+        GameObject uiRoot = GameObject.Find("UI Root");
+        if (uiRoot == null)
             return;
 
         List<ActionItem> list = new List<ActionItem>();
@@ -637,7 +637,7 @@ public abstract class Gamb4Scene : GambCommon
         }
 
         UnityEngine.Object prefabObj = Resources.Load("PanelSelection", typeof(UnityEngine.Object));
-        GameObject go = NGUITools.AddChild(uiGamblingRoom, (GameObject)prefabObj);
+        GameObject go = NGUITools.AddChild(uiRoot, (GameObject)prefabObj);
         PanelSelection script = go.GetComponent<PanelSelection>();
         script.mSelectionItemClick = new PanelSelection.SelectionItemClickDelegate(SelectionKickPlayerClick);
         script.SetListActionItem("Kick người chơi", list);
@@ -672,12 +672,12 @@ public abstract class Gamb4Scene : GambCommon
                 {
                     CommonVectorValue val = (CommonVectorValue)kEvent.dataObject;
                     //update balance
-                    long lbl = val.lstIntValue[0];
-                    long lbl2 = val.lstIntValue[1];
+                    long balance = val.lstIntValue[0];
+                    long balanceVip = val.lstIntValue[1];
 
-                    Debug.Log("Balance = " + lbl + "  " + lbl2);
-                    BemContext.GetInstance().mInfo.balance = lbl;
-                    BemContext.GetInstance().mInfo.balanceVip = lbl2;
+                    Debug.Log("Balance = " + balance + "  " + balanceVip);
+                    BemContext.GetInstance().mInfo.balance = balance;
+                    BemContext.GetInstance().mInfo.balanceVip = balanceVip;
                     UpdatePlayerBalance(6, BemContext.GetInstance().mInfo.GetBalance());
 
                     break;
@@ -755,8 +755,8 @@ public abstract class Gamb4Scene : GambCommon
 
                         Debug.Log("chat action = " + action + " " + dname);
 
-                        int serverPos = GetClientPositionFromUsername(dname);
-                        mEffect.AddChatAction(clientPos, serverPos, action);
+                        int targetClientPos = GetClientPositionFromUsername(dname);
+                        mEffect.AddChatAction(clientPos, targetClientPos, action);
                     }
                     else if (mEffect != null && clientPos != 6)
                     {
@@ -780,11 +780,11 @@ public abstract class Gamb4Scene : GambCommon
                             break;
                         }
 
-                        string diskname = listStr[(i * 2)];
+                        string username = listStr[(i * 2)];
                         string dname = listStr[(i * 2) + 1];
                         if (dname == null || dname == string.Empty)
                         {
-                            dname = diskname;
+                            dname = username;
                         }
 
                         long balance = listInt[i];
@@ -795,7 +795,7 @@ public abstract class Gamb4Scene : GambCommon
                         }
 
                         string text = String.Format("{0} - {1} {2}", dname, BemUtil.FormatCurrencyAndRoundUp(balance), strUnit);
-                        ActionItem item = new ActionItem(-1, text, diskname);
+                        ActionItem item = new ActionItem(-1, text, username);
                         list.Add(item);
 
                         if (i >= (counter - 1)) // chi show max 10 tai khoan 
@@ -805,12 +805,12 @@ public abstract class Gamb4Scene : GambCommon
                     }
                     if (list.Count > 0)
                     {
-                        GameObject uiGamblingRoom = GameObject.Find("UI Root");
-                        if (uiGamblingRoom == null)
+                        GameObject uiRoot = GameObject.Find("UI Root");
+                        if (uiRoot == null)
                             return;
 
                         UnityEngine.Object prefabObj = Resources.Load("PanelSelection", typeof(UnityEngine.Object));
-                        GameObject go = NGUITools.AddChild(uiGamblingRoom, (GameObject)prefabObj);
+                        GameObject go = NGUITools.AddChild(uiRoot, (GameObject)prefabObj);
                         PanelSelection script = go.GetComponent<PanelSelection>();
                         script.mSelectionItemClick = new PanelSelection.SelectionItemClickDelegate(SelectionInviteClick);
                         script.SetListActionItem("Mời chơi", list);
