@@ -668,7 +668,7 @@ public abstract class Gamb4Scene : GambCommon
         base.OnDispatch(kEvent);
         switch (kEvent.eventId)
         {
-            case (int)BemEvent.EVENT_GET_BALANCE: // update balance
+            case BemEvent.EVENT_GET_BALANCE: // update balance
                 {
                     CommonVectorValue val = (CommonVectorValue)kEvent.dataObject;
                     //update balance
@@ -682,7 +682,7 @@ public abstract class Gamb4Scene : GambCommon
 
                     break;
                 }
-            case (int)BemEvent.EVENT_GAME_GET_HELP: // Show help
+            case BemEvent.EVENT_GAME_GET_HELP: // Show help
                 {
                     CommonString cStr = (CommonString)kEvent.dataObject;
                     string help = cStr.value;
@@ -691,8 +691,8 @@ public abstract class Gamb4Scene : GambCommon
                     break;
                 }
 
-            case (int)BemEvent.EVENT_SWITCH_TABLE: //show toast
-            case (int)BemEvent.EVENT_CANT_PLAY_ANYMORE:
+            case BemEvent.EVENT_SWITCH_TABLE: //show toast
+            case BemEvent.EVENT_CANT_PLAY_ANYMORE:
                 {
                     CommonString cStr = (CommonString)kEvent.dataObject;
                     ShowToastMessage(cStr.value);
@@ -700,7 +700,7 @@ public abstract class Gamb4Scene : GambCommon
                 }
 
 
-            case (int)BemEvent.EVENT_PLAYER_READY: //thay doi trang thai ready
+            case BemEvent.EVENT_PLAYER_READY: //thay doi trang thai ready
                 {
                     CommonVectorValue cVal = (CommonVectorValue)kEvent.dataObject;
                     List<long> listInt = cVal.lstIntValue;
@@ -716,7 +716,7 @@ public abstract class Gamb4Scene : GambCommon
                     break;
                 }
 
-            case (int)BemEvent.EVENT_IDLE_TIME: // chi chơi nhanh
+            case BemEvent.EVENT_IDLE_TIME: // chi chơi nhanh
                 {
                     CommonVectorValue val = (CommonVectorValue)kEvent.dataObject;
                     List<long> listInt = val.lstIntValue;
@@ -738,7 +738,7 @@ public abstract class Gamb4Scene : GambCommon
                     break;
                 }
 
-            case (int)BemEvent.EVENT_CHAT_RECEIVE: // chat
+            case BemEvent.EVENT_CHAT_RECEIVE: // chat
                 {
                     CommonVectorValue val = (CommonVectorValue)kEvent.dataObject;
                     List<string> listStr = val.lstStringValue;
@@ -765,7 +765,7 @@ public abstract class Gamb4Scene : GambCommon
 
                     break;
                 }
-            case (int)BemEvent.EVENT_INVITE_PLAYER: // show panel invite
+            case BemEvent.EVENT_INVITE_PLAYER: // show panel invite
                 {
                     CommonVectorValue val = (CommonVectorValue)kEvent.dataObject;
                     List<string> listStr = val.lstStringValue;
