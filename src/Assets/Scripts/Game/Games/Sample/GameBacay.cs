@@ -596,14 +596,14 @@ public class GameBacay : Gamb4Scene
 
                 break;
             case 15: //Lật bài
-                bem.proto.CommonVectorValue mb = (bem.proto.CommonVectorValue)kEvent.dataObject;
-                List<string> strt = mb.lstStringValue;
-                List<long> data_txt2 = mb.lstIntValue;
+                bem.proto.CommonVectorValue flipData = (bem.proto.CommonVectorValue)kEvent.dataObject;
+                List<string> strt = flipData.lstStringValue;
+                List<long> lstFlipCardId = flipData.lstIntValue;
                 string username = strt[0];
                 int pos_put = GetClientPositionFromUsername(username);
                 if (pos_put != 6) //Ko phải là mình
                 {
-                    mDeck.PlayerFlipCards(pos_put, BemUtil.ConvertListLongToInt(data_txt2));
+                    mDeck.PlayerFlipCards(pos_put, BemUtil.ConvertListLongToInt(lstFlipCardId));
                 }
                 SoundMng.GetInstance().PlaySoundFlipCard();
 
