@@ -96,8 +96,7 @@ public class GameBacay : Gamb4Scene
                 {
                     mGamePlaying = true;
                 }
-                int client_pos = (int)mapServerPosToClientPos[bp.serverPos];
-                bp.clientPos = client_pos;
+                bp.clientPos = (int)mapServerPosToClientPos[bp.serverPos];
                 ShowInfoOnAvatar(bp);
                 if (bp.isHost) //host
                 {
@@ -312,8 +311,7 @@ public class GameBacay : Gamb4Scene
 
     private void PlayerJoin(BacayPlayer bp)
     {
-        int client_pos = (int)mapServerPosToClientPos[bp.serverPos];
-        bp.clientPos = client_pos;
+        bp.clientPos = (int)mapServerPosToClientPos[bp.serverPos];
         mArrBcPlayer.Add(bp);
         ShowInfoOnAvatar(bp);
         CheckShowInvite();
