@@ -187,7 +187,7 @@ public class GameBacay : Gamb4Scene
             new List<int>(new int[3] { -1, -1, -1 })
             );
 
-        mActionBtnGroup.SetActiveGroup(0);
+        mActionBtnGroup.SetActiveGroup(GROUP_START);
         mDeck.PlayerInitCards(0);
         mDeck.PlayerInitCards(9);
         mDeck.PlayerInitCards(3);
