@@ -600,7 +600,7 @@ public class GameLieng:Gamb4Scene {
 			for(int i=2; i< 5; i++)
 				arrCardId1.Add((int) listInfo[i]);
 			
-			int _defeatType = (int)listInfo [1];
+			int myPoint = (int)listInfo [1];
 			
 			
 			foreach(BasePlayer gp in mArrLiengPlayer){
@@ -623,7 +623,7 @@ public class GameLieng:Gamb4Scene {
 
 
 			
-			StartCoroutine(FlipCard(arrCardId1,_defeatType));
+			StartCoroutine(FlipCard(arrCardId1,myPoint));
 
 			CheckShowBlindPot ();
 
@@ -660,7 +660,7 @@ public class GameLieng:Gamb4Scene {
 			List<Int64> listIntTo = vectorTo.lstIntValue;
 			
 			String userTo = listStringTo[0];
-			String nextTo = listStringTo[1];
+			String nextTurnUser = listStringTo[1];
 			
 			long plusTo = listIntTo[1];
 			
@@ -677,7 +677,7 @@ public class GameLieng:Gamb4Scene {
 			minNextTo = listIntTo[0];
 			
 
-			SetOnTurn(nextTo);
+			SetOnTurn(nextTurnUser);
 
 			break;
 			
