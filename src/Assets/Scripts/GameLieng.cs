@@ -88,8 +88,7 @@ public class GameLieng:Gamb4Scene {
 			{
 				if(gc.isPlaying)
 					mGamePlaying = true;
-				int clientPos = (int) mapServerPosToClientPos[gc.serverPos];
-				gc.clientPos = clientPos;
+				gc.clientPos = (int) mapServerPosToClientPos[gc.serverPos];
 				
 				ShowInfoOnAvatar (gc);
 				
@@ -322,8 +321,7 @@ public class GameLieng:Gamb4Scene {
 	{
 		
 
-		int clientPos = (int) mapServerPosToClientPos[gc.serverPos];
-		gc.clientPos = clientPos;
+		gc.clientPos = (int) mapServerPosToClientPos[gc.serverPos];
 		
 		mArrLiengPlayer.Add (gc);
 		
@@ -701,8 +699,7 @@ public class GameLieng:Gamb4Scene {
 			CommonVectorValue vectorChange = (CommonVectorValue)kEvent.dataObject;
 			List<Int64> listIntChange = vectorChange.lstIntValue;
 			
-			long bPlay = listIntChange[0];
-			mBlind = bPlay;
+			mBlind = listIntChange[0];
 			SoundMng.GetInstance().PlaySoundBlindChange();
 			ShowToastMessage("Bàn thay đổi mức cược mới: "+ mBlind);
 			UpdateTableInfo();
