@@ -40,7 +40,7 @@ public class GameLieng9 : Gamb9Scene
 	const int EVENT_LIENG_ENDGAME = 14;
 	const int EVENT_FLIP_CARD = 15;
 	const int EVENT_MONEY_CHANGE = 25;
-	const int EVENT_MOVE_NET = 26;
+	const int EVENT_UP_BO = 26;
 	const int EVENT_LIENG_RECONNECT = 33;
 
 	private bool mTestGame = false;
@@ -145,8 +145,8 @@ public class GameLieng9 : Gamb9Scene
 
 		GameObject goCard6h = NGUITools.AddChild(root);
 		goCard6h.name = "PanelCard6h";
-		UIPanel card = goCard6h.AddComponent<UIPanel>();
-		card.depth = 10;
+		UIPanel panelCard6h = goCard6h.AddComponent<UIPanel>();
+		panelCard6h.depth = 10;
 		this.mCard6h = goCard6h.AddComponent<CardDragDropScript>();
 		this.mCard6h.SetModeLieng9p();
 		this.mCard6h.GetCardToFlipCallback = this.GetCardToFlip;
@@ -570,7 +570,7 @@ public class GameLieng9 : Gamb9Scene
 					lstCardValueStartGame.Add((int)lstIntValueStartGame[i]);
 					}
 
-				int idUserDis = (int)lstIntValueStartGame[1];
+				int myPoint = (int)lstIntValueStartGame[1];
 				foreach (LiengPlayer bp in mArrLiengPlayer)
 					{
 					int pos = bp.clientPos;
@@ -587,7 +587,7 @@ public class GameLieng9 : Gamb9Scene
 				SoundMng.GetInstance().PlaySoundDeal3();
 				this.mCard6h.InitCard(new List<int>() { -1, -1, -1 });
 
-				StartCoroutine(this.FlipCard(lstCardValueStartGame, idUserDis));
+				StartCoroutine(this.FlipCard(lstCardValueStartGame, myPoint));
 				CheckShowBlindPot();
 				actionAutoTheo = false;
 				actionAutoUpOrXem = false;
@@ -596,7 +596,7 @@ public class GameLieng9 : Gamb9Scene
 				break;
 
 
-			case EVENT_MOVE_NET:
+			case EVENT_UP_BO:
 				CommonVectorValue event_move_net = (CommonVectorValue)kEvent.dataObject;
 				List<string> lstString_event_move_net = event_move_net.lstStringValue;
 
