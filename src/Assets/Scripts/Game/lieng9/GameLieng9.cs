@@ -128,8 +128,7 @@ public class GameLieng9 : Gamb9Scene
 					{
 					mGamePlaying = true;
 					}
-				int clientPos = (int)mapServerPosToClientPos[lp.serverPos];
-				lp.clientPos = clientPos;
+				lp.clientPos = (int)mapServerPosToClientPos[lp.serverPos];
 				ShowInfoOnAvatar(lp);
 				}
 
@@ -171,7 +170,7 @@ public class GameLieng9 : Gamb9Scene
 				{
 				if ((lp.isPlaying))
 					{
-					mDeck.PlayerInitCards((int)lp.clientPos);
+					mDeck.PlayerInitCards(lp.clientPos);
 					}
 				}
 			if (!StaticData.isResume)
@@ -184,7 +183,7 @@ public class GameLieng9 : Gamb9Scene
 		if (mArrLiengPlayer != null)
 			foreach (LiengPlayer bp in mArrLiengPlayer)
 				{
-				mDeck.PlayerSetBlind((int)bp.clientPos, bp.mTo);
+				mDeck.PlayerSetBlind(bp.clientPos, bp.mTo);
 				Debug.Log("------- Player blind : " + bp.clientPos);
 				}
 
