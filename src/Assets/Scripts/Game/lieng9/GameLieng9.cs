@@ -303,8 +303,7 @@ public class GameLieng9 : Gamb9Scene
 
 	private void PlayerJoin(LiengPlayer bp)
 		{
-		int clientPos = (int)mapServerPosToClientPos[bp.serverPos];
-		bp.clientPos = clientPos;
+		bp.clientPos = (int)mapServerPosToClientPos[bp.serverPos];
 		mArrLiengPlayer.Add(bp);
 		ShowInfoOnAvatar(bp);
 		CheckShowInvite();
