@@ -145,7 +145,7 @@ public class GameLieng9 : Gamb9Scene
 		GameObject goCard6h = NGUITools.AddChild(root);
 		goCard6h.name = "PanelCard6h";
 		UIPanel panelCard6h = goCard6h.AddComponent<UIPanel>();
-		panelCard6h.depth = 10;
+		panelCard6h.depth = DEPTH_CARD_6h;
 		this.mCard6h = goCard6h.AddComponent<CardDragDropScript>();
 		this.mCard6h.SetModeLieng9p();
 		this.mCard6h.GetCardToFlipCallback = this.GetCardToFlip;
@@ -153,7 +153,7 @@ public class GameLieng9 : Gamb9Scene
 		GameObject goEffect = NGUITools.AddChild(root);
 		goEffect.name = "PanelEffect";
 		UIPanel effect = goEffect.AddComponent<UIPanel>();
-		effect.depth = 11;
+		effect.depth = DEPTH_EFFECT;
 		mEffect = goEffect.AddComponent<EffectPanel>();
 		mEffect.getAvatarScreenPos = this.GetAvatarScreenPosition;
 
@@ -225,7 +225,7 @@ public class GameLieng9 : Gamb9Scene
 		List<ActionItem> arr1 = new List<ActionItem>();
 		arr1.Add(new ActionItem(ACTION_AUTO_UP_OR_THEO, "Úp/Xem", true));
 		arr1.Add(new ActionItem(ACTION_AUTO_THEO, "Theo", true));
-		this.mActionBtnGroup.AddActionGroup(7, arr1, bbCallback);
+		this.mActionBtnGroup.AddActionGroup(GROUP_WAITING, arr1, bbCallback);
 
 		List<ActionItem> arr2 = new List<ActionItem>();
 		arr2.Add(new ActionItem(ACTION_DONE_GAME, "Ván mới"));
@@ -352,17 +352,17 @@ public class GameLieng9 : Gamb9Scene
 				actionAutoTheo = !actionAutoTheo;
 				if (actionAutoTheo)
 					{
-					this.mActionBtnGroup.ChangeBgrButton(7, ACTION_AUTO_THEO, "btn_checked");
+					this.mActionBtnGroup.ChangeBgrButton(GROUP_WAITING, ACTION_AUTO_THEO, "btn_checked");
 					}
 				else
 					{
-					this.mActionBtnGroup.ChangeBgrButton(7, ACTION_AUTO_THEO, "btn_uncheck");
+					this.mActionBtnGroup.ChangeBgrButton(GROUP_WAITING, ACTION_AUTO_THEO, "btn_uncheck");
 					}
 
 				if (actionAutoUpOrXem)
 					{
 					actionAutoUpOrXem = false;
-					this.mActionBtnGroup.ChangeBgrButton(7, ACTION_AUTO_UP_OR_THEO, "btn_uncheck");
+					this.mActionBtnGroup.ChangeBgrButton(GROUP_WAITING, ACTION_AUTO_UP_OR_THEO, "btn_uncheck");
 					}
 				break;
 
@@ -370,17 +370,17 @@ public class GameLieng9 : Gamb9Scene
 				actionAutoUpOrXem = !actionAutoUpOrXem;
 				if (actionAutoUpOrXem)
 					{
-					this.mActionBtnGroup.ChangeBgrButton(7, ACTION_AUTO_UP_OR_THEO, "btn_checked");
+					this.mActionBtnGroup.ChangeBgrButton(GROUP_WAITING, ACTION_AUTO_UP_OR_THEO, "btn_checked");
 					}
 				else
 					{
-					this.mActionBtnGroup.ChangeBgrButton(7, ACTION_AUTO_UP_OR_THEO, "btn_uncheck");
+					this.mActionBtnGroup.ChangeBgrButton(GROUP_WAITING, ACTION_AUTO_UP_OR_THEO, "btn_uncheck");
 					}
 
 				if (actionAutoTheo)
 					{
 					actionAutoTheo = false;
-					this.mActionBtnGroup.ChangeBgrButton(7, ACTION_AUTO_THEO, "btn_uncheck");
+					this.mActionBtnGroup.ChangeBgrButton(GROUP_WAITING, ACTION_AUTO_THEO, "btn_uncheck");
 					}
 				break;
 			case ACTION_DONE_GAME:
@@ -474,13 +474,13 @@ public class GameLieng9 : Gamb9Scene
 			{
 			BemContext.GetInstance().session.LiengTo(minNextTo);
 			actionAutoTheo = false;
-			this.mActionBtnGroup.ChangeBgrButton(7, ACTION_AUTO_THEO, "btn_uncheck");
+			this.mActionBtnGroup.ChangeBgrButton(GROUP_WAITING, ACTION_AUTO_THEO, "btn_uncheck");
 			return true;
 			}
 		else if (actionAutoUpOrXem)
 			{
 			actionAutoUpOrXem = false;
-			this.mActionBtnGroup.ChangeBgrButton(7, ACTION_AUTO_UP_OR_THEO, "btn_uncheck");
+			this.mActionBtnGroup.ChangeBgrButton(GROUP_WAITING, ACTION_AUTO_UP_OR_THEO, "btn_uncheck");
 
 			bool hasGreater = false;
 			for (int i=0; i < mArrLiengPlayer.Count; i++)
@@ -589,8 +589,8 @@ public class GameLieng9 : Gamb9Scene
 				CheckShowBlindPot();
 				actionAutoTheo = false;
 				actionAutoUpOrXem = false;
-				this.mActionBtnGroup.ChangeBgrButton(7, ACTION_AUTO_UP_OR_THEO, "btn_uncheck");
-				this.mActionBtnGroup.ChangeBgrButton(7, ACTION_AUTO_THEO, "btn_uncheck");
+				this.mActionBtnGroup.ChangeBgrButton(GROUP_WAITING, ACTION_AUTO_UP_OR_THEO, "btn_uncheck");
+				this.mActionBtnGroup.ChangeBgrButton(GROUP_WAITING, ACTION_AUTO_THEO, "btn_uncheck");
 				break;
 
 
