@@ -149,8 +149,8 @@ public class GamePhom : Gamb4Scene {
         //Then effect panel
         GameObject panelEffect = NGUITools.AddChild(guiRoot);
 		panelEffect.name = "PanelEffect";
-		UIPanel uiPanel3 = panelEffect.AddComponent<UIPanel>();
-		uiPanel3.depth = DEPTH_EFFECT;
+		UIPanel uiPanelEffect = panelEffect.AddComponent<UIPanel>();
+		uiPanelEffect.depth = DEPTH_EFFECT;
 
 		mEffect = panelEffect.AddComponent<EffectPanel>();
 		mEffect.getAvatarScreenPos = GetAvatarScreenPosition;
@@ -597,13 +597,13 @@ public class GamePhom : Gamb4Scene {
                 List<long> listResume = dataResume.lstIntValue;
 
                 //Xac dinh nguoi choi dang danh bai
-                int[] arrClientPos = {0, 9, 6, 3};
-                int posInJson = (int)listResume[0];
+                int[] arrServerPos = {0, 9, 6, 3};
+                int turnIndex = (int)listResume[0];
 
                 int serverPosTurn = -1;
-                if (posInJson >= 0)
+                if (turnIndex >= 0)
                 {
-                    serverPosTurn = arrClientPos[posInJson];
+                    serverPosTurn = arrServerPos[turnIndex];
                 }
                 
 
@@ -757,7 +757,7 @@ public class GamePhom : Gamb4Scene {
                 List<string> listUserNewHost = dataNewHost.lstStringValue;
                 List<long> listReasonNewHost = dataNewHost.lstIntValue;
 
-                string oldClientHost = listUserNewHost[0];
+                string leaveUser = listUserNewHost[0];
                 string newHost = listUserNewHost[1];
                 string userOnTurn = listUserNewHost[2];
 
@@ -772,7 +772,7 @@ public class GamePhom : Gamb4Scene {
                 long reason = listReasonNewHost[0];
                 bool ooMoney = (reason == 1);
 
-                if (IsMe(oldClientHost))
+                if (IsMe(leaveUser))
                 {
                     if (ooMoney)
                     {
@@ -784,13 +784,13 @@ public class GamePhom : Gamb4Scene {
                 {
                     if (ooMoney)
                     {
-                        string content = string.Format("{0} đã bị kick", GetPlayer(oldClientHost).screenName);
+                        string content = string.Format("{0} đã bị kick", GetPlayer(leaveUser).screenName);
                         ShowToastMessage(content);
                     }
 
                     foreach (BasePlayer removeInfo in mArrPhomPlayer)
                     {
-                        if (removeInfo.username == oldClientHost)
+                        if (removeInfo.username == leaveUser)
                         {
                             PlayerLeaveTable(removeInfo.clientPos);
                             mArrPhomPlayer.Remove(removeInfo);
@@ -1004,36 +1004,36 @@ public class GamePhom : Gamb4Scene {
                 PhomListBo valueHaPhom = (PhomListBo)kEvent.dataObject;
                 string haByUser = valueHaPhom.userHa;
                 string turn = valueHaPhom.turn;
-                List<List<int>> onePhom = new List<List<int>>();
+                List<List<int>> lstPhomHa = new List<List<int>>();
                 List<CommonVectorValue> arrPhom = valueHaPhom.listPhom;
 
 
                 foreach (CommonVectorValue phom in arrPhom)
                 {
                     List<long> phomValue = phom.lstIntValue;
-                    onePhom.Add(BemUtil.ConvertListLongToInt(phomValue));
+                    lstPhomHa.Add(BemUtil.ConvertListLongToInt(phomValue));
                 }
 
                 int clientPosHa = GetPlayer(haByUser).clientPos;
 
-                if (onePhom.Count == 0 && !mDeck.IsPlayerAtPosHasHaPhom(clientPosHa))
+                if (lstPhomHa.Count == 0 && !mDeck.IsPlayerAtPosHasHaPhom(clientPosHa))
                 {
                     mEffect.AddOnAvatarEffectToPos(clientPosHa, "stt_chay");
                 }
                 
 
-                if (onePhom.Count > 0)
+                if (lstPhomHa.Count > 0)
                 {
-                    Debug.Log("------- user " + haByUser + " got phoms: " + onePhom.Count);
+                    Debug.Log("------- user " + haByUser + " got phoms: " + lstPhomHa.Count);
                     SoundMng.GetInstance().PlaySoundHaBai();
 
                     if (clientPosHa == 6)
                     {
-                        mDeck.Player6hHaPhom(onePhom);
+                        mDeck.Player6hHaPhom(lstPhomHa);
                     }
                     else
                     {
-                        mDeck.PlayerHaPhom(clientPosHa, onePhom);
+                        mDeck.PlayerHaPhom(clientPosHa, lstPhomHa);
                     }
                 }
 
@@ -1052,11 +1052,11 @@ public class GamePhom : Gamb4Scene {
 
                 PhomSendCardResponse cardResp = (PhomSendCardResponse)kEvent.dataObject;
 
-                string gui = cardResp.username;
-                string tlName = cardResp.turn;
+                string guiUser = cardResp.username;
+                string nextTurn = cardResp.turn;
                 List<PhomSendCard> lstGui = cardResp.lstSendCard;
 
-                int clientPosPost = GetPlayer(gui).clientPos;
+                int clientPosPost = GetPlayer(guiUser).clientPos;
 
                 SoundMng.GetInstance().PlaySoundDanhBai();
                 foreach (PhomSendCard sc in lstGui)
@@ -1069,13 +1069,13 @@ public class GamePhom : Gamb4Scene {
                     mDeck.PlayerGuiCard(clientPosPost, clientPosGot, arrCardId);
                 }
 
-                if(tlName == string.Empty)
+                if(nextTurn == string.Empty)
                 {
                     mActionBtnGroup.SetActiveGroup(GROUP_NONE);
                 }
                 else
                 {
-                    SetOnTurn(tlName, kEvent.eventId);
+                    SetOnTurn(nextTurn, kEvent.eventId);
                 }
 
                 break;
