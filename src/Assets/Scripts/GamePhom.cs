@@ -111,8 +111,7 @@ public class GamePhom : Gamb4Scene {
                     mGamePlaying = true;
                 }
 
-                int clientPos = (int)mapServerPosToClientPos[playerInfo.serverPos];
-                playerInfo.clientPos = clientPos;
+                playerInfo.clientPos = (int)mapServerPosToClientPos[playerInfo.serverPos];
                 ShowInfoOnAvatar(playerInfo);
 
                 if (playerInfo.isHost)
@@ -527,8 +526,7 @@ public class GamePhom : Gamb4Scene {
     /// <param name="bp">Bp.</param>
     public void PlayerJoin(BasePlayer bp)
     {
-        int clientPos = (int)mapServerPosToClientPos[bp.serverPos];
-        bp.clientPos = clientPos;
+        bp.clientPos = (int)mapServerPosToClientPos[bp.serverPos];
 
         mArrPhomPlayer.Add(bp);
         ShowInfoOnAvatar(bp);
