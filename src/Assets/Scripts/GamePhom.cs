@@ -351,7 +351,7 @@ public class GamePhom : Gamb4Scene {
                     }	
                 }
                 break;
-            case 12:
+            case ACTION_SETTING:
 				ShowHostActionMenu();
 				break;
             case ACTION_DRAW:
