@@ -802,9 +802,9 @@ public class PhomDeck : GambDeck
             case 0:
                 if (arrCatchedCardView.Count > 0)
                 {
-                    GameObject la11 = arrCatchedCardView[0];
+                    GameObject firstCard = arrCatchedCardView[0];
                     GameObject lastCard = arrCatchedCardView[arrCatchedCardView.Count - 1];
-                    layoutX = la11.transform.localPosition.x;
+                    layoutX = firstCard.transform.localPosition.x;
                     layoutY = lastCard.transform.localPosition.y - CARD_OFFSET_Y;
                 }
                 else
