@@ -901,8 +901,7 @@ public class PhomDeck : GambDeck
         {
             CardScript cs = goCard.GetComponent<CardScript>();
             Vector2 vit = cs.GetPostion();
-            Vector2 newVit = new Vector2(vit.x, vit.y + CARD_OFFSET_Y);
-            cs.MoveTo(newVit);
+            cs.MoveTo(new Vector2(vit.x, vit.y + CARD_OFFSET_Y));
         }
 
         foreach (List<int> phom in lstPhom)
