@@ -93,8 +93,7 @@ public class PokerDeck : GambDeck, FlyingChipListener
 	public void SetPokerDealer(int srv6hPos, int srvPos){
 		if(goDealer == null){
 			Object prefab = Resources.Load("PokerDealer", typeof(Object));
-        GameObject go = (GameObject)NGUITools.AddChild(gameObject, (GameObject)prefab);
-		goDealer = go;
+		goDealer = NGUITools.AddChild(gameObject, (GameObject)prefab);
 			}
 		
 		this.lastDealer = srvPos;
@@ -310,7 +309,7 @@ public class PokerDeck : GambDeck, FlyingChipListener
 			
 			if(goPot == null){
 				Object prefab = Resources.Load("PokerPotBlind2", typeof(Object));
-				GameObject go = (GameObject)NGUITools.AddChild(gameObject, (GameObject)prefab);
+				GameObject go = NGUITools.AddChild(gameObject, (GameObject)prefab);
 				PokerPotBlind2 ppb = go.GetComponent<PokerPotBlind2>();
 				go.name = PREFIX_COMMON_POT+i;
 				
@@ -471,7 +470,7 @@ public class PokerDeck : GambDeck, FlyingChipListener
 		float xCardTmp = xCard;
 		for(int i=0; i<5; i++){
 			Object prefab = Resources.Load("Card", typeof(Object));
-			GameObject go = (GameObject)NGUITools.AddChild(gameObject, (GameObject)prefab);
+			GameObject go = NGUITools.AddChild(gameObject, (GameObject)prefab);
 			CardScript cs = go.GetComponent<CardScript>();
 			cs.SetScale(CARD_WIDTH_SMALL*1f / 89);
 			cs.SetPostion(new Vector2(0.0f,0.0f));
@@ -624,7 +623,7 @@ public class PokerDeck : GambDeck, FlyingChipListener
 		int depth = 10;
 		for(int i=0; i<2; i++){
 			Object prefab = Resources.Load("Card", typeof(Object));
-			GameObject go = (GameObject)NGUITools.AddChild(gameObject, (GameObject)prefab);
+			GameObject go = NGUITools.AddChild(gameObject, (GameObject)prefab);
 			CardScript cs = go.GetComponent<CardScript>();
 			cs.SetScale(CARD_WIDTH*1f / 89);
 			cs.SetPostion(new Vector2(0.0f,0.0f));
@@ -686,7 +685,7 @@ public class PokerDeck : GambDeck, FlyingChipListener
 		int depth = 10;
 		for(int i=0; i<2; i++){
 			Object prefab = Resources.Load("Card", typeof(Object));
-			GameObject go = (GameObject)NGUITools.AddChild(gameObject, (GameObject)prefab);
+			GameObject go = NGUITools.AddChild(gameObject, (GameObject)prefab);
 			CardScript cs = go.GetComponent<CardScript>();
 			cs.SetScale(CARD_WIDTH*1f / 89);
 			cs.SetPostion(new Vector2(xCardTmp, yCard));
@@ -734,7 +733,7 @@ public class PokerDeck : GambDeck, FlyingChipListener
 		}
 		
 		Object prefab = Resources.Load("PokerChip", typeof(Object));
-		GameObject go = (GameObject)NGUITools.AddChild(gameObject, (GameObject)prefab);
+		GameObject go = NGUITools.AddChild(gameObject, (GameObject)prefab);
 		UISprite sp = go.GetComponent<UISprite>();
 		sp.depth = 999;
 		
@@ -772,7 +771,7 @@ public class PokerDeck : GambDeck, FlyingChipListener
 		HideBlindPot((int)pokerpot.fromPosition);
 		
 		Object prefab = Resources.Load("PokerChip", typeof(Object));
-		GameObject go = (GameObject)NGUITools.AddChild(gameObject, (GameObject)prefab);
+		GameObject go = NGUITools.AddChild(gameObject, (GameObject)prefab);
 		
 		UISprite sp = go.GetComponent<UISprite>();
 		sp.depth = 999;
@@ -784,7 +783,7 @@ public class PokerDeck : GambDeck, FlyingChipListener
 		if(pokerpot.money == -1){
 			pcs.SetFlyingToCommonPotListener(this, true, (int)pokerpot.potIndex);
 		}else{
-			pcs.SetFlyingToCommonPotListener(this, true, (int)pokerpot.potIndex, (long)pokerpot.money);
+			pcs.SetFlyingToCommonPotListener(this, true, (int)pokerpot.potIndex, pokerpot.money);
 			htbCommonBlindPot[pokerpot.potIndex] += pokerpot.money;
 		}
 		pcs.SetPostion(new Vector2(xFromC, yFromC));
@@ -816,13 +815,13 @@ public class PokerDeck : GambDeck, FlyingChipListener
 		Vector2 posAvt = GetAvatarPokerScreenPos(srv6hPos, srvPos);
 		
 		Object prefab = Resources.Load("PokerChip", typeof(Object));
-		GameObject go = (GameObject)NGUITools.AddChild(gameObject, (GameObject)prefab);
+		GameObject go = NGUITools.AddChild(gameObject, (GameObject)prefab);
 		PokerChipScript pcs = go.GetComponent<PokerChipScript>();
 		
 		if(koin == -1){
-			pcs.SetFlyingListener((FlyingChipListener)this, true, srv6hPos, srvPos);
+			pcs.SetFlyingListener(this, true, srv6hPos, srvPos);
 		}else{
-			pcs.SetFlyingListener((FlyingChipListener)this, true, srv6hPos, srvPos, koin);
+			pcs.SetFlyingListener(this, true, srv6hPos, srvPos, koin);
 		}
 		pcs.SetPostion(new Vector2(posAvt.x, posAvt.y));
 		pcs.MoveTo(new Vector2(xChip, yChip), 0.2f);
@@ -858,13 +857,13 @@ public class PokerDeck : GambDeck, FlyingChipListener
 		}
 		
 		Object prefabChip = Resources.Load("PokerChip", typeof(Object));
-		GameObject goC = (GameObject)NGUITools.AddChild(gameObject, (GameObject)prefabChip);
+		GameObject goC = NGUITools.AddChild(gameObject, (GameObject)prefabChip);
 		goC.name = PREFIX_CHIP+srvPos;
 		PokerChipScript pcs = goC.GetComponent<PokerChipScript>();
 		pcs.MoveTo(new Vector2(xChip, yChip));
 		
 		Object prefabPot = Resources.Load("PokerPotBlind", typeof(Object));
-		GameObject goP = (GameObject)NGUITools.AddChild(gameObject, (GameObject)prefabPot);
+		GameObject goP = NGUITools.AddChild(gameObject, (GameObject)prefabPot);
 		goP.name = PREFIX_POT + srvPos;
 		PokerPotBlind ppb = goP.GetComponent<PokerPotBlind>();
 		ppb.MoveTo(new Vector2(xPot, yPot));
