@@ -9,15 +9,15 @@ public class PanelRecoverPwd : PopupBase {
 	}
 	public void ButtonGoToClick(){
 		
-		UILabel pwdLabel = transform.Find ("Box/TextUsername/Label").GetComponent<UILabel> ();
-		string pwdText = pwdLabel.text.Trim ();
+		UILabel usernameLabel = transform.Find ("Box/TextUsername/Label").GetComponent<UILabel> ();
+		string username = usernameLabel.text.Trim ();
 		
-		if (pwdText == string.Empty) {
+		if (username == string.Empty) {
 			BemContext.GetInstance ().mCurrentScence.ShowToastMessage("Hãy nhập tên đăng nhập");
 			return;
 		}
 		SmsSyntax phone = BemContext.GetInstance().mSyntaxRecoverPwd;
-		urlSms = "sms:" + phone.serviceNumber + "&body=" + phone.serviceCode + " " + pwdText;		
+		urlSms = "sms:" + phone.serviceNumber + "&body=" + phone.serviceCode + " " + username;		
 		AndroidSendSms ();
 		ClosePopup ();
 	}
