@@ -22,22 +22,22 @@ public class PanelServerSelection : MonoBehaviour {
 			
 		float boxSize = 274f;
 		float panelDlgOffsetY = -27f;
-		float offsetCenterY = 0.0f;
+		float offsetCenterX = 0.0f;
 
 		float yTarget = boxSize / 2 - 34f	+ panelDlgOffsetY;
 		GameObject objDlgControler = transform.Find ("Scroll View").gameObject;
 		foreach (ActionItem actItem in lstActionItem) {			
 			Object objItem = Resources.Load ("CellSelection", typeof(Object));
-			GameObject smsObj = null;
+			GameObject goCell = null;
 			ButtonBaseScript itemScript = null;
                         
-			smsObj = NGUITools.AddChild (objDlgControler, (GameObject)objItem);
-			itemScript = smsObj.GetComponent<ButtonBaseScript> ();
+			goCell = NGUITools.AddChild (objDlgControler, (GameObject)objItem);
+			itemScript = goCell.GetComponent<ButtonBaseScript> ();
 			itemScript.buttonId = actItem.actionId;
 			itemScript.callback = new ButtonBaseCallback (ItemClick);
-			itemScript.SetPostion (new Vector2 (offsetCenterY, yTarget));
+			itemScript.SetPostion (new Vector2 (offsetCenterX, yTarget));
 			itemScript.mTag = actItem.mTag;
-			GameObject titleObj = smsObj.transform.Find ("LabelTitle").gameObject;
+			GameObject titleObj = goCell.transform.Find ("LabelTitle").gameObject;
 			titleObj.GetComponent<UILabel> ().text = actItem.actionName;
 			yTarget -= CELL_HEIGHT;
 		}
