@@ -60,8 +60,8 @@ public class RoundTimeScript : MonoBehaviour {
         }
         Debug.Log("SetTimeRunInfo =" + (goTime.GetComponent<UISprite>() == null ? "null" : "not null"));
         
-        UILabel time10s = transform.Find("Label").GetComponent<UILabel>();
-        time10s.text = status;
+        UILabel statusLabel = transform.Find("Label").GetComponent<UILabel>();
+        statusLabel.text = status;
     }
 
     public void ShowObject(bool show) {
