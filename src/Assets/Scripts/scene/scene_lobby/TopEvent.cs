@@ -30,9 +30,9 @@ public class TopEvent : BaseScene {
     public void ScrollPlayerEventStop() {
         foreach (GameObject go in mLstGoUserEvent) {
             if(go.activeSelf) {
-                CellPlayerTopEvent cellTopLevel = go.GetComponent<CellPlayerTopEvent>();
-                if(!cellTopLevel.mIsLoadAvtImage) {
-                    cellTopLevel.LoadAvatarImage();
+                CellPlayerTopEvent cell = go.GetComponent<CellPlayerTopEvent>();
+                if(!cell.mIsLoadAvtImage) {
+                    cell.LoadAvatarImage();
                 }
             }
         }
@@ -65,7 +65,7 @@ public class TopEvent : BaseScene {
     }
     protected void SetDataForTopLevel(GameTopUser gameTopUser) {
         UIPanel clipPanel = goScrollEvent.GetComponent<UIPanel>();
-        float widthPanel = clipPanel.GetViewSize().y;
+        float heightPanel = clipPanel.GetViewSize().y;
         
         const float firstCy = 60;
         float firstY = firstCy - mListUserEvent.Count * H_CELL;
@@ -75,19 +75,19 @@ public class TopEvent : BaseScene {
             const string CELL_PREFAB = "CellPlayerTopEvent";
             Object cellPrefab = Resources.Load(CELL_PREFAB, typeof(Object));
             
-            GameObject tableChatCell = null;
-            tableChatCell = NGUITools.AddChild(goScrollEvent, (GameObject)cellPrefab);
+            GameObject goCell = null;
+            goCell = NGUITools.AddChild(goScrollEvent, (GameObject)cellPrefab);
             
-            CellPlayerTopEvent cellUserChat = tableChatCell.GetComponent<CellPlayerTopEvent>();
+            CellPlayerTopEvent cell = goCell.GetComponent<CellPlayerTopEvent>();
             int index = mLstGoUserEvent.Count;
-            cellUserChat.SetUserGameInfo(user, index);
-            cellUserChat.SetPosition(new Vector2(firstX, firstY));
+            cell.SetUserGameInfo(user, index);
+            cell.SetPosition(new Vector2(firstX, firstY));
             
-            ButtonBaseScript buttonScript = tableChatCell.GetComponent<ButtonBaseScript>();
+            ButtonBaseScript buttonScript = goCell.GetComponent<ButtonBaseScript>();
             buttonScript.callback = new ButtonBaseCallback(TableCellPlayerLevelClick);
             
             firstY -= H_CELL;
-            mLstGoUserEvent.Add(tableChatCell);
+            mLstGoUserEvent.Add(goCell);
         }
         
         mListUserEvent.AddRange(gameTopUser.lstUser);
