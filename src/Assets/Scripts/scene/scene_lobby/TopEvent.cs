@@ -47,13 +47,13 @@ public class TopEvent : BaseScene {
     public override void OnDispatch(KEvent kEvent) {
         base.OnDispatch(kEvent);
         switch (kEvent.eventId) {
-        case (int)CommandConstant.GET_MY_EVENT_INFO:{
+        case CommandConstant.GET_MY_EVENT_INFO:{
             CommonVectorValue valueObj = (CommonVectorValue)kEvent.dataObject;
             int point = (int)valueObj.lstIntValue[0];
             GameObject.Find("LabelMyInfo").GetComponent<UILabel>().text = "Hiện tại bạn đang được " + point + " điểm";
             break;
         }
-        case (int)CommandConstant.GET_TOP_EVENT:{
+        case CommandConstant.GET_TOP_EVENT:{
             GameTopUser gameTopUser = (GameTopUser)kEvent.dataObject;
 
             SetDataForTopLevel(gameTopUser);
