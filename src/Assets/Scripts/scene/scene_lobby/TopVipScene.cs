@@ -22,7 +22,7 @@ public class TopVipScene : BaseScene {
 		goScroll = GameObject.Find("Scroll View");
 		uiScroll = goScroll.GetComponent<UIScrollView>();
 		
-		ReloadListTopRichUser();
+		ReloadListTopVipUser();
 	}
 	
 	public void ScrollStop() {
@@ -61,7 +61,7 @@ public class TopVipScene : BaseScene {
 		}
 	}
 	
-	public void ReloadListTopRichUser(){
+	public void ReloadListTopVipUser(){
 		mListUser.Clear();
 		lstGoUser.Clear();
 		
@@ -85,12 +85,12 @@ public class TopVipScene : BaseScene {
 				GameObject goScroll = GameObject.Find("Scroll View");
 				
 				UIPanel clipPanel = goScroll.GetComponent<UIPanel>();
-				float widthPanel = clipPanel.GetViewSize().y;
+				float heightPanel = clipPanel.GetViewSize().y;
 				
 				float extraYScroll = -73;
 				
 				const float firstCy = 50;
-				float firstY = widthPanel / 2 - firstCy + extraYScroll - mListUser.Count * H_CELL;
+				float firstY = heightPanel / 2 - firstCy + extraYScroll - mListUser.Count * H_CELL;
 				const float firstX = 0;
 				
 				foreach (User user in gameTopUser.lstUser) {
@@ -100,10 +100,10 @@ public class TopVipScene : BaseScene {
 					GameObject table_cell = null;
 					table_cell = NGUITools.AddChild(goScroll, (GameObject)cellPrefab);
 					
-					CellTopVip cellUserChat = table_cell.GetComponent<CellTopVip>();
+					CellTopVip cell = table_cell.GetComponent<CellTopVip>();
 					int index = lstGoUser.Count;
-					cellUserChat.SetUserGameInfo(user, index);
-					cellUserChat.SetPosition(new Vector2(firstX, firstY));
+					cell.SetUserGameInfo(user, index);
+					cell.SetPosition(new Vector2(firstX, firstY));
 					
 					ButtonBaseScript buttonScript = table_cell.GetComponent<ButtonBaseScript>();
 					buttonScript.callback = new ButtonBaseCallback(TableCellPlayerClick);
