@@ -85,12 +85,12 @@ public class TopRichScene : BaseScene {
 				GameObject goScroll = GameObject.Find("Scroll View");
 				
 				UIPanel clipPanel = goScroll.GetComponent<UIPanel>();
-				float widthPanel = clipPanel.GetViewSize().y;
+				float heightPanel = clipPanel.GetViewSize().y;
 				
 				float extraYScroll = -73;
 
 				const float firstCy = 50;
-				float firstY = widthPanel / 2 - firstCy + extraYScroll - mListUser.Count * H_CELL;
+				float firstY = heightPanel / 2 - firstCy + extraYScroll - mListUser.Count * H_CELL;
 				const float firstX = 0;
 				
 				foreach (User user in gameTopUser.lstUser) {
@@ -100,10 +100,10 @@ public class TopRichScene : BaseScene {
 					GameObject table_cell = null;
 					table_cell = NGUITools.AddChild(goScroll, (GameObject)cellPrefab);
 					
-					CellTopRich cellUserChat = table_cell.GetComponent<CellTopRich>();
+					CellTopRich cell = table_cell.GetComponent<CellTopRich>();
 					int index = lstGoUser.Count;
-					cellUserChat.SetUserGameInfo(user, index);
-					cellUserChat.SetPosition(new Vector2(firstX, firstY));
+					cell.SetUserGameInfo(user, index);
+					cell.SetPosition(new Vector2(firstX, firstY));
 					
 					ButtonBaseScript buttonScript = table_cell.GetComponent<ButtonBaseScript>();
 					buttonScript.callback = new ButtonBaseCallback(TableCellPlayerClick);
