@@ -79,7 +79,7 @@ public class TopRichScene : BaseScene {
 		base.OnDispatch(kEvent);
 		switch ( kEvent.eventId)
 		{
-			case (int)CommandConstant.GET_TOP_LEVEL:{
+			case CommandConstant.GET_TOP_LEVEL:{
 				GameTopUser gameTopUser = (GameTopUser)kEvent.dataObject;
 
 				GameObject goScroll = GameObject.Find("Scroll View");
