@@ -114,30 +114,30 @@ public class TopLevelScene : BaseScene {
         }
         Debug.Log("VIP " + gameTopUser.lstUser.Count);
         UIPanel clipPanel = goScrollVipUser.GetComponent<UIPanel>();
-        float widthPanel = clipPanel.GetViewSize().y;
+        float heightPanel = clipPanel.GetViewSize().y;
         float extraYScroll = -50;
         const float firstCy = - 90 + 143;
-        float firstY = widthPanel / 2 - firstCy + extraYScroll - mListUserVip.Count * H_CELL;
+        float firstY = heightPanel / 2 - firstCy + extraYScroll - mListUserVip.Count * H_CELL;
         const float firstX = 0;
         
         foreach (User user in gameTopUser.lstUser) {
             const string CELL_PREFAB = "CellPlayerTopLevel";
             Object cellPrefab = Resources.Load(CELL_PREFAB, typeof(Object));
             
-            GameObject tableChatCell = null;
-            tableChatCell = NGUITools.AddChild(goScrollVipUser, (GameObject)cellPrefab);
+            GameObject goCell = null;
+            goCell = NGUITools.AddChild(goScrollVipUser, (GameObject)cellPrefab);
             
-            CellTopLevel cellUserChat = tableChatCell.GetComponent<CellTopLevel>();
+            CellTopLevel cell = goCell.GetComponent<CellTopLevel>();
             int index = mLstGoUserVip.Count;
             Debug.Log("VIP " + user.name);
-            cellUserChat.SetUserGameInfo(user, index);
-            cellUserChat.SetPosition(new Vector2(firstX, firstY));
+            cell.SetUserGameInfo(user, index);
+            cell.SetPosition(new Vector2(firstX, firstY));
             
-            ButtonBaseScript buttonScript = tableChatCell.GetComponent<ButtonBaseScript>();
+            ButtonBaseScript buttonScript = goCell.GetComponent<ButtonBaseScript>();
             buttonScript.callback = new ButtonBaseCallback(TableCellPlayerVipClick);
             
             firstY -= H_CELL;
-            mLstGoUserVip.Add(tableChatCell);
+            mLstGoUserVip.Add(goCell);
         }
         
         mListUserVip.AddRange(gameTopUser.lstUser);
@@ -179,29 +179,29 @@ public class TopLevelScene : BaseScene {
             return;
         }
         UIPanel clipPanel = goScrollRichUser.GetComponent<UIPanel>();
-        float widthPanel = clipPanel.GetViewSize().y;
+        float heightPanel = clipPanel.GetViewSize().y;
         float extraYScroll = -50;
         const float firstCy = - 90 + 143;
-        float firstY = widthPanel / 2 - firstCy + extraYScroll - mListUserRich.Count * H_CELL;
+        float firstY = heightPanel / 2 - firstCy + extraYScroll - mListUserRich.Count * H_CELL;
         const float firstX = 0;
         
         foreach (User user in gameTopUser.lstUser) {
             const string CELL_PREFAB = "CellPlayerTopRich";
             Object cellPrefab = Resources.Load(CELL_PREFAB, typeof(Object));
             
-            GameObject tableChatCell = null;
-            tableChatCell = NGUITools.AddChild(goScrollRichUser, (GameObject)cellPrefab);
+            GameObject goCell = null;
+            goCell = NGUITools.AddChild(goScrollRichUser, (GameObject)cellPrefab);
             
-            CellTopRich cellUserChat = tableChatCell.GetComponent<CellTopRich>();
+            CellTopRich cell = goCell.GetComponent<CellTopRich>();
             int index = mLstGoUserRich.Count;
-            cellUserChat.SetUserGameInfo(user, index);
-            cellUserChat.SetPosition(new Vector2(firstX, firstY));
+            cell.SetUserGameInfo(user, index);
+            cell.SetPosition(new Vector2(firstX, firstY));
             
-            ButtonBaseScript buttonScript = tableChatCell.GetComponent<ButtonBaseScript>();
+            ButtonBaseScript buttonScript = goCell.GetComponent<ButtonBaseScript>();
             buttonScript.callback = new ButtonBaseCallback(TableCellPlayerRichClick);
             
             firstY -= H_CELL;
-            mLstGoUserRich.Add(tableChatCell);
+            mLstGoUserRich.Add(goCell);
         }
         
         mListUserRich.AddRange(gameTopUser.lstUser);
@@ -230,9 +230,9 @@ public class TopLevelScene : BaseScene {
     public void ScrollStopRich() {
         foreach (GameObject go in mLstGoUserRich) {
             if(go.activeSelf) {
-                CellTopRich cellTopLevel = go.GetComponent<CellTopRich>();
-                if(!cellTopLevel.mIsLoadAvtImage) {
-                    cellTopLevel.LoadAvatarImage();
+                CellTopRich cellTopRich = go.GetComponent<CellTopRich>();
+                if(!cellTopRich.mIsLoadAvtImage) {
+                    cellTopRich.LoadAvatarImage();
                 }
             }
         }	
@@ -243,29 +243,29 @@ public class TopLevelScene : BaseScene {
 			return;
 		}
         UIPanel clipPanel = goScrollLevelUser.GetComponent<UIPanel>();
-        float widthPanel = clipPanel.GetViewSize().y;
+        float heightPanel = clipPanel.GetViewSize().y;
         float extraYScroll = -109;
         const float firstCy = - 90 + 143;
-        float firstY = widthPanel / 2 - firstCy + extraYScroll - mListUserLevel.Count * H_CELL;
+        float firstY = heightPanel / 2 - firstCy + extraYScroll - mListUserLevel.Count * H_CELL;
         const float firstX = 0;
         
         foreach (User user in gameTopUser.lstUser) {
             const string CELL_PREFAB = "CellPlayerTopLevel";
             Object cellPrefab = Resources.Load(CELL_PREFAB, typeof(Object));
             
-            GameObject tableChatCell = null;
-            tableChatCell = NGUITools.AddChild(goScrollLevelUser, (GameObject)cellPrefab);
+            GameObject goCell = null;
+            goCell = NGUITools.AddChild(goScrollLevelUser, (GameObject)cellPrefab);
             
-            CellTopLevel cellUserChat = tableChatCell.GetComponent<CellTopLevel>();
+            CellTopLevel cell = goCell.GetComponent<CellTopLevel>();
             int index = mLstGoUserLevel.Count;
-            cellUserChat.SetUserGameInfo(user, index);
-            cellUserChat.SetPosition(new Vector2(firstX, firstY));
+            cell.SetUserGameInfo(user, index);
+            cell.SetPosition(new Vector2(firstX, firstY));
             
-            ButtonBaseScript buttonScript = tableChatCell.GetComponent<ButtonBaseScript>();
+            ButtonBaseScript buttonScript = goCell.GetComponent<ButtonBaseScript>();
             buttonScript.callback = new ButtonBaseCallback(TableCellPlayerLevelClick);
             
             firstY -= H_CELL;
-            mLstGoUserLevel.Add(tableChatCell);
+            mLstGoUserLevel.Add(goCell);
         }
         
         mListUserLevel.AddRange(gameTopUser.lstUser);
