@@ -91,7 +91,7 @@ public class TopLevelScene : BaseScene {
         base.OnDispatch(kEvent);
         switch ( kEvent.eventId)
         {
-        case (int)CommandConstant.GET_TOP_LEVEL:{
+        case CommandConstant.GET_TOP_LEVEL:{
             GameTopUser gameTopUser = (GameTopUser)kEvent.dataObject;
 
             Debug.Log("gamename = " + gameTopUser.gameName + " " + mType);
