@@ -58,18 +58,18 @@ public class PanelTaixiuTopScript : PopupBase {
 
     public void SetListTopChip(List<TaixiuTop> lstTop)
     {
-        var x0 = 100f;
+        var y0 = 100f;
         float x = 0;
-        float y = x0;
+        float y = y0;
 
         foreach (TaixiuTop t in lstTop)
         {
             var p = Resources.Load("CellTaixiuTop",
                     typeof(Object));
-            GameObject chuoi = null;
-            chuoi = NGUITools.AddChild(goScrollChip, (GameObject)p);
-            chuoi.transform.localPosition = new Vector2(x, y);
-            CellTxTopScript script = chuoi.GetComponent<CellTxTopScript>();
+            GameObject goCell = null;
+            goCell = NGUITools.AddChild(goScrollChip, (GameObject)p);
+            goCell.transform.localPosition = new Vector2(x, y);
+            CellTxTopScript script = goCell.GetComponent<CellTxTopScript>();
             script.SetData(t.id, t.screenname, t.money);
             y -= CELL_HEIGHT;
         }
@@ -77,18 +77,18 @@ public class PanelTaixiuTopScript : PopupBase {
 
     public void SetListTopXu(List<TaixiuTop> lstTop)
     {
-        var x0 = 100f;
+        var y0 = 100f;
         float x = 0;
-        float y = x0;
+        float y = y0;
 
         foreach (TaixiuTop t in lstTop)
         {
             var p = Resources.Load("CellTaixiuTop",
                     typeof(Object));
-            GameObject chuoi = null;
-            chuoi = NGUITools.AddChild(goScrollXu, (GameObject)p);
-            chuoi.transform.localPosition = new Vector2(x, y);
-            CellTxTopScript script = chuoi.GetComponent<CellTxTopScript>();
+            GameObject goCell = null;
+            goCell = NGUITools.AddChild(goScrollXu, (GameObject)p);
+            goCell.transform.localPosition = new Vector2(x, y);
+            CellTxTopScript script = goCell.GetComponent<CellTxTopScript>();
             script.SetData(t.id, t.screenname, t.money);
             y -= CELL_HEIGHT;
         }
