@@ -52,18 +52,18 @@ public class PanelTaixiuMyHistoryScript : PopupBase
     public void SetListHistoryXu(List<TaixiuMyHistory> lstHistory)
     {
         var length = 300f;
-        var x0 = length / 2 - CELL_HEIGHT / 2;
+        var y0 = length / 2 - CELL_HEIGHT / 2;
         float x = 0;
-        float y = x0;
+        float y = y0;
 
         foreach (TaixiuMyHistory h in lstHistory)
         {
             var p = Resources.Load("CellTxMyHistory",
                     typeof(Object));
-            GameObject chuoi = null;
-            chuoi = NGUITools.AddChild(goScrollXu, (GameObject)p);
-            chuoi.transform.localPosition = new Vector2(x, y);
-            CellTxMyHistoryScript script = chuoi.GetComponent<CellTxMyHistoryScript>();
+            GameObject goCell = null;
+            goCell = NGUITools.AddChild(goScrollXu, (GameObject)p);
+            goCell.transform.localPosition = new Vector2(x, y);
+            CellTxMyHistoryScript script = goCell.GetComponent<CellTxMyHistoryScript>();
             script.SetData(h);
             y -= CELL_HEIGHT;
         }
@@ -72,18 +72,18 @@ public class PanelTaixiuMyHistoryScript : PopupBase
     public void SetListHistoryChip(List<TaixiuMyHistory> lstHistory)
     {
         var length = 300f;
-        var x0 = length / 2 - CELL_HEIGHT / 2;
+        var y0 = length / 2 - CELL_HEIGHT / 2;
         float x = 0;
-        float y = x0;
+        float y = y0;
 
         foreach (TaixiuMyHistory h in lstHistory)
         {
             var p = Resources.Load("CellTxMyHistory",
                     typeof(Object));
-            GameObject chuoi = null;
-            chuoi = NGUITools.AddChild(goScrollChip, (GameObject)p);
-            chuoi.transform.localPosition = new Vector2(x, y);
-            CellTxMyHistoryScript script = chuoi.GetComponent<CellTxMyHistoryScript>();
+            GameObject goCell = null;
+            goCell = NGUITools.AddChild(goScrollChip, (GameObject)p);
+            goCell.transform.localPosition = new Vector2(x, y);
+            CellTxMyHistoryScript script = goCell.GetComponent<CellTxMyHistoryScript>();
             script.SetData(h);
             y -= CELL_HEIGHT;
         }
