@@ -118,7 +118,7 @@ public class PanelTaixiuThongkeScript : PopupBase
         float w = 30;
         float h = 30;
         int row = 0;
-        int du = 0;
+        int countXiu = 0;
         for (int i = 0; i < lstLong.Count; i++)
         {
             var prefab = Resources.Load("TaixiuHistory",
@@ -136,7 +136,7 @@ public class PanelTaixiuThongkeScript : PopupBase
             if (lstLong[i] < 11)
             {
                 go.GetComponent<UISprite>().spriteName = "tx_xiu";
-                du++;
+                countXiu++;
             }
 
             row++;
@@ -150,8 +150,8 @@ public class PanelTaixiuThongkeScript : PopupBase
 
         var tLabelTai = this.transform.Find("Box/LabelTai/Label");
         var labelXiu = this.transform.Find("Box/LabelXiu/Label");
-        tLabelTai.GetComponent<UILabel>().text = "Tài " + (lstLong.Count - du);
-        labelXiu.GetComponent<UILabel>().text = "Xỉu " + du;
+        tLabelTai.GetComponent<UILabel>().text = "Tài " + (lstLong.Count - countXiu);
+        labelXiu.GetComponent<UILabel>().text = "Xỉu " + countXiu;
 
         this.SetThongke1(lstLong);
     }
