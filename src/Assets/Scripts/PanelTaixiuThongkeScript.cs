@@ -166,7 +166,7 @@ public class PanelTaixiuThongkeScript : PopupBase
         }
 
         foreach(GameObject go in goes){
-            Destroy((GameObject)go);
+            Destroy(go);
         }
 
         goes = new List<GameObject>();
