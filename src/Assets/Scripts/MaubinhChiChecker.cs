@@ -80,16 +80,16 @@ public class MaubinhChiChecker
 		arrCardTemp.Sort();
 
 		bool comparision = true;
-		int firstCardId = arrCardTemp[0];
+		int prevCardId = arrCardTemp[0];
 		for(int i = 1; i < arrCardTemp.Count; i++)
 		{
 			int nextCardId = arrCardTemp[i];
-			if (nextCardId - firstCardId != 4)
+			if (nextCardId - prevCardId != 4)
 			{
 				comparision = false;
 				break;
 			}
-			firstCardId = nextCardId;
+			prevCardId = nextCardId;
 		}
 		return comparision;
 	}
@@ -102,16 +102,16 @@ public class MaubinhChiChecker
 		arrCardId.Sort();
 		
 		bool comparision = true;
-		int firstCardId = arrCardId[0];
+		int prevCardId = arrCardId[0];
 		for(int i = 1; i < arrCardId.Count; i++)
 		{
 			int nextCardId = arrCardId[i];
-			if (nextCardId - firstCardId != 4)
+			if (nextCardId - prevCardId != 4)
 			{
 				comparision = false;
 				break;
 			}
-			firstCardId = nextCardId;
+			prevCardId = nextCardId;
 		}
 		return comparision;
 	}
@@ -158,16 +158,16 @@ public class MaubinhChiChecker
 			return false;
 
 		bool comparision = true;
-		int firstCardId = arrCardId[0];
+		int prevCardId = arrCardId[0];
 		for(int i = 1; i < arrCardId.Count; i++)
 		{
 			int nextCardId = arrCardId[i];
-			if (nextCardId % 4 != firstCardId % 4)
+			if (nextCardId % 4 != prevCardId % 4)
 			{
 				comparision = false;
 				break;
 			}
-			firstCardId = nextCardId;
+			prevCardId = nextCardId;
 		}
 		return comparision;
 	}
@@ -190,16 +190,16 @@ public class MaubinhChiChecker
 		arrCardTemp.Sort();
 		
 		bool comparision = true;
-		int firstCardId = arrCardTemp[0];
+		int prevCardId = arrCardTemp[0];
 		for(int i = 1; i < arrCardTemp.Count; i++)
 		{
 			int nextCardId = arrCardTemp[i];
-			if (nextCardId / 4 != firstCardId / 4 + 1)
+			if (nextCardId / 4 != prevCardId / 4 + 1)
 			{
 				comparision = false;
 				break;
 			}
-			firstCardId = nextCardId;
+			prevCardId = nextCardId;
 		}
 		return comparision;
 	}
@@ -211,16 +211,16 @@ public class MaubinhChiChecker
 		arrCardId.Sort();
 		
 		bool comparision = true;
-		int firstCardId = arrCardId[0];
+		int prevCardId = arrCardId[0];
 		for(int i = 1; i < arrCardId.Count; i++)
 		{
 			int nextCardId = arrCardId[i];
-			if (nextCardId / 4 != firstCardId / 4 + 1)
+			if (nextCardId / 4 != prevCardId / 4 + 1)
 			{
 				comparision = false;
 				break;
 			}
-			firstCardId = nextCardId;
+			prevCardId = nextCardId;
 		}
 		return comparision;
 	}
@@ -232,9 +232,9 @@ public class MaubinhChiChecker
 		if (arrCardId.Count == 3)
 		{
 			int cardId0 = arrCardId[0];
-			int cardId3 = arrCardId[2];
+			int cardId2 = arrCardId[2];
 			
-			if (cardId0 / 4 == cardId3 / 4 )
+			if (cardId0 / 4 == cardId2 / 4 )
 				return true;
 			
 		}
