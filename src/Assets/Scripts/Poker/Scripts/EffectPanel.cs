@@ -49,7 +49,7 @@ public class EffectPanel : MonoBehaviour
         Vector2 posAvt = getAvatarScreenPos(clientPos);
         Vector2 popSize = script.GetPopSize();
         Debug.Log("------ avtPos " + posAvt.x + "..." + posAvt.y);
-        int min = GetNumPlayerInGame();
+        int numPlayer = GetNumPlayerInGame();
 
         if (BemContext.GetInstance().mInfo.currentGameCode.Contains("xocdia")
             || BemContext.GetInstance().mInfo.currentGameCode.Contains("xito")
@@ -86,7 +86,7 @@ public class EffectPanel : MonoBehaviour
         }
         else
         {//game liêng, bacay
-            if (min == 4)
+            if (numPlayer == 4)
             {
                 switch (clientPos)
                 {
