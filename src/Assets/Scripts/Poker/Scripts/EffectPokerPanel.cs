@@ -73,17 +73,17 @@ public class EffectPokerPanel : MonoBehaviour
         }
     }
 
-    public void AddPopStatusToPos(int srv6hPos, int clientPos, string message)
+    public void AddPopStatusToPos(int srv6hPos, int srvPos, string message)
     {
-        AddChatToPos(srv6hPos, clientPos, message);
+        AddChatToPos(srv6hPos, srvPos, message);
     }
 
-    public float AddEffectToPos(int srv6hPos, int clientPos, string spriteName)
+    public float AddEffectToPos(int srv6hPos, int srvPos, string spriteName)
     {
-        return AddEffectToPos(srv6hPos, clientPos, spriteName,0f);
+        return AddEffectToPos(srv6hPos, srvPos, spriteName,0f);
     }
 
-    public float AddEffectToPos(int srv6hPos, int clientPos, string spriteName, float yOffset)
+    public float AddEffectToPos(int srv6hPos, int srvPos, string spriteName, float yOffset)
     {
         UnityEngine.Object obj = Resources.Load("SpriteEffect", typeof(UnityEngine.Object));
         GameObject a = NGUITools.AddChild(gameObject, (GameObject)obj);
@@ -91,7 +91,7 @@ public class EffectPokerPanel : MonoBehaviour
         script.SetSpriteName(spriteName);
 
 
-        Vector2 avatarPosInGame = getAvatarPokerScreenPos(srv6hPos, clientPos);
+        Vector2 avatarPosInGame = getAvatarPokerScreenPos(srv6hPos, srvPos);
         float xTo = avatarPosInGame.x;
         float xFrom = xTo;
         float yMin = avatarPosInGame.y - 80;
