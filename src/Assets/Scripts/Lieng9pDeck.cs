@@ -48,8 +48,8 @@ public class Lieng9pDeck : GambDeck
 		Debug.Log ("--------------- add board blind for pos: " + clientPos);
 		Vector2 center = GetAvatarScreenPos (clientPos);
 		
-		Object resRandomCard = Resources.Load("PotBlind", typeof(Object));
-		GameObject objPot = NGUITools.AddChild(this.gameObject, (GameObject)resRandomCard);
+		Object resPotBlind = Resources.Load("PotBlind", typeof(Object));
+		GameObject objPot = NGUITools.AddChild(this.gameObject, (GameObject)resPotBlind);
 
 		
 		PotBlind pot = objPot.GetComponent<PotBlind>();
@@ -224,8 +224,8 @@ public class Lieng9pDeck : GambDeck
 		int depth = 10;
 		// there are 3 card per player
 		for (int i = 0; i < 3; i++) {
-			Object resRandomCard = Resources.Load ("Card", typeof(Object));
-			GameObject objCard = NGUITools.AddChild (this.gameObject, (GameObject)resRandomCard);
+			Object resCard = Resources.Load ("Card", typeof(Object));
+			GameObject objCard = NGUITools.AddChild (this.gameObject, (GameObject)resCard);
 			
 			CardScript c = objCard.GetComponent<CardScript> ();
 			c.SetScale (CARD_WIDTH * 1/89);
