@@ -67,14 +67,14 @@ public class Lieng9pDeck : GambDeck
 		
 
 		// set position
-		bool top = (lp & 2) == 2;
-		bool bottom = (lp & 4) == 4;
+		bool top = (lp & BOARD_TOP) == BOARD_TOP;
+		bool bottom = (lp & BOARD_BOTTOM) == BOARD_BOTTOM;
 		bool right = (lp & BOARD_RIGHT) == BOARD_RIGHT; 
 		bool left = (lp & BOARD_LEFT) == BOARD_LEFT;
 		
 		
 		bool yCenter = (lp & BOARD_ALIGN_Y_CENTER) == BOARD_ALIGN_Y_CENTER;
-		bool xCenter = (lp & 8) == 8;
+		bool xCenter = (lp & BOARD_ALIGN_X_CENTER) == BOARD_ALIGN_X_CENTER;
 		
 
 		bool vLeft = (lp & BOARD_ALIGN_V_LEFT) == BOARD_ALIGN_V_LEFT; 
