@@ -66,19 +66,19 @@ public class PanelCahsout : PopupBase
 
     void InitCashoutCardValue()
     {
-        List<long> lstCashoutAssetType = BemContext.GetInstance().lstCashoutCardValue;
-        int size = lstCashoutAssetType.Count / 2;
-        List<string> lstItemAsset = new List<string>();
+        List<long> lstCashoutCardValue = BemContext.GetInstance().lstCashoutCardValue;
+        int size = lstCashoutCardValue.Count / 2;
+        List<string> lstItemCardValue = new List<string>();
         for (int i = 0; i < size; i++)
-            lstItemAsset.Add(lstCashoutAssetType[i * 2] + string.Empty);
-        goListValue.GetComponent<UIPopupList>().items = lstItemAsset;
+            lstItemCardValue.Add(lstCashoutCardValue[i * 2] + string.Empty);
+        goListValue.GetComponent<UIPopupList>().items = lstItemCardValue;
     }
 
     //Khoi tao tiygia
     void InitCashoutTygia()
     {
-        List<long> lstCashoutAssetType = BemContext.GetInstance().lstCashoutCardValue;
-        int size = lstCashoutAssetType.Count / 2;
+        List<long> lstCashoutCardValue = BemContext.GetInstance().lstCashoutCardValue;
+        int size = lstCashoutCardValue.Count / 2;
 
         UIPanel p = goScrollListCard.GetComponent<UIPanel>();
         float vheight = p.GetViewSize().y;
@@ -87,19 +87,19 @@ public class PanelCahsout : PopupBase
         float Py = vheight / 2 - CELL_HEIGHT / 2;
         for (int j = 0; j < size; j++)
         {
-            long assetType = lstCashoutAssetType[j * 2];
-            long enablerate = lstCashoutAssetType[j * 2 + 1];
-            Object prefabTable = Resources.Load("TigiaItem", typeof(Object));
-            GameObject goTable = null;
+            long cardValue = lstCashoutCardValue[j * 2];
+            long enablerate = lstCashoutCardValue[j * 2 + 1];
+            Object prefabCell = Resources.Load("TigiaItem", typeof(Object));
+            GameObject goCell = null;
             ButtonBaseScript script = null;
-            goTable = NGUITools.AddChild(goScrollListCard, (GameObject)prefabTable);
-            script = goTable.GetComponent<ButtonBaseScript>();
+            goCell = NGUITools.AddChild(goScrollListCard, (GameObject)prefabCell);
+            script = goCell.GetComponent<ButtonBaseScript>();
             script.SetPostion(new Vector2(cx, Py));
 
-            GameObject goLabel = (GameObject)goTable.transform.Find("LabelMoney").gameObject;
-            goLabel.GetComponent<UILabel>().text = BemUtil.FormatCurrencyAndRoundUp(assetType);
+            GameObject goLabel = (GameObject)goCell.transform.Find("LabelMoney").gameObject;
+            goLabel.GetComponent<UILabel>().text = BemUtil.FormatCurrencyAndRoundUp(cardValue);
 
-            GameObject goLabel2 = (GameObject)goTable.transform.Find("LabelGMoney").gameObject;
+            GameObject goLabel2 = (GameObject)goCell.transform.Find("LabelGMoney").gameObject;
             goLabel2.GetComponent<UILabel>().text = BemUtil.FormatCurrencyAndRoundUp(enablerate);
 
             Py -= CELL_HEIGHT;
@@ -124,11 +124,11 @@ public class PanelCahsout : PopupBase
             long money = lstLogInt[i * 3 + 1];
             long gold = lstLogInt[i * 3 + 2];
             string stime = lstLogString[i];
-            Object prefabTable = Resources.Load("CellCashoutHistory", typeof(Object));
-            GameObject goTable = null;
-            goTable = NGUITools.AddChild(goScrollHistory, (GameObject)prefabTable);
-            goTable.transform.localPosition = new Vector2(cx, Py);
-            CellCashoutHistory script = goTable.GetComponent<CellCashoutHistory>();
+            Object prefabCell = Resources.Load("CellCashoutHistory", typeof(Object));
+            GameObject goCell = null;
+            goCell = NGUITools.AddChild(goScrollHistory, (GameObject)prefabCell);
+            goCell.transform.localPosition = new Vector2(cx, Py);
+            CellCashoutHistory script = goCell.GetComponent<CellCashoutHistory>();
             script.SetData(i + 1, gold, stime, status, money);
             Py -= heightCell;
         }
@@ -144,20 +144,20 @@ public class PanelCahsout : PopupBase
 
         foreach (MerchanrInfo rk in ms)
         {
-            Object prefabTable = Resources.Load("CellXuMerchant", typeof(Object));
-            GameObject goTable = null;
+            Object prefabCell = Resources.Load("CellXuMerchant", typeof(Object));
+            GameObject goCell = null;
 
-            goTable = NGUITools.AddChild(goScrollMerchant, (GameObject)prefabTable);
-            CellXuMerchant script = goTable.GetComponent<CellXuMerchant>();
+            goCell = NGUITools.AddChild(goScrollMerchant, (GameObject)prefabCell);
+            CellXuMerchant script = goCell.GetComponent<CellXuMerchant>();
             int index = mLstGoMerchant.Count;
             script.SetXuMerchant(index, rk);
 
             script.SetPostion(new Vector2(cx, Py2));
-            ButtonBaseScript btScript = goTable.GetComponent<ButtonBaseScript>();
+            ButtonBaseScript btScript = goCell.GetComponent<ButtonBaseScript>();
             btScript.callback = new ButtonBaseCallback(TableCellMerchantClick);
            
             Py2 -= H_CELL;
-            mLstGoMerchant.Add(goTable);
+            mLstGoMerchant.Add(goCell);
         }
 
         this.mLstMerchant.AddRange(ms);
@@ -169,10 +169,10 @@ public class PanelCahsout : PopupBase
         Debug.Log("------- TableCellMerchantClick");
         CellXuMerchant cell = go.GetComponent<CellXuMerchant>();
         MerchanrInfo merchant = cell.merchant;
-        GameObject goling = GameObject.Find("UI Root");
-        if (goling != null)
+        GameObject goUIRoot = GameObject.Find("UI Root");
+        if (goUIRoot != null)
         {
-            BaseScene sce = goling.GetComponent<BaseScene>();
+            BaseScene sce = goUIRoot.GetComponent<BaseScene>();
             sce.TransferToMerchant(merchant);
             ClosePopup();
         }
