@@ -96,10 +96,10 @@ public class PanelCahsout : PopupBase
             script = goCell.GetComponent<ButtonBaseScript>();
             script.SetPostion(new Vector2(cx, Py));
 
-            GameObject goLabel = (GameObject)goCell.transform.Find("LabelMoney").gameObject;
+            GameObject goLabel = goCell.transform.Find("LabelMoney").gameObject;
             goLabel.GetComponent<UILabel>().text = BemUtil.FormatCurrencyAndRoundUp(cardValue);
 
-            GameObject goLabel2 = (GameObject)goCell.transform.Find("LabelGMoney").gameObject;
+            GameObject goLabel2 = goCell.transform.Find("LabelGMoney").gameObject;
             goLabel2.GetComponent<UILabel>().text = BemUtil.FormatCurrencyAndRoundUp(enablerate);
 
             Py -= CELL_HEIGHT;
