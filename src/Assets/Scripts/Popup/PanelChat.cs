@@ -60,28 +60,28 @@ public class PanelChat : PopupBase
             Debug.Log(" --- EMOTION" + lstEmotion.Count);
             if (lstEmotion.Contains(chatInfo.message))
             {
-                Object prefabTable = Resources.Load("CellChatEmotionLog", typeof(Object));
-                GameObject goTable = null;
-                goTable = NGUITools.AddChild(goScrollLogChat, (GameObject)prefabTable);
-                CellChatEmotionLog script = goTable.GetComponent<CellChatEmotionLog>();
+                Object prefabCell = Resources.Load("CellChatEmotionLog", typeof(Object));
+                GameObject goCell = null;
+                goCell = NGUITools.AddChild(goScrollLogChat, (GameObject)prefabCell);
+                CellChatEmotionLog script = goCell.GetComponent<CellChatEmotionLog>();
                
-                goTable.transform.localPosition = new Vector2(cx, Py_child);
+                goCell.transform.localPosition = new Vector2(cx, Py_child);
                 
                 script.SetEmotion(chatInfo.sender, chatInfo.message);
             }
             else
             {
-                Object prefabTable = Resources.Load("CellChatLog", typeof(Object));
-                GameObject goTable = null;
+                Object prefabCell = Resources.Load("CellChatLog", typeof(Object));
+                GameObject goCell = null;
                 ButtonBaseScript script = null;
-                goTable = NGUITools.AddChild(goScrollLogChat, (GameObject)prefabTable);
-                script = goTable.GetComponent<ButtonBaseScript>();
+                goCell = NGUITools.AddChild(goScrollLogChat, (GameObject)prefabCell);
+                script = goCell.GetComponent<ButtonBaseScript>();
                 script.SetPostion(new Vector2(cx, Py_child));
 
-                GameObject goLabel = (GameObject)goTable.transform.Find("LabelTitle").gameObject;
+                GameObject goLabel = (GameObject)goCell.transform.Find("LabelTitle").gameObject;
                 goLabel.GetComponent<UILabel>().text = chatInfo.message;
 
-                GameObject goLabel2 = (GameObject)goTable.transform.Find("LabelUsername").gameObject;
+                GameObject goLabel2 = (GameObject)goCell.transform.Find("LabelUsername").gameObject;
                 goLabel2.GetComponent<UILabel>().text = chatInfo.sender + ":";
             }
             
@@ -118,12 +118,12 @@ public class PanelChat : PopupBase
         for (int i = 0; i < TOTAL; i++)
         {
             lstEmotion.Add("EmoD_" + (i + 1));
-            Object prefabTable = Resources.Load("Dog/EmoD_" + (i + 1), typeof(Object));
-            GameObject goTable = null;
+            Object prefabCell = Resources.Load("Dog/EmoD_" + (i + 1), typeof(Object));
+            GameObject goCell = null;
             ButtonBaseScript script = null;
-            goTable = NGUITools.AddChild(goScrollEmotionChat, (GameObject)prefabTable);
-            goTable.name = "EmoD_" + (i + 1);
-            script = goTable.GetComponent<ButtonBaseScript>();
+            goCell = NGUITools.AddChild(goScrollEmotionChat, (GameObject)prefabCell);
+            goCell.name = "EmoD_" + (i + 1);
+            script = goCell.GetComponent<ButtonBaseScript>();
             script.callback = new ButtonBaseCallback(ButtonDefaultEmotionClick);
             script.SetPostion(new Vector2(Px, Py));
             if ((i + 1) % 4 == 0)
@@ -168,16 +168,16 @@ public class PanelChat : PopupBase
 
         foreach (string kStr in lstChat)
         {
-            Object prefabTable = Resources.Load("CellChatQuick", typeof(Object));
-            GameObject goTable = null;
+            Object prefabCell = Resources.Load("CellChatQuick", typeof(Object));
+            GameObject goCell = null;
             ButtonBaseScript script = null;
-            goTable = NGUITools.AddChild(goScrollQuickChat, (GameObject)prefabTable);
-            script = goTable.GetComponent<ButtonBaseScript>();
+            goCell = NGUITools.AddChild(goScrollQuickChat, (GameObject)prefabCell);
+            script = goCell.GetComponent<ButtonBaseScript>();
             script.callback = new ButtonBaseCallback(ButtonDefaultChatClick);
             script.SetPostion(new Vector2(cx, Py_child));
 
 
-            GameObject goLabel = (GameObject)goTable.transform.Find("LabelTitle").gameObject;
+            GameObject goLabel = (GameObject)goCell.transform.Find("LabelTitle").gameObject;
             goLabel.GetComponent<UILabel>().text = kStr;
             Py_child -= CELL_HEIGHT;
 
