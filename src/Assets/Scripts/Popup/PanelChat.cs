@@ -78,10 +78,10 @@ public class PanelChat : PopupBase
                 script = goCell.GetComponent<ButtonBaseScript>();
                 script.SetPostion(new Vector2(cx, Py_child));
 
-                GameObject goLabel = (GameObject)goCell.transform.Find("LabelTitle").gameObject;
+                GameObject goLabel = goCell.transform.Find("LabelTitle").gameObject;
                 goLabel.GetComponent<UILabel>().text = chatInfo.message;
 
-                GameObject goLabel2 = (GameObject)goCell.transform.Find("LabelUsername").gameObject;
+                GameObject goLabel2 = goCell.transform.Find("LabelUsername").gameObject;
                 goLabel2.GetComponent<UILabel>().text = chatInfo.sender + ":";
             }
             
@@ -177,7 +177,7 @@ public class PanelChat : PopupBase
             script.SetPostion(new Vector2(cx, Py_child));
 
 
-            GameObject goLabel = (GameObject)goCell.transform.Find("LabelTitle").gameObject;
+            GameObject goLabel = goCell.transform.Find("LabelTitle").gameObject;
             goLabel.GetComponent<UILabel>().text = kStr;
             Py_child -= CELL_HEIGHT;
 
