@@ -138,14 +138,14 @@ public class TransferXuScript : BaseScene {
                 List<MerchanrInfo> tmpMerchant = new List<MerchanrInfo>();
                 foreach (CommonVectorValue merchant in lstMerchant.lstCommonVector)
                 {
-                    MerchanrInfo MerchanrInfo = new MerchanrInfo();
-                    MerchanrInfo.username = merchant.lstStringValue[0];
-                    MerchanrInfo.screenname = merchant.lstStringValue[1];
-                    MerchanrInfo.address = merchant.lstStringValue[2];
-                    MerchanrInfo.mobile = merchant.lstStringValue[3];
-                    MerchanrInfo.facebook = merchant.lstStringValue[4];
-                    MerchanrInfo.email = merchant.lstStringValue[5];
-                    tmpMerchant.Add(MerchanrInfo);
+                    MerchanrInfo merchantInfo = new MerchanrInfo();
+                    merchantInfo.username = merchant.lstStringValue[0];
+                    merchantInfo.screenname = merchant.lstStringValue[1];
+                    merchantInfo.address = merchant.lstStringValue[2];
+                    merchantInfo.mobile = merchant.lstStringValue[3];
+                    merchantInfo.facebook = merchant.lstStringValue[4];
+                    merchantInfo.email = merchant.lstStringValue[5];
+                    tmpMerchant.Add(merchantInfo);
                 }
                 SetDataMerchant(tmpMerchant);
                 break;
@@ -186,9 +186,9 @@ public class TransferXuScript : BaseScene {
         }
     }
 
-    void SetDataSearch(List<User> lstFriend)
+    void SetDataSearch(List<User> lstUser)
     {
-        if (lstFriend.Count == 0)
+        if (lstUser.Count == 0)
         {
             ShowToastMessage("Không tìm thấy người chơi có tên hiển thị tương ứng!");
             GameObject goAvt = GameObject.Find("SpriteAvatar");
@@ -211,13 +211,13 @@ public class TransferXuScript : BaseScene {
             {
                 goXu.GetComponent<UILabel>().text = "___";
             }
-            UITexture mode = goTextuteAvt.GetComponent<UITexture>();
-            mode.mainTexture = null;
+            UITexture avatarTexture = goTextuteAvt.GetComponent<UITexture>();
+            avatarTexture.mainTexture = null;
             goInputReId.GetComponent<UILabel>().text = "Nhập lại tên hiển thị người nhận";
         }
         else
         {
-            User user = lstFriend[0];
+            User user = lstUser[0];
             goInputId.GetComponent<UILabel>().text = user.screenName;
             goInputReId.GetComponent<UILabel>().text = user.screenName;
             StartCoroutine(DownloadAndShowAvatar(user.imgAvatar));
@@ -265,8 +265,8 @@ public class TransferXuScript : BaseScene {
         {
             Texture2D tex = new Texture2D(200, 200);
             tex.LoadImage(arr);
-            UITexture mode = goTextuteAvt.GetComponent<UITexture>();
-            mode.mainTexture = BemUtil.CalculateRoundTexture(tex);
+            UITexture avatarTexture = goTextuteAvt.GetComponent<UITexture>();
+            avatarTexture.mainTexture = BemUtil.CalculateRoundTexture(tex);
         }
     }
 
@@ -286,17 +286,17 @@ public class TransferXuScript : BaseScene {
         foreach (MerchanrInfo merchant in ms)
         {
             UnityEngine.Object o = Resources.Load("CellXuMerchant", typeof(UnityEngine.Object));
-            GameObject template = null;
-            template = NGUITools.AddChild(goScrollMerchant, (GameObject)o);
-            CellXuMerchant cell = template.GetComponent<CellXuMerchant>();
+            GameObject goCell = null;
+            goCell = NGUITools.AddChild(goScrollMerchant, (GameObject)o);
+            CellXuMerchant cell = goCell.GetComponent<CellXuMerchant>();
             int nF = mLstGoMerchant.Count;
             cell.SetXuMerchant(nF, merchant);
             cell.SetPostion(new Vector2(posX, posY));
-            ButtonBaseScript bbsx = template.GetComponent<ButtonBaseScript>();
+            ButtonBaseScript bbsx = goCell.GetComponent<ButtonBaseScript>();
             bbsx.callback = new ButtonBaseCallback(TableCellMerchantClick);
             posY -= H_CELL;
 
-            mLstGoMerchant.Add(template);
+            mLstGoMerchant.Add(goCell);
         }
         mLstMerchant.AddRange(ms);
     }
@@ -315,15 +315,15 @@ public class TransferXuScript : BaseScene {
         foreach (Message msg in proto.lstMessage)
         {
             UnityEngine.Object o = Resources.Load("CellXuReceive", typeof(UnityEngine.Object));
-            GameObject template = null;
-            template = NGUITools.AddChild(goScrollHistory, (GameObject)o);
-            CellXuReceive cell = template.GetComponent<CellXuReceive>();
+            GameObject goCell = null;
+            goCell = NGUITools.AddChild(goScrollHistory, (GameObject)o);
+            CellXuReceive cell = goCell.GetComponent<CellXuReceive>();
             int nF = mLstGoHistory.Count;
             cell.SetXuReceive(nF, msg, proto.messageConfig, true);
             cell.SetPostion(new Vector2(posX, posY));
             posY -= H_CELL;
 
-            mLstGoHistory.Add(template);
+            mLstGoHistory.Add(goCell);
         }
         mLstHistory.AddRange(proto.lstMessage);
     }
@@ -343,17 +343,17 @@ public class TransferXuScript : BaseScene {
         foreach (Message msg in proto.lstMessage)
         {
             UnityEngine.Object o = Resources.Load("CellXuReceive", typeof(UnityEngine.Object));
-            GameObject template = null;
-            template = NGUITools.AddChild(goScrollReceive, (GameObject)o);
-            CellXuReceive cell = template.GetComponent<CellXuReceive>();
+            GameObject goCell = null;
+            goCell = NGUITools.AddChild(goScrollReceive, (GameObject)o);
+            CellXuReceive cell = goCell.GetComponent<CellXuReceive>();
             int nF = mLstGoReceive.Count;
             cell.SetXuReceive(nF, msg, proto.messageConfig, false);
             cell.SetPostion(new Vector2(posX, posY));
-            ButtonBaseScript bbsx = template.GetComponent<ButtonBaseScript>();
+            ButtonBaseScript bbsx = goCell.GetComponent<ButtonBaseScript>();
             bbsx.callback = new ButtonBaseCallback(TableCellReceiveClick);
             posY -= H_CELL;
 
-            mLstGoReceive.Add(template);
+            mLstGoReceive.Add(goCell);
         }
         mLstReceive.AddRange(proto.lstMessage);
     }
@@ -361,8 +361,8 @@ public class TransferXuScript : BaseScene {
     public void TableCellMerchantClick(GameObject go)
     {
         Debug.Log("------- TableCellMerchantClick");
-        CellXuMerchant cellPirate = go.GetComponent<CellXuMerchant>();
-        MerchanrInfo mc = cellPirate.merchant;
+        CellXuMerchant cell = go.GetComponent<CellXuMerchant>();
+        MerchanrInfo mc = cell.merchant;
         goInputId.GetComponent<UILabel>().text = mc.username;
         goInputReId.GetComponent<UILabel>().text = mc.username;
         BtnTransferClick();
@@ -371,8 +371,8 @@ public class TransferXuScript : BaseScene {
     public void TableCellReceiveClick(GameObject go)
     {
         Debug.Log("------- Click on player");
-        CellXuReceive cellPirate = go.GetComponent<CellXuReceive>();
-        Message msg = cellPirate.msg;
+        CellXuReceive cell = go.GetComponent<CellXuReceive>();
+        Message msg = cell.msg;
         if (msg.status == 0)
         {
             ShowLoadingBox();
@@ -438,8 +438,8 @@ public class TransferXuScript : BaseScene {
                 {
                     goXu.GetComponent<UILabel>().text = "___";
                 }
-                UITexture mode = goTextuteAvt.GetComponent<UITexture>();
-                mode.mainTexture = null;
+                UITexture avatarTexture = goTextuteAvt.GetComponent<UITexture>();
+                avatarTexture.mainTexture = null;
                 GameObject.Find("InputIdReceive/Label").GetComponent<UILabel>().text = "Tên hiển thị người nhận";
                 GameObject.Find("InputReIdReceive/Label").GetComponent<UILabel>().text = "Nhập lại tên hiển thị người nhận";
                 GameObject.Find("InputValue/Label").GetComponent<UILabel>().text = "Giá trị chuyển khoản";
