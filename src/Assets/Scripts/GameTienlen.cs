@@ -393,11 +393,11 @@ public class GameTienlen : Gamb4Scene
 		case 33://current card
 			CommonVectorValue valuesValue = (CommonVectorValue)kEvent.dataObject;
 			List<long> arrValue = valuesValue.lstIntValue;
-			int arrTurn = (int)arrValue [0];
+			int serverTurn = (int)arrValue [0];
 			int[] mapTurn = { 0, 9, 6, 3 };
 			int iTurn = -1;
-			if (arrTurn >= 0) {
-				iTurn = mapTurn [arrTurn];
+			if (serverTurn >= 0) {
+				iTurn = mapTurn [serverTurn];
 			}
 
             int indexLastCard6H = 0;
@@ -458,15 +458,15 @@ public class GameTienlen : Gamb4Scene
 			break;
 
 		case 8://user leave table
-			CommonVectorValue valuesValueBlind2 = (CommonVectorValue)kEvent.dataObject;
-			List<string> arrValueBlind2 = valuesValueBlind2.lstStringValue;
-			List<long> arrIValueBlind2 = valuesValueBlind2.lstIntValue;
-			string usernameNeedUpdate = arrValueBlind2[0];
-			string hostcode = arrValueBlind2[1];
-            string turnUserCode = arrValueBlind2[2];
-            int isKick = (int)arrIValueBlind2[0];
+			CommonVectorValue valuesLeave = (CommonVectorValue)kEvent.dataObject;
+			List<string> arrStrLeave = valuesLeave.lstStringValue;
+			List<long> arrIntLeave = valuesLeave.lstIntValue;
+			string usernameNeedUpdate = arrStrLeave[0];
+			string hostcode = arrStrLeave[1];
+            string turnUserCode = arrStrLeave[2];
+            int isKick = (int)arrIntLeave[0];
 			bool isKicked = (isKick == 1);
-			int isEndRound = (int)arrIValueBlind2[1];
+			int isEndRound = (int)arrIntLeave[1];
 			mEndRound = (isEndRound == 1);
 			bool isHostNewcomer = IsMe(hostcode) && !IsMe(mHostName);
 
@@ -640,16 +640,16 @@ public class GameTienlen : Gamb4Scene
 
 			if (isWinRoundDrop) {
 				string usernamecheat = arrUsernameDrop [7];
-				string usernamecardleft = arrUsernameDrop[5];
-				long cardleftMoney = long.Parse (usernamecardleft);
-				string usernamenewbalnance = arrUsernameDrop [6];
+				string cardleftMoneyStr = arrUsernameDrop[5];
+				long cardleftMoney = long.Parse (cardleftMoneyStr);
+				string cardleftNewBalanceStr = arrUsernameDrop [6];
 
-                string usernamePubchi = arrUsernameDrop[8];
-                string usernamePubchiCardleft = arrUsernameDrop[9];
-                long pubchiCardleft = long.Parse(usernamePubchiCardleft);
+                string cheatNewBalanceStr = arrUsernameDrop[8];
+                string pubchiCardleftStr = arrUsernameDrop[9];
+                long pubchiCardleft = long.Parse(pubchiCardleftStr);
 
-				long cardleftnewbalance = long.Parse (usernamenewbalnance);
-				long cheatNewbalance = long.Parse (usernamePubchi);
+				long cardleftnewbalance = long.Parse (cardleftNewBalanceStr);
+				long cheatNewbalance = long.Parse (cheatNewBalanceStr);
 				if (cardleftMoney > 0) {
 					int clientPosCheat =  GetPlayer (usernamecheat).clientPos;
 					int clientPosHtwin = GetPlayer (username4).clientPos;
