@@ -109,8 +109,8 @@ public class TablesScene : BaseScene
 
 	public void SetCurrentGameName()
 	{
-		GameObject gameObject = GameObject.Find("Label Game");
-		gameObject.GetComponent<UILabel>().text = BemUtil.GetGameTitleFromCode(BemContext.GetInstance().mInfo.currentGameCode);
+		GameObject goLabel = GameObject.Find("Label Game");
+		goLabel.GetComponent<UILabel>().text = BemUtil.GetGameTitleFromCode(BemContext.GetInstance().mInfo.currentGameCode);
 	}
 
 	public void FilterTable(int type)
@@ -305,12 +305,12 @@ public class TablesScene : BaseScene
 		ShowLoadingBox();
 		BemContext.GetInstance().session.RequestTopLevel(BemContext.GetInstance().mInfo.currentGameCode);
 		UnityEngine.Object original = Resources.Load("PanelTopGame", typeof(UnityEngine.Object));
-		GameObject gameObject = GameObject.Find("UI Root");
-		if (!(gameObject == null))
+		GameObject goUIRoot = GameObject.Find("UI Root");
+		if (!(goUIRoot == null))
 		{
-			GameObject gameObject2 = NGUITools.AddChild(gameObject, (GameObject)original);
-			gameObject2.name = "PanelTopGame";
-			gameObject2.transform.localPosition = new Vector2(0f, 0f);
+			GameObject goPanel = NGUITools.AddChild(goUIRoot, (GameObject)original);
+			goPanel.name = "PanelTopGame";
+			goPanel.transform.localPosition = new Vector2(0f, 0f);
 		}
 	}
 
@@ -383,35 +383,35 @@ public class TablesScene : BaseScene
 
 	public void ButtonGoToTableClick()
 	{
-		GameObject gameObject = GameObject.Find("UI Root");
-		if (!(gameObject == null))
+		GameObject goUIRoot = GameObject.Find("UI Root");
+		if (!(goUIRoot == null))
 		{
 			UnityEngine.Object original = Resources.Load("PanelGoTable", typeof(UnityEngine.Object));
-			GameObject gameObject2 = NGUITools.AddChild(gameObject, (GameObject)original);
-			PanelGoTable component = gameObject2.GetComponent<PanelGoTable>();
+			GameObject goPanel = NGUITools.AddChild(goUIRoot, (GameObject)original);
+			PanelGoTable component = goPanel.GetComponent<PanelGoTable>();
 			component.mScene = this;
 		}
 	}
 
 	public void ButtonCreateTableClick()
 	{
-		GameObject gameObject = GameObject.Find("UI Root");
-		if (gameObject == null)
+		GameObject goUIRoot = GameObject.Find("UI Root");
+		if (goUIRoot == null)
 		{
 			return;
 		}
-		GameObject gameObject2;
+		GameObject goPanel;
 		if (BemContext.GetInstance().mInfo.currentGameCode.Equals("solosam") || BemContext.GetInstance().mInfo.currentGameCode.Equals("solophom") || BemContext.GetInstance().mInfo.currentGameCode.Equals("solotienlenmn") || BemContext.GetInstance().mInfo.currentGameCode.Equals("solotienlenmndc") || BemContext.GetInstance().mInfo.currentGameCode.Equals("lieng9p") || BemContext.GetInstance().mInfo.currentGameCode.Equals("sololieng") || BemContext.GetInstance().mInfo.currentGameCode.Equals("baucua") || BemContext.GetInstance().mInfo.currentGameCode.Equals("bacaychuong"))
 		{
 			UnityEngine.Object original = Resources.Load("PanelCreateTableNoNumberPlayer", typeof(UnityEngine.Object));
-			gameObject2 = NGUITools.AddChild(gameObject, (GameObject)original);
+			goPanel = NGUITools.AddChild(goUIRoot, (GameObject)original);
 		}
 		else
 		{
 			UnityEngine.Object original2 = Resources.Load("PanelCreateTable", typeof(UnityEngine.Object));
-			gameObject2 = NGUITools.AddChild(gameObject, (GameObject)original2);
+			goPanel = NGUITools.AddChild(goUIRoot, (GameObject)original2);
 		}
-		PanelCreateTable component = gameObject2.GetComponent<PanelCreateTable>();
+		PanelCreateTable component = goPanel.GetComponent<PanelCreateTable>();
 		List<long> listBlind = BemUtil.GetListBlind();
 		component.SetSliderFixedValue1(listBlind);
 	}
@@ -455,53 +455,53 @@ public class TablesScene : BaseScene
 		int pointIdx = 1;
 		ShownTables().Sort(delegate(GambTable tblInfo1, GambTable tblInfo2)
 		{
-			int num2 = 0;
+			int point1 = 0;
 			if (tblInfo1.isLocked == 1)
 			{
-				num2 += pointPwd;
+				point1 += pointPwd;
 			}
 			if (tblInfo1.isPlaying == 1)
 			{
-				num2 += pointPlaying;
+				point1 += pointPlaying;
 			}
 			if (tblInfo1.numPlayer >= tblInfo1.maxPlayer)
 			{
-				num2 += pointFull;
+				point1 += pointFull;
 			}
 			if (tblInfo1.numPlayer == 0)
 			{
-				num2 += pointEmpty;
+				point1 += pointEmpty;
 			}
-			int num3 = 0;
+			int point2 = 0;
 			if (tblInfo2.isLocked == 1)
 			{
-				num3 += pointPwd;
+				point2 += pointPwd;
 			}
 			if (tblInfo2.isPlaying == 1)
 			{
-				num3 += pointPlaying;
+				point2 += pointPlaying;
 			}
 			if (tblInfo2.numPlayer >= tblInfo2.maxPlayer)
 			{
-				num3 += pointFull;
+				point2 += pointFull;
 			}
 			if (tblInfo2.numPlayer == 0)
 			{
-				num3 += pointEmpty;
+				point2 += pointEmpty;
 			}
 			if (tblInfo1.id > tblInfo2.id)
 			{
-				num2 += pointIdx;
+				point1 += pointIdx;
 			}
 			else if (tblInfo1.id < tblInfo2.id)
 			{
-				num3 += pointIdx;
+				point2 += pointIdx;
 			}
-			if (num2 > num3)
+			if (point1 > point2)
 			{
 				return (!mSortByStatusAscending) ? (-1) : 1;
 			}
-			if (num2 < num3)
+			if (point1 < point2)
 			{
 				return (!mSortByStatusAscending) ? 1 : (-1);
 			}
@@ -615,15 +615,15 @@ public class TablesScene : BaseScene
 			CommonVectorValue commonVectorValue = (CommonVectorValue)kEvent.dataObject;
 			UnityEngine.Debug.Log("-------- QUICK PLAY FROM TABLES SCEE");
 			List<long> lstIntValue = commonVectorValue.lstIntValue;
-			long num = lstIntValue[0];
-			long num2 = lstIntValue[1];
-			if (num == 1)
+			long speedType = lstIntValue[0];
+			long turnSeconds = lstIntValue[1];
+			if (speedType == 1)
 			{
-				ShowToastMessage($"Chế độ chơi nhanh, {num2}s/lượt");
+				ShowToastMessage($"Chế độ chơi nhanh, {turnSeconds}s/lượt");
 			}
 			else
 			{
-				ShowToastMessage($"Chế độ chơi thường, {num2}s/lượt");
+				ShowToastMessage($"Chế độ chơi thường, {turnSeconds}s/lượt");
 			}
 			break;
 		}
@@ -633,22 +633,22 @@ public class TablesScene : BaseScene
 			List<long> lstIntValue = commonVectorValue.lstIntValue;
 			List<string> lstStringValue = commonVectorValue.lstStringValue;
 			string str = lstStringValue[1];
-			string text = string.Empty;
+			string password = string.Empty;
 			if (lstStringValue.Count >= 4)
 			{
-				text = lstStringValue[3];
+				password = lstStringValue[3];
 			}
-			int num3 = (int)lstIntValue[0];
-			if (passForInvite.ContainsKey(num3))
+			int tableId = (int)lstIntValue[0];
+			if (passForInvite.ContainsKey(tableId))
 			{
-				passForInvite.Remove(num3);
+				passForInvite.Remove(tableId);
 			}
-			passForInvite.Add(num3, text);
-			UnityEngine.Debug.Log("-- Invite " + str + ":" + num3);
+			passForInvite.Add(tableId, password);
+			UnityEngine.Debug.Log("-- Invite " + str + ":" + tableId);
 			ConfirmBoxCallback callback = new ConfirmBoxCallback(ConfirmInviteCallback);
 			if (checkInvite)
 			{
-				ShowConfirmInviteBox(num3, callback, str, "Mời chơi");
+				ShowConfirmInviteBox(tableId, callback, str, "Mời chơi");
 			}
 			break;
 		}
@@ -718,12 +718,12 @@ public class TablesScene : BaseScene
 			BemContext.GetInstance().session.JoinTable(mTableId);
 			return;
 		}
-		GameObject gameObject = GameObject.Find("UI Root");
-		if (!(gameObject == null))
+		GameObject goUIRoot = GameObject.Find("UI Root");
+		if (!(goUIRoot == null))
 		{
 			UnityEngine.Object original = Resources.Load("PanelPassword", typeof(UnityEngine.Object));
-			GameObject gameObject2 = NGUITools.AddChild(gameObject, (GameObject)original);
-			PanelPassword component = gameObject2.GetComponent<PanelPassword>();
+			GameObject goPanel = NGUITools.AddChild(goUIRoot, (GameObject)original);
+			PanelPassword component = goPanel.GetComponent<PanelPassword>();
 			component.mPasswordInputDone = TablePasswordInput;
 			component.SetTitle("Nhập mật khẩu");
 		}
@@ -768,11 +768,11 @@ public class TablesScene : BaseScene
 			StaticData.maxChuong = proto.maxTo;
 			StaticData.maxPrivateBet = proto.chickenKoin;
 			StaticData.bacaychuongStatus = proto.olpTotalQuestion;
-			int num = proto.speedType;
-			int num2 = num % 100;
-			int num3 = (num - num2) / 100;
-			StaticData.chuongBetTime = num3;
-			StaticData.chuongFlipTime = num2;
+			int speedType = proto.speedType;
+			int flipTime = speedType % 100;
+			int betTime = (speedType - flipTime) / 100;
+			StaticData.chuongBetTime = betTime;
+			StaticData.chuongFlipTime = flipTime;
 			StaticData.listPlayer = arrayList3;
 			Application.LoadLevel("SceneGame3CayChuong");
 		}
@@ -881,9 +881,9 @@ public class TablesScene : BaseScene
 
 	public static ArrayList ParseListPlayer(JoinTableResponse proto, bool isResume)
 	{
-		int speedType = proto.speedType;
+		int myServerPos = proto.speedType;
 		StaticData.isResume = isResume;
-		UnityEngine.Debug.Log("------ Server pos player: " + speedType);
+		UnityEngine.Debug.Log("------ Server pos player: " + myServerPos);
 		string currentGameCode = BemContext.GetInstance().mInfo.currentGameCode;
 		if (currentGameCode.Equals("tienlenmndc") || currentGameCode.Equals("tienlenmn") || currentGameCode.Equals("sam") || currentGameCode.Equals("viptienlenmndc") || currentGameCode.Equals("viptienlenmn") || currentGameCode.Equals("vipsam") || currentGameCode.Equals("solotienlenmndc") || currentGameCode.Equals("tienlenmnnhatantat") || currentGameCode.Equals("solotienlenmn") || currentGameCode.Equals("solosam"))
 		{
@@ -894,7 +894,7 @@ public class TablesScene : BaseScene
 				tienlenPlayer.numCardLeft = item.tlNumCardLeft;
 				tienlenPlayer.desc = item.desc;
 				UnityEngine.Debug.Log("--- Player :" + tienlenPlayer.username);
-				if (tienlenPlayer.serverPos == speedType && isResume)
+				if (tienlenPlayer.serverPos == myServerPos && isResume)
 				{
 					BemContext.GetInstance().mInfo.balance = tienlenPlayer.balance;
 					BemContext.GetInstance().mInfo.username = tienlenPlayer.username;
@@ -915,7 +915,7 @@ public class TablesScene : BaseScene
 				bacayPlayer.blind = item2.blind;
 				bacayPlayer.lstShowCardId = item2.bacayLstShowCard;
 				bacayPlayer.desc = item2.desc;
-				if (bacayPlayer.serverPos == speedType && isResume)
+				if (bacayPlayer.serverPos == myServerPos && isResume)
 				{
 					BemContext.GetInstance().mInfo.balance = bacayPlayer.balance;
 					BemContext.GetInstance().mInfo.username = bacayPlayer.username;
@@ -956,7 +956,7 @@ public class TablesScene : BaseScene
 			{
 				BasePlayer basePlayer = new BasePlayer(item4.username, item4.screenName, item4.seatPosition, item4.balance, item4.balanceVip, item4.isPlaying == 1, item4.isHost == 1, item4.gender, item4.imgAvatar, item4.quiter);
 				basePlayer.desc = item4.desc;
-				if (basePlayer.serverPos == speedType && isResume)
+				if (basePlayer.serverPos == myServerPos && isResume)
 				{
 					BemContext.GetInstance().mInfo.balance = basePlayer.balance;
 					BemContext.GetInstance().mInfo.username = basePlayer.username;
@@ -999,7 +999,7 @@ public class TablesScene : BaseScene
 					}
 				}
 				phomPlayer.lstPhom = list;
-				if (phomPlayer.serverPos == speedType && isResume)
+				if (phomPlayer.serverPos == myServerPos && isResume)
 				{
 					BemContext.GetInstance().mInfo.balance = phomPlayer.balance;
 					BemContext.GetInstance().mInfo.username = phomPlayer.username;
@@ -1018,7 +1018,7 @@ public class TablesScene : BaseScene
 			{
 				XocdiaPlayer xocdiaPlayer = new XocdiaPlayer(item6.username, item6.screenName, item6.seatPosition, item6.balance, item6.balanceVip, item6.isPlaying == 1, item6.isHost == 1, item6.gender, item6.imgAvatar, item6.quiter);
 				xocdiaPlayer.desc = item6.desc;
-				if (xocdiaPlayer.serverPos == speedType && isResume)
+				if (xocdiaPlayer.serverPos == myServerPos && isResume)
 				{
 					BemContext.GetInstance().mInfo.balance = xocdiaPlayer.balance;
 					BemContext.GetInstance().mInfo.username = xocdiaPlayer.username;
@@ -1037,7 +1037,7 @@ public class TablesScene : BaseScene
 			{
 				XocdiaPlayer xocdiaPlayer2 = new XocdiaPlayer(item7.username, item7.screenName, item7.seatPosition, item7.balance, item7.balanceVip, item7.isPlaying == 1, item7.isHost == 1, item7.gender, item7.imgAvatar, item7.quiter);
 				xocdiaPlayer2.desc = item7.desc;
-				if (xocdiaPlayer2.serverPos == speedType && isResume)
+				if (xocdiaPlayer2.serverPos == myServerPos && isResume)
 				{
 					BemContext.GetInstance().mInfo.balance = xocdiaPlayer2.balance;
 					BemContext.GetInstance().mInfo.username = xocdiaPlayer2.username;
@@ -1052,7 +1052,7 @@ public class TablesScene : BaseScene
 		if (currentGameCode.Equals("xito") || currentGameCode.Equals("vipxito") || currentGameCode.Equals("poker") || currentGameCode.Equals("vippoker"))
 		{
 			StaticData.isResume = isResume;
-			UnityEngine.Debug.Log("------ Server pos player: " + speedType);
+			UnityEngine.Debug.Log("------ Server pos player: " + myServerPos);
 			ArrayList arrayList8 = new ArrayList();
 			foreach (GambPlayer item8 in proto.lstPlayer)
 			{
@@ -1063,7 +1063,7 @@ public class TablesScene : BaseScene
 				pokerPlayer.pokerStatus = item8.pokerStatus;
 				pokerPlayer.desc = item8.desc;
 				UnityEngine.Debug.Log("--- Player :" + pokerPlayer.username);
-				if (pokerPlayer.serverPos == speedType && isResume)
+				if (pokerPlayer.serverPos == myServerPos && isResume)
 				{
 					BemContext.GetInstance().mInfo.balance = pokerPlayer.balance;
 					BemContext.GetInstance().mInfo.username = pokerPlayer.username;
