@@ -40,7 +40,7 @@ public class TablesScene : BaseScene
 
 	private string mCurrentGamecode;
 
-	private int mCurrentFilterType = 1;
+	private int mCurrentFilterType = FILTER_ALL;
 
 	private List<GambTable> mLstGameVipTable = new List<GambTable>();
 
@@ -130,11 +130,11 @@ public class TablesScene : BaseScene
 		}
 		switch (type)
 		{
-		case 1:
+		case FILTER_ALL:
 			list.AddRange(list2);
 			break;
-		case 2:
-			if (listTableType.Count < 4)
+		case FILTER_THUONG:
+			if (listTableType.Count < TYPE_COUNT)
 			{
 				list.AddRange(list2);
 			}
@@ -150,8 +150,8 @@ public class TablesScene : BaseScene
 				}
 			}
 			break;
-		case 3:
-			if (listTableType.Count < 4)
+		case FILTER_TRUNGCAP:
+			if (listTableType.Count < TYPE_COUNT)
 			{
 				list.AddRange(list2);
 			}
@@ -167,8 +167,8 @@ public class TablesScene : BaseScene
 				}
 			}
 			break;
-		case 4:
-			if (listTableType.Count < 4)
+		case FILTER_CAOCAP:
+			if (listTableType.Count < TYPE_COUNT)
 			{
 				list.AddRange(list2);
 			}
@@ -184,8 +184,8 @@ public class TablesScene : BaseScene
 				}
 			}
 			break;
-		case 5:
-			if (listTableType.Count < 4)
+		case FILTER_HOANGGIA:
+			if (listTableType.Count < TYPE_COUNT)
 			{
 				list.AddRange(list2);
 			}
@@ -227,7 +227,7 @@ public class TablesScene : BaseScene
 		float num = -56f;
 		float num2 = y / 2f - 35f + num;
 		int num4 = 0;
-		num2 -= (float)num4 * 70f;
+		num2 -= (float)num4 * H_CELL;
 		foreach (GambTable item7 in list)
 		{
 			UnityEngine.Object original = Resources.Load("CellGambTable", typeof(UnityEngine.Object));
@@ -240,7 +240,7 @@ public class TablesScene : BaseScene
 			gameObject.SetActive(true);
 			ButtonBaseScript component3 = gameObject.GetComponent<ButtonBaseScript>();
 			component3.callback = callback;
-			num2 -= 70f;
+			num2 -= H_CELL;
 			num4++;
 		}
 	}
@@ -542,7 +542,7 @@ public class TablesScene : BaseScene
 			float num = -56f;
 			float num2 = y / 2f - 35f + num;
 			int num4 = 0;
-			num2 -= (float)num4 * 70f;
+			num2 -= (float)num4 * H_CELL;
 			foreach (GambTable item3 in list)
 			{
 				UnityEngine.Object original = Resources.Load("CellGambTable", typeof(UnityEngine.Object));
@@ -555,7 +555,7 @@ public class TablesScene : BaseScene
 				gameObject.SetActive(true);
 				ButtonBaseScript component3 = gameObject.GetComponent<ButtonBaseScript>();
 				component3.callback = callback;
-				num2 -= 70f;
+				num2 -= H_CELL;
 				num4++;
 			}
 		}
@@ -678,7 +678,7 @@ public class TablesScene : BaseScene
 				float num4 = y2 / 2f - 35f;
 				UnityEngine.Debug.Log("game Code =" + listGambTableResponse.gameCode);
 				int num6 = list.Count;
-				num4 -= (float)num6 * 70f;
+				num4 -= (float)num6 * H_CELL;
 				foreach (GambTable item in listGambTableResponse.lstTable)
 				{
 					UnityEngine.Debug.Log("table =====" + item.id + "   " + item.blind + item.numPlayer + "   " + listGambTableResponse.gameCode);
@@ -692,7 +692,7 @@ public class TablesScene : BaseScene
 					gameObject.SetActive(true);
 					ButtonBaseScript component2 = gameObject.GetComponent<ButtonBaseScript>();
 					component2.callback = callback2;
-					num4 -= 70f;
+					num4 -= H_CELL;
 					num6++;
 				}
 				list.AddRange(listGambTableResponse.lstTable);
@@ -1123,10 +1123,10 @@ public class TablesScene : BaseScene
 
 	public void FilterAll()
 	{
-		if (mCurrentFilterType != 1)
+		if (mCurrentFilterType != FILTER_ALL)
 		{
-			mCurrentFilterType = 1;
-			FilterTable(1);
+			mCurrentFilterType = FILTER_ALL;
+			FilterTable(FILTER_ALL);
 			SetAllFilterDisible();
 			goBtnTatCa.GetComponent<UISprite>().spriteName = "bt_all_blue";
 			goBtnTatCa.GetComponent<UIButton>().normalSprite = "bt_all_blue";
@@ -1135,10 +1135,10 @@ public class TablesScene : BaseScene
 
 	public void FilterThuong()
 	{
-		if (mCurrentFilterType != 2)
+		if (mCurrentFilterType != FILTER_THUONG)
 		{
-			mCurrentFilterType = 2;
-			FilterTable(2);
+			mCurrentFilterType = FILTER_THUONG;
+			FilterTable(FILTER_THUONG);
 			SetAllFilterDisible();
 			goBtnTapSu.GetComponent<UISprite>().spriteName = "bt_all_blue";
 			goBtnTapSu.GetComponent<UIButton>().normalSprite = "bt_all_blue";
@@ -1147,10 +1147,10 @@ public class TablesScene : BaseScene
 
 	public void FilterTrungCap()
 	{
-		if (mCurrentFilterType != 3)
+		if (mCurrentFilterType != FILTER_TRUNGCAP)
 		{
-			mCurrentFilterType = 3;
-			FilterTable(3);
+			mCurrentFilterType = FILTER_TRUNGCAP;
+			FilterTable(FILTER_TRUNGCAP);
 			SetAllFilterDisible();
 			goBtnTaDien.GetComponent<UISprite>().spriteName = "bt_all_blue";
 			goBtnTaDien.GetComponent<UIButton>().normalSprite = "bt_all_blue";
@@ -1159,10 +1159,10 @@ public class TablesScene : BaseScene
 
 	public void FilterCapCap()
 	{
-		if (mCurrentFilterType != 4)
+		if (mCurrentFilterType != FILTER_CAOCAP)
 		{
-			mCurrentFilterType = 4;
-			FilterTable(4);
+			mCurrentFilterType = FILTER_CAOCAP;
+			FilterTable(FILTER_CAOCAP);
 			SetAllFilterDisible();
 			goBtnDaiGia.GetComponent<UISprite>().spriteName = "bt_all_blue";
 			goBtnDaiGia.GetComponent<UIButton>().normalSprite = "bt_all_blue";
@@ -1171,10 +1171,10 @@ public class TablesScene : BaseScene
 
 	public void FilterHoangGia()
 	{
-		if (mCurrentFilterType != 5)
+		if (mCurrentFilterType != FILTER_HOANGGIA)
 		{
-			mCurrentFilterType = 5;
-			FilterTable(5);
+			mCurrentFilterType = FILTER_HOANGGIA;
+			FilterTable(FILTER_HOANGGIA);
 			SetAllFilterDisible();
 			goBtnTrieuPhu.GetComponent<UISprite>().spriteName = "bt_all_blue";
 			goBtnTrieuPhu.GetComponent<UIButton>().normalSprite = "bt_all_blue";
@@ -1197,8 +1197,8 @@ public class TablesScene : BaseScene
 
 	private void InitFilter()
 	{
-		mCurrentFilterType = 1;
-		if (listTableType.Count != 4)
+		mCurrentFilterType = FILTER_ALL;
+		if (listTableType.Count != TYPE_COUNT)
 		{
 			return;
 		}
