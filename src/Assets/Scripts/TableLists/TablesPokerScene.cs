@@ -319,16 +319,16 @@ public class TablesPokerScene : BaseScene
                     Debug.Log("-------- QUICK PLAY FROM TABLES SCEE");
 
                     List<long> lstIntValue = request2.lstIntValue;
-                    long idxPos = lstIntValue[0];
-                    long speedType = lstIntValue[1];
+                    long speedType = lstIntValue[0];
+                    long turnSeconds = lstIntValue[1];
 
-                    if (idxPos == (int)KTagBemSpeedType.Fast)
+                    if (speedType == (int)KTagBemSpeedType.Fast)
                     {
-                        ShowToastMessage(String.Format("Chế độ chơi nhanh, {0}s/lượt", speedType));
+                        ShowToastMessage(String.Format("Chế độ chơi nhanh, {0}s/lượt", turnSeconds));
                     }
                     else
                     {
-                        ShowToastMessage(String.Format("Chế độ chơi thường, {0}s/lượt", speedType));
+                        ShowToastMessage(String.Format("Chế độ chơi thường, {0}s/lượt", turnSeconds));
                     }
                     break;
                 }
