@@ -313,7 +313,7 @@ public class TablesPokerScene : BaseScene
 
         switch (kEvent.eventId)
         {
-            case (int)KBemEventId.QUICK_JOIN_TABLE_REQUEST:
+            case KBemEventId.QUICK_JOIN_TABLE_REQUEST:
                 {
                     CommonVectorValue request2 = (CommonVectorValue)kEvent.dataObject;
                     Debug.Log("-------- QUICK PLAY FROM TABLES SCEE");
@@ -332,7 +332,7 @@ public class TablesPokerScene : BaseScene
                     }
                     break;
                 }
-            case (int)KBemEventId.INVITE_JOIN_TABLE_REQUEST:
+            case KBemEventId.INVITE_JOIN_TABLE_REQUEST:
                 {
                     CommonVectorValue invitation = (CommonVectorValue)kEvent.dataObject;
                     List<long> lstIntValue2 = invitation.lstIntValue;
@@ -360,14 +360,14 @@ public class TablesPokerScene : BaseScene
                     ShowConfirmBox(tableId, confirmResponse, nameOfSender);
                     break;
                 }
-            case (int)KBemEventId.INVITE_CONFIRM_RESPONSE:
+            case KBemEventId.INVITE_CONFIRM_RESPONSE:
                 {
                     CommonInt confirmResponseProto = (CommonInt)kEvent.dataObject;
                     int tableId = (int)confirmResponseProto.value;
                     BemContext.GetInstance().session.JoinTable(tableId);
                     break;
                 }
-            case (int)KBemEventId.LIST_TABLE:
+            case KBemEventId.LIST_TABLE:
 			{
                 lock (objLock)
                 {
@@ -422,7 +422,7 @@ public class TablesPokerScene : BaseScene
                 }
 				break;
 			}
-			case (int)KBemEventId.JOIN_TABLE_RESPONSE:
+			case KBemEventId.JOIN_TABLE_RESPONSE:
 				{
                     JoinTableResponse proto = (JoinTableResponse)kEvent.dataObject;
                     DoJoinTable(proto, false);
