@@ -104,12 +104,12 @@ public class GambPokerHelp : BaseScene {
 		CreateActionGroup();
 		InitCommon();
 		StartCoroutine(Step_1());
-		GameObject goAnchorTopLeft = GameObject.Find("AnchorTopLeft/ButtonMenu") ;
+		GameObject goBtnMenu = GameObject.Find("AnchorTopLeft/ButtonMenu") ;
 		GameObject goParentAnchor = GameObject.Find("AnchorTopLeft") ;
 		Object prefBtnBack = Resources.Load("ButtonBack", typeof(Object));
-		GameObject goBtnFriend = (GameObject)NGUITools.AddChild(goParentAnchor, (GameObject)prefBtnBack);
-		ButtonBaseScript btnBack = goBtnFriend.GetComponent<ButtonBaseScript>();
-		Vector2 pitBtn = goAnchorTopLeft.transform.localPosition ;
+		GameObject goBtnBack = (GameObject)NGUITools.AddChild(goParentAnchor, (GameObject)prefBtnBack);
+		ButtonBaseScript btnBack = goBtnBack.GetComponent<ButtonBaseScript>();
+		Vector2 pitBtn = goBtnMenu.transform.localPosition ;
 		btnBack.SetPostion(new Vector2(pitBtn.x + 80f , pitBtn.y)) ;
 		btnBack.callback = new ButtonBaseCallback(ButtonHelpClick);
 	}
@@ -140,9 +140,9 @@ public class GambPokerHelp : BaseScene {
 		goTurn3 = GameObject.Find("CommonCard5");
 		goTurn3.SetActive(false);
 		mDeck.SetupBlindPot();
-		GameObject goActionNext = GameObject.Find("ButtonPre") ;
-		ButtonBaseScript btnNext = goActionNext.GetComponent<ButtonBaseScript>() ;
-		btnNext.SetEnable(false) ;
+		GameObject goBtnPre = GameObject.Find("ButtonPre") ;
+		ButtonBaseScript btnPre = goBtnPre.GetComponent<ButtonBaseScript>() ;
+		btnPre.SetEnable(false) ;
 	}
 	
 	
