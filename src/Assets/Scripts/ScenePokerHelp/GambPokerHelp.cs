@@ -107,7 +107,7 @@ public class GambPokerHelp : BaseScene {
 		GameObject goBtnMenu = GameObject.Find("AnchorTopLeft/ButtonMenu") ;
 		GameObject goParentAnchor = GameObject.Find("AnchorTopLeft") ;
 		Object prefBtnBack = Resources.Load("ButtonBack", typeof(Object));
-		GameObject goBtnBack = (GameObject)NGUITools.AddChild(goParentAnchor, (GameObject)prefBtnBack);
+		GameObject goBtnBack = NGUITools.AddChild(goParentAnchor, (GameObject)prefBtnBack);
 		ButtonBaseScript btnBack = goBtnBack.GetComponent<ButtonBaseScript>();
 		Vector2 pitBtn = goBtnMenu.transform.localPosition ;
 		btnBack.SetPostion(new Vector2(pitBtn.x + 80f , pitBtn.y)) ;
@@ -120,14 +120,14 @@ public class GambPokerHelp : BaseScene {
 	private void InitCommon() {
 		//init panel deck
 		GameObject goUIRoot = GameObject.Find("UI Root");
-		GameObject goPanelDeck = (GameObject)NGUITools.AddChild(goUIRoot);
+		GameObject goPanelDeck = NGUITools.AddChild(goUIRoot);
 		goPanelDeck.name = "PanelDeck" ;
 		goPanelDeck.AddComponent<UIPanel>();
 		mDeck = goPanelDeck.AddComponent<PokerDeck>();
 		mDeck.GetAvatarPokerScreenPos = GetAvatarPokerScreenPosition ;
 		goPanelDeck.GetComponent<UIPanel>().depth = 1;
 		mDeck.MatchInitCommonPot();
-		GameObject goPanelEffect = (GameObject)NGUITools.AddChild(goUIRoot);
+		GameObject goPanelEffect = NGUITools.AddChild(goUIRoot);
 		goPanelEffect.name = "PanelEffect" ;
 		UIPanel uiPanEffect = goPanelEffect.AddComponent<UIPanel>();
 		uiPanEffect.depth = DEPTH_EFFECT;
@@ -864,7 +864,7 @@ public class GambPokerHelp : BaseScene {
 	
 	protected void SetupLayout() {
 		GameObject goUIRoot = GameObject.Find("UI Root");
-		GameObject goPanelGameAction = (GameObject)NGUITools.AddChild(goUIRoot);
+		GameObject goPanelGameAction = NGUITools.AddChild(goUIRoot);
 		goPanelGameAction.name = "PanelGameAction" ;
 		UIPanel uiAction = goPanelGameAction.AddComponent<UIPanel>();
 		uiAction.depth = DEPTH_ACTION_PANEL;
@@ -895,7 +895,7 @@ public class GambPokerHelp : BaseScene {
 				if( goUIRoot == null)
 					return;
 				Object prefPanelInfo = Resources.Load("PanelPlayerInfo", typeof(Object));
-				GameObject goPanelInfo = (GameObject)NGUITools.AddChild(goUIRoot, (GameObject)prefPanelInfo);
+				GameObject goPanelInfo = NGUITools.AddChild(goUIRoot, (GameObject)prefPanelInfo);
 				GameObject goAvatar = GameObject.Find(PREFIX_AVATAR + srvPos);
 				if( goAvatar != null ) {
 					AvatarPokerScript aps = goAvatar.GetComponent<AvatarPokerScript>() ;
@@ -919,7 +919,7 @@ public class GambPokerHelp : BaseScene {
 		if( goUIRoot == null)
 			return;
 		Object prefPanelBuyIn = Resources.Load("PanelBuyIn", typeof(Object));
-		GameObject goPanelBuyIn = (GameObject)NGUITools.AddChild(goUIRoot, (GameObject)prefPanelBuyIn);
+		GameObject goPanelBuyIn = NGUITools.AddChild(goUIRoot, (GameObject)prefPanelBuyIn);
 		PanelBuyIn scriptBuyIn = goPanelBuyIn.GetComponent<PanelBuyIn>();
 		
 		scriptBuyIn.SetSliderMinMax(strTitle, min, max, callback);
@@ -953,7 +953,7 @@ public class GambPokerHelp : BaseScene {
 		if( goUIRoot == null)
 			return;
 		Object prefPanelRaise = Resources.Load("PanelRaise", typeof(Object));
-		panelRaise = (GameObject)NGUITools.AddChild(goUIRoot, (GameObject)prefPanelRaise);
+		panelRaise = NGUITools.AddChild(goUIRoot, (GameObject)prefPanelRaise);
 		PanelRaise scriptPanel = panelRaise.GetComponent<PanelRaise>();
 		
 		scriptPanel.SetSliderMinMax(min, max, hidePanelCallBack);
@@ -1141,7 +1141,7 @@ public class GambPokerHelp : BaseScene {
 		if( lstItem.Count == 0 )
 			return ;
 		Object prefPanelSelection = Resources.Load("PanelSelection", typeof(Object));
-		GameObject goPanel = (GameObject)NGUITools.AddChild(goUIRoot, (GameObject)prefPanelSelection);
+		GameObject goPanel = NGUITools.AddChild(goUIRoot, (GameObject)prefPanelSelection);
 		PanelSelection scriptPanel = goPanel.GetComponent<PanelSelection>();
 		scriptPanel.mSelectionItemClick = SelectionKickPlayerClick;
 		scriptPanel.SetListActionItem("Mời chơi", lstItem);
