@@ -538,7 +538,7 @@ public class GambPokerHelp : BaseScene {
 		mDeck.HideCommonPot(0) ;
 		mActionBtnGroup.UnFocusAction(GROUP_PLAY);
 		mActionBtnGroup.ChangeActionLabel(GROUP_PLAY, ACTION_CHECK_OR_CALL, TXT_ACTION_CALL );
-		mActionBtnGroup.FocusAction(GROUP_PLAY, 1) ;
+		mActionBtnGroup.FocusAction(GROUP_PLAY, ACTION_CHECK_OR_CALL) ;
 		yield return new WaitForSeconds(1f);
 		onAutoRun = false;
 	}
@@ -590,7 +590,7 @@ public class GambPokerHelp : BaseScene {
 		PokerPot ppall3 = new PokerPot(POS_US_3, 0, 2000) ;
 		StartCoroutine(mDeck.PlayerFlyChipToCommonPot(ppall3, srv6hPos, 0f)) ;
 		yield return new WaitForSeconds(0.5f);
-		mActionBtnGroup.FocusAction(GROUP_PLAY, 1);
+		mActionBtnGroup.FocusAction(GROUP_PLAY, ACTION_CHECK_OR_CALL);
 		mActionBtnGroup.ChangeActionLabel(GROUP_PLAY, ACTION_CHECK_OR_CALL, TXT_ACTION_CHECK);
 		yield return new WaitForSeconds(1f);
 		onAutoRun = false;
@@ -633,7 +633,7 @@ public class GambPokerHelp : BaseScene {
 		mDeck.PlayerFold(srv6hPos, POS_US_3) ;
 		yield return new WaitForSeconds(0.5f);
 		SetTxtHelp(HELP_PART_9_3) ;
-		mActionBtnGroup.FocusAction(GROUP_PLAY, 1);
+		mActionBtnGroup.FocusAction(GROUP_PLAY, ACTION_CHECK_OR_CALL);
 		mActionBtnGroup.ChangeActionLabel(GROUP_PLAY, ACTION_CHECK_OR_CALL, TXT_ACTION_CALL);
 		yield return new WaitForSeconds(1f);
 		onAutoRun = false;
