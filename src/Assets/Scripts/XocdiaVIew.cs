@@ -10,7 +10,7 @@ public class XocdiaVIew : MonoBehaviour {
 
     public const int STATE_CLOSE = 3;
 
-    public int state = 0;
+    public int state = STATE_IDLE;
 
     private Vector2 mShakeLeftPoint = new Vector2(-30,-5);
 
