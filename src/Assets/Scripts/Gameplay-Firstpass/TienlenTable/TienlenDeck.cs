@@ -43,7 +43,7 @@ public class TienlenDeck : GambDeck {
 			GameObject go = NGUITools.AddChild(this.gameObject, cardResource as GameObject);
 			mLstCardDrop.Add(go);
 			
-			CardScript cs = (CardScript) go.GetComponent<CardScript>();
+			CardScript cs = go.GetComponent<CardScript>();
             cs.SetScale(0.65f);
 			cs.SetPostion(new Vector2(xFrom, yFrom));
 			cs.SetCardId(cardId);
@@ -81,7 +81,7 @@ public class TienlenDeck : GambDeck {
 			GameObject go = NGUITools.AddChild(this.gameObject, cardResource as GameObject);
 			mLstCardDrop.Add(go);
 			
-			CardScript cs = (CardScript) go.GetComponent<CardScript>();
+			CardScript cs = go.GetComponent<CardScript>();
 			cs.SetPostion(new Vector2(xPosDrop, yFrom));
 			cs.SetCardId(cardId);
 			
@@ -114,7 +114,7 @@ public class TienlenDeck : GambDeck {
 			GameObject go = NGUITools.AddChild(this.gameObject, cardResource as GameObject);
 			mLstCardDrop.Add(go);
 			
-			CardScript cs = (CardScript) go.GetComponent<CardScript>();
+			CardScript cs = go.GetComponent<CardScript>();
 			if (lstCardInfo != null) {
 				foreach (CardInfo ci in lstCardInfo) {
 					if (ci.cardId == cardId) {
