@@ -66,7 +66,7 @@ public class PanelMyInfoScript : PopupBase{
 		}	
 	}
 	void ShowPersonalInfo(User proto){
-		int gender = (int)proto.gender;
+		int gender = proto.gender;
 		if (gender == 0) {
 			goDefaultAvatar.GetComponent<UISprite>().spriteName = "avatar_none";
 		} else if (gender == 1) {
@@ -84,7 +84,7 @@ public class PanelMyInfoScript : PopupBase{
 		string coinBalanceStr = BemUtil.FormatCurrencyAndRoundUp (proto.balance, 10000000000L);
 		string chipBalanceStr =  BemUtil.FormatCurrencyAndRoundUp(proto.balancevip, 10000000000L);
 
-		int godLevel = (int) proto.god;
+		int godLevel = proto.god;
 
 		goScreenName.GetComponent<UILabel> ().text = tempScreenName;
 		goId.GetComponent<UILabel> ().text = "Id: " + proto.username;
@@ -97,7 +97,7 @@ public class PanelMyInfoScript : PopupBase{
 		int expPercent = 30;
 
 		try{
-			expPercent = (int) int.Parse(proto.experience);
+			expPercent = int.Parse(proto.experience);
 		}catch(Exception){
 
 		}
@@ -109,7 +109,7 @@ public class PanelMyInfoScript : PopupBase{
 		goNextVipTitle.GetComponent<UILabel> ().text = "Cấp độ tiếp theo: " + levelVip;
 		goNextVipDesc.GetComponent<UILabel> ().text = proto.addtionInfor;
 
-		BemUtil.SetVip (goVip, (int)proto.god);
+		BemUtil.SetVip (goVip, proto.god);
 	}
 
 	void ShowArchiInfo(User proto){
