@@ -17,8 +17,7 @@ public class PotBlind : MonoBehaviour {
 	}
 	
 	public void AddKoin(long koin) {
-		long koinOut = mKoin + koin;
-		SetKoin(koinOut);
+		SetKoin(mKoin + koin);
 	}
 	
 	public void SetPostion(Vector2 pos) {
