@@ -11,8 +11,7 @@ public class PokerPotBlind : MonoBehaviour {
 	}
 	
 	public void AddKoin(long koin) {
-		long koinOut = mKoin + koin;
-		SetKoin(koinOut);
+		SetKoin(mKoin + koin);
 	}
 	
 	public void SetPostion(Vector2 pos) {
