@@ -35,8 +35,7 @@ public class PokerPotBlind2 : MonoBehaviour {
 	}
 	
 	public void AddKoin(long koin) {
-		long koinOut = mKoin + koin;
-		SetKoin(koinOut);
+		SetKoin(mKoin + koin);
 	}
 	
 	public void SetPostion(Vector2 pos) {
