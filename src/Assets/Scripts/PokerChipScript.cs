@@ -25,8 +25,7 @@ public class PokerChipScript : MonoBehaviour
 
     public void AddKoin(long koin)
     {
-        long k = mKoin + koin;
-        SetKoin(k);
+        SetKoin(mKoin + koin);
     }
 
     public void SetPostion(Vector2 pos)
