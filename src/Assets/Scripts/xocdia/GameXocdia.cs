@@ -136,8 +136,8 @@ public class GameXocdia : Gamb9Scene
         {
             return;
         }
-        UnityEngine.Object popupCasino = Resources.Load("PanelGameHelpXocdia", typeof(UnityEngine.Object));
-        NGUITools.AddChild(AnchorCenter, (GameObject)popupCasino);
+        UnityEngine.Object prefab = Resources.Load("PanelGameHelpXocdia", typeof(UnityEngine.Object));
+        NGUITools.AddChild(AnchorCenter, (GameObject)prefab);
     }
 
     // Tao avatar cho tung player
@@ -492,10 +492,10 @@ public class GameXocdia : Gamb9Scene
         bet1Le3Chan.transform.Find("MyMoney").GetComponent<UILabel>().text = BemUtil.FormatCurrency(arrKoinBet[10]);
         bet3Le1Chan.transform.Find("MyMoney").GetComponent<UILabel>().text = BemUtil.FormatCurrency(arrKoinBet[11]);
 
-        long username = arrKoinBet[ACTION_BAN_LE];  // vi tri nguoi huy
+        long srvPos = arrKoinBet[ACTION_BAN_LE];  // vi tri nguoi huy
         long balance = arrKoinBet[ACTION_CAI_CAN]; // so xu huy
         // cap nhat avata
-        if (IsMe((int)username))
+        if (IsMe((int)srvPos))
         {
             mBoardKoin.transform.Find("Label").GetComponent<UILabel>().text = BemUtil.FormatCurrency(balance);
             BemContext.GetInstance().mInfo.balance = balance;
@@ -505,8 +505,8 @@ public class GameXocdia : Gamb9Scene
         
         // vi tri tra ve so xu
         Vector2 to = Vector2.zero;
-        int clientPos = (int)this.mapServerPosToClientPos[(int)username];
-        if (IsMe((int)username))
+        int clientPos = (int)this.mapServerPosToClientPos[(int)srvPos];
+        if (IsMe((int)srvPos))
         {
             to = new Vector2(mBoardKoin.transform.localPosition.x + SCREEN_WIDTH / 2, mBoardKoin.transform.localPosition.y);
         }
@@ -573,10 +573,10 @@ public class GameXocdia : Gamb9Scene
         bet1Le3Chan.transform.Find("MyMoney").GetComponent<UILabel>().text = BemUtil.FormatCurrency(arrKoinBet[10]);
         bet3Le1Chan.transform.Find("MyMoney").GetComponent<UILabel>().text = BemUtil.FormatCurrency(arrKoinBet[11]);
 
-        long username = arrKoinBet[ACTION_BAN_LE];  // vi tri nguoi huy
+        long srvPos = arrKoinBet[ACTION_BAN_LE];  // vi tri nguoi huy
         long balance = arrKoinBet[ACTION_CAI_CAN]; // so xu huy
         // cap nhat avata
-        if (IsMe((int)username))
+        if (IsMe((int)srvPos))
         {
             mBoardKoin.transform.Find("Label").GetComponent<UILabel>().text = BemUtil.FormatCurrency(balance);
         }
@@ -585,7 +585,7 @@ public class GameXocdia : Gamb9Scene
         foreach (GameObject go in mLstKoin)
         {
             KoinFly kf = go.GetComponent<KoinFly>();
-            if (kf.mFromPlayerIndex == (int)username)
+            if (kf.mFromPlayerIndex == (int)srvPos)
             {
                 this.FlyKoin(kf.mXocdia, kf.mKoinType, (int)kf.mFromPlayerIndex);
             }
@@ -1746,12 +1746,12 @@ public class GameXocdia : Gamb9Scene
         bet1Le3Chan.transform.Find("MyMoney").GetComponent<UILabel>().text = BemUtil.FormatCurrency(arrKoinBetPlayer[TYPE_3TRANG]);
         bet3Le1Chan.transform.Find("MyMoney").GetComponent<UILabel>().text = BemUtil.FormatCurrency(arrKoinBetPlayer[TYPE_3DO]);
 
-        long username = arrKoinBet[ACTION_BAN_LE];  // vi tri nguoi dat
+        long srvPos = arrKoinBet[ACTION_BAN_LE];  // vi tri nguoi dat
         long chanle = arrKoinBet[ACTION_CAI_CAN]; // cuoc chan hay le
         long number = arrKoinBet[14]; // so xu cuoc
         long balance = arrKoinBet[15];
 
-        SetMoneyForPlayer((int)username, balance);
+        SetMoneyForPlayer((int)srvPos, balance);
 
 		// du bao avatar
         long totalKoinBet = 0;
@@ -1810,12 +1810,12 @@ public class GameXocdia : Gamb9Scene
             foreach (GameObject go in mLstKoin)
             {
                 KoinFly kf = go.GetComponent<KoinFly>();
-                if (kf.mFromPlayerIndex == username)
+                if (kf.mFromPlayerIndex == srvPos)
                 {
                     Vector2 to = Vector2.zero;
-                    if (!IsMe((int)username))
+                    if (!IsMe((int)srvPos))
                     {
-                        int clientPos = (int)mapServerPosToClientPos[(int)username];
+                        int clientPos = (int)mapServerPosToClientPos[(int)srvPos];
                         to = GetAvatarScreenPosition(clientPos);
                     }
                     else
@@ -1827,31 +1827,31 @@ public class GameXocdia : Gamb9Scene
             }
         }
         // ghep so koin duoc cuoc
-        long treecoin_value = 0;
-        long longcoin_value = 0;
-        long fivecoin_value = 0;
-        long onecoin_value = 0;
+        long count50 = 0;
+        long count10 = 0;
+        long count5 = 0;
+        long count1 = 0;
 
-        treecoin_value = number / (50 * mTableBlind);
-        longcoin_value = (number - (treecoin_value * 50 * mTableBlind)) / (10 * mTableBlind);
-        fivecoin_value = (number - (treecoin_value * 50 * mTableBlind) - (longcoin_value * 10 * mTableBlind)) / (5 * mTableBlind);
-        onecoin_value = (number - (treecoin_value * 50 * mTableBlind) - (longcoin_value * 10 * mTableBlind) - (fivecoin_value * 5 * mTableBlind)) / mTableBlind;
+        count50 = number / (50 * mTableBlind);
+        count10 = (number - (count50 * 50 * mTableBlind)) / (10 * mTableBlind);
+        count5 = (number - (count50 * 50 * mTableBlind) - (count10 * 10 * mTableBlind)) / (5 * mTableBlind);
+        count1 = (number - (count50 * 50 * mTableBlind) - (count10 * 10 * mTableBlind) - (count5 * 5 * mTableBlind)) / mTableBlind;
 
-        for (int i = 0; i < treecoin_value; i++)
+        for (int i = 0; i < count50; i++)
         {
-            this.FlyKoin((int)chanle, DEFAULT_X50, (int)username);
+            this.FlyKoin((int)chanle, DEFAULT_X50, (int)srvPos);
         }
-        for (int i = 0; i < longcoin_value; i++)
+        for (int i = 0; i < count10; i++)
         {
-            this.FlyKoin((int)chanle, DEFAULT_X10, (int)username);
+            this.FlyKoin((int)chanle, DEFAULT_X10, (int)srvPos);
         }
-        for (int i = 0; i < fivecoin_value; i++)
+        for (int i = 0; i < count5; i++)
         {
-            this.FlyKoin((int)chanle, DEFAULT_X5, (int)username);
+            this.FlyKoin((int)chanle, DEFAULT_X5, (int)srvPos);
         }
-        for (int i = 0; i < onecoin_value; i++)
+        for (int i = 0; i < count1; i++)
         {
-            this.FlyKoin((int)chanle, DEFAULT_X1, (int)username);
+            this.FlyKoin((int)chanle, DEFAULT_X1, (int)srvPos);
         }
     }
 
@@ -2127,8 +2127,8 @@ public class GameXocdia : Gamb9Scene
         }
 
         string prefabName = koin >= 0 ? "LabelKoinYellow" : "LabelKoinGrey";
-        UnityEngine.Object popupCasino = Resources.Load(prefabName, typeof(UnityEngine.Object));
-        GameObject mLabel = NGUITools.AddChild(this.gameObject, (GameObject)popupCasino);
+        UnityEngine.Object prefab = Resources.Load(prefabName, typeof(UnityEngine.Object));
+        GameObject mLabel = NGUITools.AddChild(this.gameObject, (GameObject)prefab);
         LabelKoinScript koinLabelScript = mLabel.GetComponent<LabelKoinScript>();
         koinLabelScript.SetKoin(koin);
         Vector2 pos = GetAvatarScreenPosition(clientPos);
@@ -2144,37 +2144,37 @@ public class GameXocdia : Gamb9Scene
 
         float originX = LabelSize.x;
         float originY = LabelSize.y;
-        float canvasWidth = 640f;
-        float canvasHeight = 640f * UICamera.mainCamera.aspect;
+        float canvasHeight = 640f;
+        float canvasWidth = 640f * UICamera.mainCamera.aspect;
 
         // check left right
-        if (destX - originX/2 - canvasMargin < -canvasHeight/2)
+        if (destX - originX/2 - canvasMargin < -canvasWidth/2)
         {
-            destX = -canvasHeight / 2 + originX/2 + canvasMargin;
+            destX = -canvasWidth / 2 + originX/2 + canvasMargin;
             startX = destX;
         }
-        if (destX + originX/2 + canvasMargin > canvasHeight / 2)
+        if (destX + originX/2 + canvasMargin > canvasWidth / 2)
         {
-            destX = canvasHeight / 2 - originX/2 - canvasMargin;
+            destX = canvasWidth / 2 - originX/2 - canvasMargin;
             startX = destX;
         }
 
         // check top bot
-        if (startY - originY/2 - canvasMargin < -canvasWidth/2)
+        if (startY - originY/2 - canvasMargin < -canvasHeight/2)
         {
-            startY = -canvasWidth / 2 + originY/2 + canvasMargin;
+            startY = -canvasHeight / 2 + originY/2 + canvasMargin;
         }
-        if (startY + originY/2 + canvasMargin > canvasWidth / 2)
+        if (startY + originY/2 + canvasMargin > canvasHeight / 2)
         {
-            startY = canvasWidth / 2 - originY/2 - canvasMargin;
+            startY = canvasHeight / 2 - originY/2 - canvasMargin;
         }       
-        if (destY - originY/2 - canvasMargin < -canvasWidth / 2)
+        if (destY - originY/2 - canvasMargin < -canvasHeight / 2)
         {
-            destY = - canvasWidth/2 + originY/2 +  canvasMargin;
+            destY = - canvasHeight/2 + originY/2 +  canvasMargin;
         }
-        if (destY + originY/2 + canvasMargin > canvasWidth / 2)
+        if (destY + originY/2 + canvasMargin > canvasHeight / 2)
         {
-            destY = canvasWidth / 2 - originY/2 - canvasMargin;
+            destY = canvasHeight / 2 - originY/2 - canvasMargin;
         }
 
         startY += yOffset;
