@@ -587,7 +587,7 @@ public class GameXocdia : Gamb9Scene
             KoinFly kf = go.GetComponent<KoinFly>();
             if (kf.mFromPlayerIndex == (int)srvPos)
             {
-                this.FlyKoin(kf.mXocdia, kf.mKoinType, (int)kf.mFromPlayerIndex);
+                this.FlyKoin(kf.mXocdia, kf.mKoinType, kf.mFromPlayerIndex);
             }
         }
     }
@@ -680,14 +680,12 @@ public class GameXocdia : Gamb9Scene
             }
             case 197:
             {
-                CommonVectorValue cvv = (CommonVectorValue)kEvent.dataObject;
-                DoubleBet(cvv);
+                DoubleBet((CommonVectorValue)kEvent.dataObject);
                 break;
             }
             case 199:
             {
-                CommonVectorValue cvv = (CommonVectorValue)kEvent.dataObject;
-                CancelBet(cvv);
+                CancelBet((CommonVectorValue)kEvent.dataObject);
                 break;
             }
             case 201:
@@ -727,8 +725,7 @@ public class GameXocdia : Gamb9Scene
             }
             case 202:
             {
-                CommonVectorValue cvv = (CommonVectorValue)kEvent.dataObject;
-                Bet(cvv);
+                Bet((CommonVectorValue)kEvent.dataObject);
                 break;
             }
             case 209:
@@ -1251,9 +1248,9 @@ public class GameXocdia : Gamb9Scene
             if (hasWin)
             {
                 Vector2 to = Vector2.zero;
-                if (!IsMe((int)kf.mFromPlayerIndex))
+                if (!IsMe(kf.mFromPlayerIndex))
                 {
-                    int posAtClient = (int)mapServerPosToClientPos[(int)kf.mFromPlayerIndex];
+                    int posAtClient = (int)mapServerPosToClientPos[kf.mFromPlayerIndex];
                     to = GetAvatarScreenPosition(posAtClient);
                     Debug.Log("client pos = " + posAtClient);
                 }
@@ -1926,7 +1923,7 @@ public class GameXocdia : Gamb9Scene
         {
             if (!IsMe(svPos))
             {
-                int posAtClient = (int)mapServerPosToClientPos[(int)svPos];
+                int posAtClient = (int)mapServerPosToClientPos[svPos];
                 v2 = GetAvatarScreenPosition(posAtClient);
             } 
             else
