@@ -1756,22 +1756,22 @@ public class GameXocdia : Gamb9Scene
         {
             switch ((int)chanle)
             {
-                case 0:
+                case TYPE_CHAN_SRV:
                     totalKoinBet = arrKoinBetAll[0];
                     break;
-                case 1:
+                case TYPE_LE_SRV:
                     totalKoinBet = arrKoinBetAll[1];
                     break;
-                case 2:
+                case TYPE_4TRANG:
                     totalKoinBet = arrKoinBetAll[2];
                     break;
-                case 3:
+                case TYPE_4DO:
                     totalKoinBet = arrKoinBetAll[3];
                     break;
-                case 4:
+                case TYPE_3TRANG:
                     totalKoinBet = arrKoinBetAll[4];
                     break;
-                case 5:
+                case TYPE_3DO:
                     totalKoinBet = arrKoinBetAll[5];
                     break;
             }
@@ -1786,16 +1786,16 @@ public class GameXocdia : Gamb9Scene
             {
                 switch (kf.mKoinType)
                 {
-                    case 1:
+                    case DEFAULT_X1:
                         totalKoinBetFly += this.mTableBlind * DEFAULT_X1;
                         break;
-                    case 5:
+                    case DEFAULT_X5:
                         totalKoinBetFly += this.mTableBlind * DEFAULT_X5;
                         break;
-                    case 10:
+                    case DEFAULT_X10:
                         totalKoinBetFly += this.mTableBlind * DEFAULT_X10;
                         break;
-                    case 50:
+                    case DEFAULT_X50:
                         totalKoinBetFly += this.mTableBlind * DEFAULT_X50;
                         break;
                 }
@@ -1829,10 +1829,10 @@ public class GameXocdia : Gamb9Scene
         long count5 = 0;
         long count1 = 0;
 
-        count50 = number / (50 * mTableBlind);
-        count10 = (number - (count50 * 50 * mTableBlind)) / (10 * mTableBlind);
-        count5 = (number - (count50 * 50 * mTableBlind) - (count10 * 10 * mTableBlind)) / (5 * mTableBlind);
-        count1 = (number - (count50 * 50 * mTableBlind) - (count10 * 10 * mTableBlind) - (count5 * 5 * mTableBlind)) / mTableBlind;
+        count50 = number / (DEFAULT_X50 * mTableBlind);
+        count10 = (number - (count50 * DEFAULT_X50 * mTableBlind)) / (DEFAULT_X10 * mTableBlind);
+        count5 = (number - (count50 * DEFAULT_X50 * mTableBlind) - (count10 * DEFAULT_X10 * mTableBlind)) / (DEFAULT_X5 * mTableBlind);
+        count1 = (number - (count50 * DEFAULT_X50 * mTableBlind) - (count10 * DEFAULT_X10 * mTableBlind) - (count5 * DEFAULT_X5 * mTableBlind)) / mTableBlind;
 
         for (int i = 0; i < count50; i++)
         {
@@ -1864,32 +1864,32 @@ public class GameXocdia : Gamb9Scene
 
         switch (type)
         {
-            case 0:
+            case TYPE_CHAN_SRV:
                 v1 = (Vector2)betChan.transform.localPosition;
                 if (svPos != POS_NHACAI)
                     arrChan[clientPos].Add(mKoin);
                 break;
-            case 1:
+            case TYPE_LE_SRV:
                 v1 = (Vector2)betLe.transform.localPosition;
                 if (svPos != POS_NHACAI)
                     arrLe[clientPos].Add(mKoin);
                 break;
-            case 2:
+            case TYPE_4TRANG:
                 v1 = (Vector2)bet4Chan.transform.localPosition;
                 if (svPos != POS_NHACAI)
                     arr4Trang[clientPos].Add(mKoin);
                 break;
-            case 3:
+            case TYPE_4DO:
                 v1 = (Vector2)bet4Le.transform.localPosition;
                 if (svPos != POS_NHACAI)
                     arr4Do[clientPos].Add(mKoin);
                 break;
-            case 4:
+            case TYPE_3TRANG:
                 v1 = (Vector2)bet1Le3Chan.transform.localPosition;
                 if (svPos != POS_NHACAI)
                     arr3Trang[clientPos].Add(mKoin);
                 break;
-            case 5:
+            case TYPE_3DO:
                 v1 = (Vector2)bet3Le1Chan.transform.localPosition;
                 if (svPos != POS_NHACAI)
                     arr3Do[clientPos].Add(mKoin);
@@ -1897,19 +1897,19 @@ public class GameXocdia : Gamb9Scene
         }
         switch (koinType)
         {
-            case 1:
+            case DEFAULT_X1:
                 v2 = (Vector2)mPotX1.transform.localPosition;
                 koinSprite = "chip_5";
                 break;
-            case 5:
+            case DEFAULT_X5:
                 v2 = (Vector2)mPotX5.transform.localPosition;
                 koinSprite = "chip_25";
                 break;
-            case 10:
+            case DEFAULT_X10:
                 v2 = (Vector2)mPotX10.transform.localPosition;
                 koinSprite = "chip_50";
                 break;
-            case 50:
+            case DEFAULT_X50:
                 v2 = (Vector2)mPotX50.transform.localPosition;
                 koinSprite = "chip_100";
                 break;
