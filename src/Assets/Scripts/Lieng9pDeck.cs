@@ -48,8 +48,8 @@ public class Lieng9pDeck : GambDeck
 		Debug.Log ("--------------- add board blind for pos: " + clientPos);
 		Vector2 center = GetAvatarScreenPos (clientPos);
 		
-		Object resRandomCard = Resources.Load("PotBlind", typeof(Object));
-		GameObject objPot = NGUITools.AddChild(this.gameObject, (GameObject)resRandomCard);
+		Object resPotBlind = Resources.Load("PotBlind", typeof(Object));
+		GameObject objPot = NGUITools.AddChild(this.gameObject, (GameObject)resPotBlind);
 
 		
 		PotBlind pot = objPot.GetComponent<PotBlind>();
@@ -67,14 +67,14 @@ public class Lieng9pDeck : GambDeck
 		
 
 		// set position
-		bool top = (lp & 2) == 2;
-		bool bottom = (lp & 4) == 4;
+		bool top = (lp & BOARD_TOP) == BOARD_TOP;
+		bool bottom = (lp & BOARD_BOTTOM) == BOARD_BOTTOM;
 		bool right = (lp & BOARD_RIGHT) == BOARD_RIGHT; 
 		bool left = (lp & BOARD_LEFT) == BOARD_LEFT;
 		
 		
 		bool yCenter = (lp & BOARD_ALIGN_Y_CENTER) == BOARD_ALIGN_Y_CENTER;
-		bool xCenter = (lp & 8) == 8;
+		bool xCenter = (lp & BOARD_ALIGN_X_CENTER) == BOARD_ALIGN_X_CENTER;
 		
 
 		bool vLeft = (lp & BOARD_ALIGN_V_LEFT) == BOARD_ALIGN_V_LEFT; 
@@ -224,8 +224,8 @@ public class Lieng9pDeck : GambDeck
 		int depth = 10;
 		// there are 3 card per player
 		for (int i = 0; i < 3; i++) {
-			Object resRandomCard = Resources.Load ("Card", typeof(Object));
-			GameObject objCard = NGUITools.AddChild (this.gameObject, (GameObject)resRandomCard);
+			Object resCard = Resources.Load ("Card", typeof(Object));
+			GameObject objCard = NGUITools.AddChild (this.gameObject, (GameObject)resCard);
 			
 			CardScript c = objCard.GetComponent<CardScript> ();
 			c.SetScale (CARD_WIDTH * 1/89);

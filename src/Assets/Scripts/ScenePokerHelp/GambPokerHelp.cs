@@ -104,12 +104,12 @@ public class GambPokerHelp : BaseScene {
 		CreateActionGroup();
 		InitCommon();
 		StartCoroutine(Step_1());
-		GameObject goAnchorTopLeft = GameObject.Find("AnchorTopLeft/ButtonMenu") ;
+		GameObject goBtnMenu = GameObject.Find("AnchorTopLeft/ButtonMenu") ;
 		GameObject goParentAnchor = GameObject.Find("AnchorTopLeft") ;
 		Object prefBtnBack = Resources.Load("ButtonBack", typeof(Object));
-		GameObject goBtnFriend = (GameObject)NGUITools.AddChild(goParentAnchor, (GameObject)prefBtnBack);
-		ButtonBaseScript btnBack = goBtnFriend.GetComponent<ButtonBaseScript>();
-		Vector2 pitBtn = goAnchorTopLeft.transform.localPosition ;
+		GameObject goBtnBack = NGUITools.AddChild(goParentAnchor, (GameObject)prefBtnBack);
+		ButtonBaseScript btnBack = goBtnBack.GetComponent<ButtonBaseScript>();
+		Vector2 pitBtn = goBtnMenu.transform.localPosition ;
 		btnBack.SetPostion(new Vector2(pitBtn.x + 80f , pitBtn.y)) ;
 		btnBack.callback = new ButtonBaseCallback(ButtonHelpClick);
 	}
@@ -120,14 +120,14 @@ public class GambPokerHelp : BaseScene {
 	private void InitCommon() {
 		//init panel deck
 		GameObject goUIRoot = GameObject.Find("UI Root");
-		GameObject goPanelDeck = (GameObject)NGUITools.AddChild(goUIRoot);
+		GameObject goPanelDeck = NGUITools.AddChild(goUIRoot);
 		goPanelDeck.name = "PanelDeck" ;
 		goPanelDeck.AddComponent<UIPanel>();
 		mDeck = goPanelDeck.AddComponent<PokerDeck>();
 		mDeck.GetAvatarPokerScreenPos = GetAvatarPokerScreenPosition ;
 		goPanelDeck.GetComponent<UIPanel>().depth = 1;
 		mDeck.MatchInitCommonPot();
-		GameObject goPanelEffect = (GameObject)NGUITools.AddChild(goUIRoot);
+		GameObject goPanelEffect = NGUITools.AddChild(goUIRoot);
 		goPanelEffect.name = "PanelEffect" ;
 		UIPanel uiPanEffect = goPanelEffect.AddComponent<UIPanel>();
 		uiPanEffect.depth = DEPTH_EFFECT;
@@ -140,9 +140,9 @@ public class GambPokerHelp : BaseScene {
 		goTurn3 = GameObject.Find("CommonCard5");
 		goTurn3.SetActive(false);
 		mDeck.SetupBlindPot();
-		GameObject goActionNext = GameObject.Find("ButtonPre") ;
-		ButtonBaseScript btnNext = goActionNext.GetComponent<ButtonBaseScript>() ;
-		btnNext.SetEnable(false) ;
+		GameObject goBtnPre = GameObject.Find("ButtonPre") ;
+		ButtonBaseScript btnPre = goBtnPre.GetComponent<ButtonBaseScript>() ;
+		btnPre.SetEnable(false) ;
 	}
 	
 	
@@ -538,7 +538,7 @@ public class GambPokerHelp : BaseScene {
 		mDeck.HideCommonPot(0) ;
 		mActionBtnGroup.UnFocusAction(GROUP_PLAY);
 		mActionBtnGroup.ChangeActionLabel(GROUP_PLAY, ACTION_CHECK_OR_CALL, TXT_ACTION_CALL );
-		mActionBtnGroup.FocusAction(GROUP_PLAY, 1) ;
+		mActionBtnGroup.FocusAction(GROUP_PLAY, ACTION_CHECK_OR_CALL) ;
 		yield return new WaitForSeconds(1f);
 		onAutoRun = false;
 	}
@@ -590,7 +590,7 @@ public class GambPokerHelp : BaseScene {
 		PokerPot ppall3 = new PokerPot(POS_US_3, 0, 2000) ;
 		StartCoroutine(mDeck.PlayerFlyChipToCommonPot(ppall3, srv6hPos, 0f)) ;
 		yield return new WaitForSeconds(0.5f);
-		mActionBtnGroup.FocusAction(GROUP_PLAY, 1);
+		mActionBtnGroup.FocusAction(GROUP_PLAY, ACTION_CHECK_OR_CALL);
 		mActionBtnGroup.ChangeActionLabel(GROUP_PLAY, ACTION_CHECK_OR_CALL, TXT_ACTION_CHECK);
 		yield return new WaitForSeconds(1f);
 		onAutoRun = false;
@@ -633,7 +633,7 @@ public class GambPokerHelp : BaseScene {
 		mDeck.PlayerFold(srv6hPos, POS_US_3) ;
 		yield return new WaitForSeconds(0.5f);
 		SetTxtHelp(HELP_PART_9_3) ;
-		mActionBtnGroup.FocusAction(GROUP_PLAY, 1);
+		mActionBtnGroup.FocusAction(GROUP_PLAY, ACTION_CHECK_OR_CALL);
 		mActionBtnGroup.ChangeActionLabel(GROUP_PLAY, ACTION_CHECK_OR_CALL, TXT_ACTION_CALL);
 		yield return new WaitForSeconds(1f);
 		onAutoRun = false;
@@ -864,7 +864,7 @@ public class GambPokerHelp : BaseScene {
 	
 	protected void SetupLayout() {
 		GameObject goUIRoot = GameObject.Find("UI Root");
-		GameObject goPanelGameAction = (GameObject)NGUITools.AddChild(goUIRoot);
+		GameObject goPanelGameAction = NGUITools.AddChild(goUIRoot);
 		goPanelGameAction.name = "PanelGameAction" ;
 		UIPanel uiAction = goPanelGameAction.AddComponent<UIPanel>();
 		uiAction.depth = DEPTH_ACTION_PANEL;
@@ -895,7 +895,7 @@ public class GambPokerHelp : BaseScene {
 				if( goUIRoot == null)
 					return;
 				Object prefPanelInfo = Resources.Load("PanelPlayerInfo", typeof(Object));
-				GameObject goPanelInfo = (GameObject)NGUITools.AddChild(goUIRoot, (GameObject)prefPanelInfo);
+				GameObject goPanelInfo = NGUITools.AddChild(goUIRoot, (GameObject)prefPanelInfo);
 				GameObject goAvatar = GameObject.Find(PREFIX_AVATAR + srvPos);
 				if( goAvatar != null ) {
 					AvatarPokerScript aps = goAvatar.GetComponent<AvatarPokerScript>() ;
@@ -919,7 +919,7 @@ public class GambPokerHelp : BaseScene {
 		if( goUIRoot == null)
 			return;
 		Object prefPanelBuyIn = Resources.Load("PanelBuyIn", typeof(Object));
-		GameObject goPanelBuyIn = (GameObject)NGUITools.AddChild(goUIRoot, (GameObject)prefPanelBuyIn);
+		GameObject goPanelBuyIn = NGUITools.AddChild(goUIRoot, (GameObject)prefPanelBuyIn);
 		PanelBuyIn scriptBuyIn = goPanelBuyIn.GetComponent<PanelBuyIn>();
 		
 		scriptBuyIn.SetSliderMinMax(strTitle, min, max, callback);
@@ -953,7 +953,7 @@ public class GambPokerHelp : BaseScene {
 		if( goUIRoot == null)
 			return;
 		Object prefPanelRaise = Resources.Load("PanelRaise", typeof(Object));
-		panelRaise = (GameObject)NGUITools.AddChild(goUIRoot, (GameObject)prefPanelRaise);
+		panelRaise = NGUITools.AddChild(goUIRoot, (GameObject)prefPanelRaise);
 		PanelRaise scriptPanel = panelRaise.GetComponent<PanelRaise>();
 		
 		scriptPanel.SetSliderMinMax(min, max, hidePanelCallBack);
@@ -1141,7 +1141,7 @@ public class GambPokerHelp : BaseScene {
 		if( lstItem.Count == 0 )
 			return ;
 		Object prefPanelSelection = Resources.Load("PanelSelection", typeof(Object));
-		GameObject goPanel = (GameObject)NGUITools.AddChild(goUIRoot, (GameObject)prefPanelSelection);
+		GameObject goPanel = NGUITools.AddChild(goUIRoot, (GameObject)prefPanelSelection);
 		PanelSelection scriptPanel = goPanel.GetComponent<PanelSelection>();
 		scriptPanel.mSelectionItemClick = SelectionKickPlayerClick;
 		scriptPanel.SetListActionItem("Mời chơi", lstItem);

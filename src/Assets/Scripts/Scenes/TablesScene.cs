@@ -40,7 +40,7 @@ public class TablesScene : BaseScene
 
 	private string mCurrentGamecode;
 
-	private int mCurrentFilterType = 1;
+	private int mCurrentFilterType = FILTER_ALL;
 
 	private List<GambTable> mLstGameVipTable = new List<GambTable>();
 
@@ -109,8 +109,8 @@ public class TablesScene : BaseScene
 
 	public void SetCurrentGameName()
 	{
-		GameObject gameObject = GameObject.Find("Label Game");
-		gameObject.GetComponent<UILabel>().text = BemUtil.GetGameTitleFromCode(BemContext.GetInstance().mInfo.currentGameCode);
+		GameObject goLabel = GameObject.Find("Label Game");
+		goLabel.GetComponent<UILabel>().text = BemUtil.GetGameTitleFromCode(BemContext.GetInstance().mInfo.currentGameCode);
 	}
 
 	public void FilterTable(int type)
@@ -130,11 +130,11 @@ public class TablesScene : BaseScene
 		}
 		switch (type)
 		{
-		case 1:
+		case FILTER_ALL:
 			list.AddRange(list2);
 			break;
-		case 2:
-			if (listTableType.Count < 4)
+		case FILTER_THUONG:
+			if (listTableType.Count < TYPE_COUNT)
 			{
 				list.AddRange(list2);
 			}
@@ -150,8 +150,8 @@ public class TablesScene : BaseScene
 				}
 			}
 			break;
-		case 3:
-			if (listTableType.Count < 4)
+		case FILTER_TRUNGCAP:
+			if (listTableType.Count < TYPE_COUNT)
 			{
 				list.AddRange(list2);
 			}
@@ -167,8 +167,8 @@ public class TablesScene : BaseScene
 				}
 			}
 			break;
-		case 4:
-			if (listTableType.Count < 4)
+		case FILTER_CAOCAP:
+			if (listTableType.Count < TYPE_COUNT)
 			{
 				list.AddRange(list2);
 			}
@@ -184,8 +184,8 @@ public class TablesScene : BaseScene
 				}
 			}
 			break;
-		case 5:
-			if (listTableType.Count < 4)
+		case FILTER_HOANGGIA:
+			if (listTableType.Count < TYPE_COUNT)
 			{
 				list.AddRange(list2);
 			}
@@ -227,7 +227,7 @@ public class TablesScene : BaseScene
 		float num = -56f;
 		float num2 = y / 2f - 35f + num;
 		int num4 = 0;
-		num2 -= (float)num4 * 70f;
+		num2 -= (float)num4 * H_CELL;
 		foreach (GambTable item7 in list)
 		{
 			UnityEngine.Object original = Resources.Load("CellGambTable", typeof(UnityEngine.Object));
@@ -240,7 +240,7 @@ public class TablesScene : BaseScene
 			gameObject.SetActive(true);
 			ButtonBaseScript component3 = gameObject.GetComponent<ButtonBaseScript>();
 			component3.callback = callback;
-			num2 -= 70f;
+			num2 -= H_CELL;
 			num4++;
 		}
 	}
@@ -305,12 +305,12 @@ public class TablesScene : BaseScene
 		ShowLoadingBox();
 		BemContext.GetInstance().session.RequestTopLevel(BemContext.GetInstance().mInfo.currentGameCode);
 		UnityEngine.Object original = Resources.Load("PanelTopGame", typeof(UnityEngine.Object));
-		GameObject gameObject = GameObject.Find("UI Root");
-		if (!(gameObject == null))
+		GameObject goUIRoot = GameObject.Find("UI Root");
+		if (!(goUIRoot == null))
 		{
-			GameObject gameObject2 = NGUITools.AddChild(gameObject, (GameObject)original);
-			gameObject2.name = "PanelTopGame";
-			gameObject2.transform.localPosition = new Vector2(0f, 0f);
+			GameObject goPanel = NGUITools.AddChild(goUIRoot, (GameObject)original);
+			goPanel.name = "PanelTopGame";
+			goPanel.transform.localPosition = new Vector2(0f, 0f);
 		}
 	}
 
@@ -383,35 +383,35 @@ public class TablesScene : BaseScene
 
 	public void ButtonGoToTableClick()
 	{
-		GameObject gameObject = GameObject.Find("UI Root");
-		if (!(gameObject == null))
+		GameObject goUIRoot = GameObject.Find("UI Root");
+		if (!(goUIRoot == null))
 		{
 			UnityEngine.Object original = Resources.Load("PanelGoTable", typeof(UnityEngine.Object));
-			GameObject gameObject2 = NGUITools.AddChild(gameObject, (GameObject)original);
-			PanelGoTable component = gameObject2.GetComponent<PanelGoTable>();
+			GameObject goPanel = NGUITools.AddChild(goUIRoot, (GameObject)original);
+			PanelGoTable component = goPanel.GetComponent<PanelGoTable>();
 			component.mScene = this;
 		}
 	}
 
 	public void ButtonCreateTableClick()
 	{
-		GameObject gameObject = GameObject.Find("UI Root");
-		if (gameObject == null)
+		GameObject goUIRoot = GameObject.Find("UI Root");
+		if (goUIRoot == null)
 		{
 			return;
 		}
-		GameObject gameObject2;
+		GameObject goPanel;
 		if (BemContext.GetInstance().mInfo.currentGameCode.Equals("solosam") || BemContext.GetInstance().mInfo.currentGameCode.Equals("solophom") || BemContext.GetInstance().mInfo.currentGameCode.Equals("solotienlenmn") || BemContext.GetInstance().mInfo.currentGameCode.Equals("solotienlenmndc") || BemContext.GetInstance().mInfo.currentGameCode.Equals("lieng9p") || BemContext.GetInstance().mInfo.currentGameCode.Equals("sololieng") || BemContext.GetInstance().mInfo.currentGameCode.Equals("baucua") || BemContext.GetInstance().mInfo.currentGameCode.Equals("bacaychuong"))
 		{
 			UnityEngine.Object original = Resources.Load("PanelCreateTableNoNumberPlayer", typeof(UnityEngine.Object));
-			gameObject2 = NGUITools.AddChild(gameObject, (GameObject)original);
+			goPanel = NGUITools.AddChild(goUIRoot, (GameObject)original);
 		}
 		else
 		{
 			UnityEngine.Object original2 = Resources.Load("PanelCreateTable", typeof(UnityEngine.Object));
-			gameObject2 = NGUITools.AddChild(gameObject, (GameObject)original2);
+			goPanel = NGUITools.AddChild(goUIRoot, (GameObject)original2);
 		}
-		PanelCreateTable component = gameObject2.GetComponent<PanelCreateTable>();
+		PanelCreateTable component = goPanel.GetComponent<PanelCreateTable>();
 		List<long> listBlind = BemUtil.GetListBlind();
 		component.SetSliderFixedValue1(listBlind);
 	}
@@ -455,53 +455,53 @@ public class TablesScene : BaseScene
 		int pointIdx = 1;
 		ShownTables().Sort(delegate(GambTable tblInfo1, GambTable tblInfo2)
 		{
-			int num2 = 0;
+			int point1 = 0;
 			if (tblInfo1.isLocked == 1)
 			{
-				num2 += pointPwd;
+				point1 += pointPwd;
 			}
 			if (tblInfo1.isPlaying == 1)
 			{
-				num2 += pointPlaying;
+				point1 += pointPlaying;
 			}
 			if (tblInfo1.numPlayer >= tblInfo1.maxPlayer)
 			{
-				num2 += pointFull;
+				point1 += pointFull;
 			}
 			if (tblInfo1.numPlayer == 0)
 			{
-				num2 += pointEmpty;
+				point1 += pointEmpty;
 			}
-			int num3 = 0;
+			int point2 = 0;
 			if (tblInfo2.isLocked == 1)
 			{
-				num3 += pointPwd;
+				point2 += pointPwd;
 			}
 			if (tblInfo2.isPlaying == 1)
 			{
-				num3 += pointPlaying;
+				point2 += pointPlaying;
 			}
 			if (tblInfo2.numPlayer >= tblInfo2.maxPlayer)
 			{
-				num3 += pointFull;
+				point2 += pointFull;
 			}
 			if (tblInfo2.numPlayer == 0)
 			{
-				num3 += pointEmpty;
+				point2 += pointEmpty;
 			}
 			if (tblInfo1.id > tblInfo2.id)
 			{
-				num2 += pointIdx;
+				point1 += pointIdx;
 			}
 			else if (tblInfo1.id < tblInfo2.id)
 			{
-				num3 += pointIdx;
+				point2 += pointIdx;
 			}
-			if (num2 > num3)
+			if (point1 > point2)
 			{
 				return (!mSortByStatusAscending) ? (-1) : 1;
 			}
-			if (num2 < num3)
+			if (point1 < point2)
 			{
 				return (!mSortByStatusAscending) ? 1 : (-1);
 			}
@@ -542,7 +542,7 @@ public class TablesScene : BaseScene
 			float num = -56f;
 			float num2 = y / 2f - 35f + num;
 			int num4 = 0;
-			num2 -= (float)num4 * 70f;
+			num2 -= (float)num4 * H_CELL;
 			foreach (GambTable item3 in list)
 			{
 				UnityEngine.Object original = Resources.Load("CellGambTable", typeof(UnityEngine.Object));
@@ -555,7 +555,7 @@ public class TablesScene : BaseScene
 				gameObject.SetActive(true);
 				ButtonBaseScript component3 = gameObject.GetComponent<ButtonBaseScript>();
 				component3.callback = callback;
-				num2 -= 70f;
+				num2 -= H_CELL;
 				num4++;
 			}
 		}
@@ -615,15 +615,15 @@ public class TablesScene : BaseScene
 			CommonVectorValue commonVectorValue = (CommonVectorValue)kEvent.dataObject;
 			UnityEngine.Debug.Log("-------- QUICK PLAY FROM TABLES SCEE");
 			List<long> lstIntValue = commonVectorValue.lstIntValue;
-			long num = lstIntValue[0];
-			long num2 = lstIntValue[1];
-			if (num == 1)
+			long speedType = lstIntValue[0];
+			long turnSeconds = lstIntValue[1];
+			if (speedType == 1)
 			{
-				ShowToastMessage($"Chế độ chơi nhanh, {num2}s/lượt");
+				ShowToastMessage($"Chế độ chơi nhanh, {turnSeconds}s/lượt");
 			}
 			else
 			{
-				ShowToastMessage($"Chế độ chơi thường, {num2}s/lượt");
+				ShowToastMessage($"Chế độ chơi thường, {turnSeconds}s/lượt");
 			}
 			break;
 		}
@@ -633,22 +633,22 @@ public class TablesScene : BaseScene
 			List<long> lstIntValue = commonVectorValue.lstIntValue;
 			List<string> lstStringValue = commonVectorValue.lstStringValue;
 			string str = lstStringValue[1];
-			string text = string.Empty;
+			string password = string.Empty;
 			if (lstStringValue.Count >= 4)
 			{
-				text = lstStringValue[3];
+				password = lstStringValue[3];
 			}
-			int num3 = (int)lstIntValue[0];
-			if (passForInvite.ContainsKey(num3))
+			int tableId = (int)lstIntValue[0];
+			if (passForInvite.ContainsKey(tableId))
 			{
-				passForInvite.Remove(num3);
+				passForInvite.Remove(tableId);
 			}
-			passForInvite.Add(num3, text);
-			UnityEngine.Debug.Log("-- Invite " + str + ":" + num3);
+			passForInvite.Add(tableId, password);
+			UnityEngine.Debug.Log("-- Invite " + str + ":" + tableId);
 			ConfirmBoxCallback callback = new ConfirmBoxCallback(ConfirmInviteCallback);
 			if (checkInvite)
 			{
-				ShowConfirmInviteBox(num3, callback, str, "Mời chơi");
+				ShowConfirmInviteBox(tableId, callback, str, "Mời chơi");
 			}
 			break;
 		}
@@ -678,7 +678,7 @@ public class TablesScene : BaseScene
 				float num4 = y2 / 2f - 35f;
 				UnityEngine.Debug.Log("game Code =" + listGambTableResponse.gameCode);
 				int num6 = list.Count;
-				num4 -= (float)num6 * 70f;
+				num4 -= (float)num6 * H_CELL;
 				foreach (GambTable item in listGambTableResponse.lstTable)
 				{
 					UnityEngine.Debug.Log("table =====" + item.id + "   " + item.blind + item.numPlayer + "   " + listGambTableResponse.gameCode);
@@ -692,7 +692,7 @@ public class TablesScene : BaseScene
 					gameObject.SetActive(true);
 					ButtonBaseScript component2 = gameObject.GetComponent<ButtonBaseScript>();
 					component2.callback = callback2;
-					num4 -= 70f;
+					num4 -= H_CELL;
 					num6++;
 				}
 				list.AddRange(listGambTableResponse.lstTable);
@@ -718,12 +718,12 @@ public class TablesScene : BaseScene
 			BemContext.GetInstance().session.JoinTable(mTableId);
 			return;
 		}
-		GameObject gameObject = GameObject.Find("UI Root");
-		if (!(gameObject == null))
+		GameObject goUIRoot = GameObject.Find("UI Root");
+		if (!(goUIRoot == null))
 		{
 			UnityEngine.Object original = Resources.Load("PanelPassword", typeof(UnityEngine.Object));
-			GameObject gameObject2 = NGUITools.AddChild(gameObject, (GameObject)original);
-			PanelPassword component = gameObject2.GetComponent<PanelPassword>();
+			GameObject goPanel = NGUITools.AddChild(goUIRoot, (GameObject)original);
+			PanelPassword component = goPanel.GetComponent<PanelPassword>();
 			component.mPasswordInputDone = TablePasswordInput;
 			component.SetTitle("Nhập mật khẩu");
 		}
@@ -768,11 +768,11 @@ public class TablesScene : BaseScene
 			StaticData.maxChuong = proto.maxTo;
 			StaticData.maxPrivateBet = proto.chickenKoin;
 			StaticData.bacaychuongStatus = proto.olpTotalQuestion;
-			int num = proto.speedType;
-			int num2 = num % 100;
-			int num3 = (num - num2) / 100;
-			StaticData.chuongBetTime = num3;
-			StaticData.chuongFlipTime = num2;
+			int speedType = proto.speedType;
+			int flipTime = speedType % 100;
+			int betTime = (speedType - flipTime) / 100;
+			StaticData.chuongBetTime = betTime;
+			StaticData.chuongFlipTime = flipTime;
 			StaticData.listPlayer = arrayList3;
 			Application.LoadLevel("SceneGame3CayChuong");
 		}
@@ -881,9 +881,9 @@ public class TablesScene : BaseScene
 
 	public static ArrayList ParseListPlayer(JoinTableResponse proto, bool isResume)
 	{
-		int speedType = proto.speedType;
+		int myServerPos = proto.speedType;
 		StaticData.isResume = isResume;
-		UnityEngine.Debug.Log("------ Server pos player: " + speedType);
+		UnityEngine.Debug.Log("------ Server pos player: " + myServerPos);
 		string currentGameCode = BemContext.GetInstance().mInfo.currentGameCode;
 		if (currentGameCode.Equals("tienlenmndc") || currentGameCode.Equals("tienlenmn") || currentGameCode.Equals("sam") || currentGameCode.Equals("viptienlenmndc") || currentGameCode.Equals("viptienlenmn") || currentGameCode.Equals("vipsam") || currentGameCode.Equals("solotienlenmndc") || currentGameCode.Equals("tienlenmnnhatantat") || currentGameCode.Equals("solotienlenmn") || currentGameCode.Equals("solosam"))
 		{
@@ -894,7 +894,7 @@ public class TablesScene : BaseScene
 				tienlenPlayer.numCardLeft = item.tlNumCardLeft;
 				tienlenPlayer.desc = item.desc;
 				UnityEngine.Debug.Log("--- Player :" + tienlenPlayer.username);
-				if (tienlenPlayer.serverPos == speedType && isResume)
+				if (tienlenPlayer.serverPos == myServerPos && isResume)
 				{
 					BemContext.GetInstance().mInfo.balance = tienlenPlayer.balance;
 					BemContext.GetInstance().mInfo.username = tienlenPlayer.username;
@@ -915,7 +915,7 @@ public class TablesScene : BaseScene
 				bacayPlayer.blind = item2.blind;
 				bacayPlayer.lstShowCardId = item2.bacayLstShowCard;
 				bacayPlayer.desc = item2.desc;
-				if (bacayPlayer.serverPos == speedType && isResume)
+				if (bacayPlayer.serverPos == myServerPos && isResume)
 				{
 					BemContext.GetInstance().mInfo.balance = bacayPlayer.balance;
 					BemContext.GetInstance().mInfo.username = bacayPlayer.username;
@@ -956,7 +956,7 @@ public class TablesScene : BaseScene
 			{
 				BasePlayer basePlayer = new BasePlayer(item4.username, item4.screenName, item4.seatPosition, item4.balance, item4.balanceVip, item4.isPlaying == 1, item4.isHost == 1, item4.gender, item4.imgAvatar, item4.quiter);
 				basePlayer.desc = item4.desc;
-				if (basePlayer.serverPos == speedType && isResume)
+				if (basePlayer.serverPos == myServerPos && isResume)
 				{
 					BemContext.GetInstance().mInfo.balance = basePlayer.balance;
 					BemContext.GetInstance().mInfo.username = basePlayer.username;
@@ -999,7 +999,7 @@ public class TablesScene : BaseScene
 					}
 				}
 				phomPlayer.lstPhom = list;
-				if (phomPlayer.serverPos == speedType && isResume)
+				if (phomPlayer.serverPos == myServerPos && isResume)
 				{
 					BemContext.GetInstance().mInfo.balance = phomPlayer.balance;
 					BemContext.GetInstance().mInfo.username = phomPlayer.username;
@@ -1018,7 +1018,7 @@ public class TablesScene : BaseScene
 			{
 				XocdiaPlayer xocdiaPlayer = new XocdiaPlayer(item6.username, item6.screenName, item6.seatPosition, item6.balance, item6.balanceVip, item6.isPlaying == 1, item6.isHost == 1, item6.gender, item6.imgAvatar, item6.quiter);
 				xocdiaPlayer.desc = item6.desc;
-				if (xocdiaPlayer.serverPos == speedType && isResume)
+				if (xocdiaPlayer.serverPos == myServerPos && isResume)
 				{
 					BemContext.GetInstance().mInfo.balance = xocdiaPlayer.balance;
 					BemContext.GetInstance().mInfo.username = xocdiaPlayer.username;
@@ -1037,7 +1037,7 @@ public class TablesScene : BaseScene
 			{
 				XocdiaPlayer xocdiaPlayer2 = new XocdiaPlayer(item7.username, item7.screenName, item7.seatPosition, item7.balance, item7.balanceVip, item7.isPlaying == 1, item7.isHost == 1, item7.gender, item7.imgAvatar, item7.quiter);
 				xocdiaPlayer2.desc = item7.desc;
-				if (xocdiaPlayer2.serverPos == speedType && isResume)
+				if (xocdiaPlayer2.serverPos == myServerPos && isResume)
 				{
 					BemContext.GetInstance().mInfo.balance = xocdiaPlayer2.balance;
 					BemContext.GetInstance().mInfo.username = xocdiaPlayer2.username;
@@ -1052,7 +1052,7 @@ public class TablesScene : BaseScene
 		if (currentGameCode.Equals("xito") || currentGameCode.Equals("vipxito") || currentGameCode.Equals("poker") || currentGameCode.Equals("vippoker"))
 		{
 			StaticData.isResume = isResume;
-			UnityEngine.Debug.Log("------ Server pos player: " + speedType);
+			UnityEngine.Debug.Log("------ Server pos player: " + myServerPos);
 			ArrayList arrayList8 = new ArrayList();
 			foreach (GambPlayer item8 in proto.lstPlayer)
 			{
@@ -1063,7 +1063,7 @@ public class TablesScene : BaseScene
 				pokerPlayer.pokerStatus = item8.pokerStatus;
 				pokerPlayer.desc = item8.desc;
 				UnityEngine.Debug.Log("--- Player :" + pokerPlayer.username);
-				if (pokerPlayer.serverPos == speedType && isResume)
+				if (pokerPlayer.serverPos == myServerPos && isResume)
 				{
 					BemContext.GetInstance().mInfo.balance = pokerPlayer.balance;
 					BemContext.GetInstance().mInfo.username = pokerPlayer.username;
@@ -1123,10 +1123,10 @@ public class TablesScene : BaseScene
 
 	public void FilterAll()
 	{
-		if (mCurrentFilterType != 1)
+		if (mCurrentFilterType != FILTER_ALL)
 		{
-			mCurrentFilterType = 1;
-			FilterTable(1);
+			mCurrentFilterType = FILTER_ALL;
+			FilterTable(FILTER_ALL);
 			SetAllFilterDisible();
 			goBtnTatCa.GetComponent<UISprite>().spriteName = "bt_all_blue";
 			goBtnTatCa.GetComponent<UIButton>().normalSprite = "bt_all_blue";
@@ -1135,10 +1135,10 @@ public class TablesScene : BaseScene
 
 	public void FilterThuong()
 	{
-		if (mCurrentFilterType != 2)
+		if (mCurrentFilterType != FILTER_THUONG)
 		{
-			mCurrentFilterType = 2;
-			FilterTable(2);
+			mCurrentFilterType = FILTER_THUONG;
+			FilterTable(FILTER_THUONG);
 			SetAllFilterDisible();
 			goBtnTapSu.GetComponent<UISprite>().spriteName = "bt_all_blue";
 			goBtnTapSu.GetComponent<UIButton>().normalSprite = "bt_all_blue";
@@ -1147,10 +1147,10 @@ public class TablesScene : BaseScene
 
 	public void FilterTrungCap()
 	{
-		if (mCurrentFilterType != 3)
+		if (mCurrentFilterType != FILTER_TRUNGCAP)
 		{
-			mCurrentFilterType = 3;
-			FilterTable(3);
+			mCurrentFilterType = FILTER_TRUNGCAP;
+			FilterTable(FILTER_TRUNGCAP);
 			SetAllFilterDisible();
 			goBtnTaDien.GetComponent<UISprite>().spriteName = "bt_all_blue";
 			goBtnTaDien.GetComponent<UIButton>().normalSprite = "bt_all_blue";
@@ -1159,10 +1159,10 @@ public class TablesScene : BaseScene
 
 	public void FilterCapCap()
 	{
-		if (mCurrentFilterType != 4)
+		if (mCurrentFilterType != FILTER_CAOCAP)
 		{
-			mCurrentFilterType = 4;
-			FilterTable(4);
+			mCurrentFilterType = FILTER_CAOCAP;
+			FilterTable(FILTER_CAOCAP);
 			SetAllFilterDisible();
 			goBtnDaiGia.GetComponent<UISprite>().spriteName = "bt_all_blue";
 			goBtnDaiGia.GetComponent<UIButton>().normalSprite = "bt_all_blue";
@@ -1171,10 +1171,10 @@ public class TablesScene : BaseScene
 
 	public void FilterHoangGia()
 	{
-		if (mCurrentFilterType != 5)
+		if (mCurrentFilterType != FILTER_HOANGGIA)
 		{
-			mCurrentFilterType = 5;
-			FilterTable(5);
+			mCurrentFilterType = FILTER_HOANGGIA;
+			FilterTable(FILTER_HOANGGIA);
 			SetAllFilterDisible();
 			goBtnTrieuPhu.GetComponent<UISprite>().spriteName = "bt_all_blue";
 			goBtnTrieuPhu.GetComponent<UIButton>().normalSprite = "bt_all_blue";
@@ -1197,8 +1197,8 @@ public class TablesScene : BaseScene
 
 	private void InitFilter()
 	{
-		mCurrentFilterType = 1;
-		if (listTableType.Count != 4)
+		mCurrentFilterType = FILTER_ALL;
+		if (listTableType.Count != TYPE_COUNT)
 		{
 			return;
 		}

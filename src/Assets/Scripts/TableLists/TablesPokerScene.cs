@@ -313,26 +313,26 @@ public class TablesPokerScene : BaseScene
 
         switch (kEvent.eventId)
         {
-            case (int)KBemEventId.QUICK_JOIN_TABLE_REQUEST:
+            case KBemEventId.QUICK_JOIN_TABLE_REQUEST:
                 {
                     CommonVectorValue request2 = (CommonVectorValue)kEvent.dataObject;
                     Debug.Log("-------- QUICK PLAY FROM TABLES SCEE");
 
                     List<long> lstIntValue = request2.lstIntValue;
-                    long idxPos = lstIntValue[0];
-                    long speedType = lstIntValue[1];
+                    long speedType = lstIntValue[0];
+                    long turnSeconds = lstIntValue[1];
 
-                    if (idxPos == (int)KTagBemSpeedType.Fast)
+                    if (speedType == (int)KTagBemSpeedType.Fast)
                     {
-                        ShowToastMessage(String.Format("Chế độ chơi nhanh, {0}s/lượt", speedType));
+                        ShowToastMessage(String.Format("Chế độ chơi nhanh, {0}s/lượt", turnSeconds));
                     }
                     else
                     {
-                        ShowToastMessage(String.Format("Chế độ chơi thường, {0}s/lượt", speedType));
+                        ShowToastMessage(String.Format("Chế độ chơi thường, {0}s/lượt", turnSeconds));
                     }
                     break;
                 }
-            case (int)KBemEventId.INVITE_JOIN_TABLE_REQUEST:
+            case KBemEventId.INVITE_JOIN_TABLE_REQUEST:
                 {
                     CommonVectorValue invitation = (CommonVectorValue)kEvent.dataObject;
                     List<long> lstIntValue2 = invitation.lstIntValue;
@@ -360,14 +360,14 @@ public class TablesPokerScene : BaseScene
                     ShowConfirmBox(tableId, confirmResponse, nameOfSender);
                     break;
                 }
-            case (int)KBemEventId.INVITE_CONFIRM_RESPONSE:
+            case KBemEventId.INVITE_CONFIRM_RESPONSE:
                 {
                     CommonInt confirmResponseProto = (CommonInt)kEvent.dataObject;
                     int tableId = (int)confirmResponseProto.value;
                     BemContext.GetInstance().session.JoinTable(tableId);
                     break;
                 }
-            case (int)KBemEventId.LIST_TABLE:
+            case KBemEventId.LIST_TABLE:
 			{
                 lock (objLock)
                 {
@@ -422,7 +422,7 @@ public class TablesPokerScene : BaseScene
                 }
 				break;
 			}
-			case (int)KBemEventId.JOIN_TABLE_RESPONSE:
+			case KBemEventId.JOIN_TABLE_RESPONSE:
 				{
                     JoinTableResponse proto = (JoinTableResponse)kEvent.dataObject;
                     DoJoinTable(proto, false);
