@@ -48,7 +48,7 @@ public class GameBaucua : Gamb9Scene
 	private const int ACTION_DOUBLE_BET = 3;	
 	private const int ACTION_GET_HOST = 4;	
 	private const int ACTION_CANCEL_HOST = 5;
-	private float mLastInviteTime = 0f;
+	private float mLastRetryBetTime = 0f;
 	// time trong gfame
 	private int TIME_BET = 28*1000;
 	private int TIME_PLAY = 15*1000;
@@ -247,12 +247,12 @@ public class GameBaucua : Gamb9Scene
 			}
 			return go.transform.localPosition + avatarAnchorRight.transform.localPosition;
 		} else if (clientPos == 8 || clientPos == 7) {
-			UIAnchor avatarAnchorRight = transform.Find ("PanelAvatar/AnchorLeft").GetComponent<UIAnchor> ();
+			UIAnchor avatarAnchorLeft = transform.Find ("PanelAvatar/AnchorLeft").GetComponent<UIAnchor> ();
 			GameObject go = (GameObject)mapClientPosToAvatar [clientPos];
 			if (go == null) {
 				return new Vector2 (0, 0);
 			}
-			return go.transform.localPosition + avatarAnchorRight.transform.localPosition;
+			return go.transform.localPosition + avatarAnchorLeft.transform.localPosition;
 		} else if (clientPos == 1000) {
 			return avatarHost.transform.localPosition;
 		}
@@ -373,14 +373,14 @@ public class GameBaucua : Gamb9Scene
 				break;
 			case ACTION_RETRY_BET:
 				float checkTime = 3.0f;
-				if (mLastInviteTime != 0 && Time.time - mLastInviteTime < checkTime) {
+				if (mLastRetryBetTime != 0 && Time.time - mLastRetryBetTime < checkTime) {
 					if(BemContext.GetInstance().mCurrentScence != null) {
 						BemContext.GetInstance().mCurrentScence.ShowToastMessage(
 							"Bạn phải đợi " + checkTime + "s để thực hiện tiếp thao tác này");
 					}
 					return;
 				}
-				mLastInviteTime = Time.time;
+				mLastRetryBetTime = Time.time;
 				BemContext.GetInstance ().session.datlai();
 				break;
 			case ACTION_DOUBLE_BET:
@@ -502,14 +502,14 @@ public class GameBaucua : Gamb9Scene
 				ShakeBat ();
 				break;
 			case KEventID.LENG_9_XOC_BAT_RESULT:
-				CommonVectorValue xdgsl = (CommonVectorValue)kEvent.dataObject;
-				List<long> lstMoneyReport = xdgsl.lstIntValue;
-				arrHistory = lstMoneyReport;
+				CommonVectorValue historyProto = (CommonVectorValue)kEvent.dataObject;
+				List<long> lstHistory = historyProto.lstIntValue;
+				arrHistory = lstHistory;
 				
 				string str = string.Empty;
-				for(int i=0; i<lstMoneyReport.Count; i++)
+				for(int i=0; i<lstHistory.Count; i++)
 				{
-					str = str + lstMoneyReport[i] + "  "; 
+					str = str + lstHistory[i] + "  "; 
 				}
 				Debug.Log("--------- HISTORY = " + str);
 				if((mHostName!=null) && !IsMe(mHostName))
@@ -547,9 +547,9 @@ public class GameBaucua : Gamb9Scene
 					// check xem host co phai la minh hay k de hien thi button phu hop
 					if(!IsMe(svHost.username))
 					{
-						GameObject getHost = (GameObject)mapClientPosToAvatar[svHost.clientPos];
-						if(getHost!=null)
-							getHost.SetActive(false);
+						GameObject goHostAvatar = (GameObject)mapClientPosToAvatar[svHost.clientPos];
+						if(goHostAvatar!=null)
+							goHostAvatar.SetActive(false);
 						GameObject invite = (GameObject)mapClientPosToInvite[svHost.clientPos];
 						if(invite!=null)
 							invite.SetActive(true);
@@ -596,9 +596,9 @@ public class GameBaucua : Gamb9Scene
 				
 				removeKoinToSvpos((int)listI[1]);
 				string user = string.Empty;
-				int hostSport = (int)listI[2];
-				if(hostSport >= 0){
-					user = getUsernameFromSvPos((int)hostSport);
+				int hostServerPos = (int)listI[2];
+				if(hostServerPos >= 0){
+					user = getUsernameFromSvPos((int)hostServerPos);
 				}
 				int kick = (int)listI[0];
 				bool isKicked = kick == 1;		
@@ -665,28 +665,28 @@ public class GameBaucua : Gamb9Scene
 				break;
 			case KEventID.LENG_9_SET_HOST_SUCCESS://tung host ung cu, mutil message result
 				CommonVectorValue svhost = (CommonVectorValue)kEvent.dataObject;	
-				List<long> lstbmsal = (List<long>)svhost.lstIntValue;
+				List<long> lstHostInfo = (List<long>)svhost.lstIntValue;
 				
-				int serverHostPos = (int)lstbmsal[0];
+				int serverHostPos = (int)lstHostInfo[0];
 				int clientHostPos = getClientPosFromSvPos(serverHostPos);
 				BasePlayer udtHost = GetPlayer(clientHostPos);
-				string stringmsal = string.Empty;
+				string hostDisplayName = string.Empty;
 				if (IsMe (udtHost.username)) {
-					stringmsal = "Bạn";
+					hostDisplayName = "Bạn";
 				} else {
-					stringmsal = udtHost.screenName;
+					hostDisplayName = udtHost.screenName;
 				}
-				ShowToastMessage (stringmsal + " đã cầm cái");
+				ShowToastMessage (hostDisplayName + " đã cầm cái");
 				
-				AvatarScript bmbsc = avatarHost.GetComponent<AvatarScript>();
-				bmbsc.SetAvatarInfo(udtHost.clientPos, 
+				AvatarScript hostAvatarScript = avatarHost.GetComponent<AvatarScript>();
+				hostAvatarScript.SetAvatarInfo(udtHost.clientPos, 
 					udtHost.screenName, 
 					udtHost.username, 
 					udtHost.avatarName, 
 					udtHost.balance,
 					udtHost.vipLevel,
 					udtHost.gender);
-				bmbsc.CheckShowHostIcon (udtHost.username);
+				hostAvatarScript.CheckShowHostIcon (udtHost.username);
 				Debug.Log("client pos lam cai =" + clientHostPos);
 				//show avatar lua chon cai
 				if(!IsMe(udtHost.username))
@@ -1146,11 +1146,11 @@ public class GameBaucua : Gamb9Scene
 		
 		long userDat = lstMoneyReport[12];
 		long Type = lstMoneyReport[13];
-		long moneyType = lstMoneyReport[DEPTH_DECK];
+		long betMoney = lstMoneyReport[DEPTH_DECK];
 		long koinMe = lstMoneyReport[15];
 		
 		
-		lstMoney[userDat,Type] += (int)moneyType;
+		lstMoney[userDat,Type] += (int)betMoney;
 		
 		int clientPos = (int)mapServerPosToClientPos[((int)userDat)];
 		string userNameChecker = getUsernameFromSvPos((int)userDat);
@@ -1166,10 +1166,10 @@ public class GameBaucua : Gamb9Scene
 		long moneyX1 = 0;
 		
 		
-		moneyX50 = moneyType / (50 * mTableBlind);
-		moneyX10 = (moneyType - (moneyX50*50*mTableBlind)) / (10 * mTableBlind);
-		moneyX5 = (moneyType - (moneyX50*50*mTableBlind) - (moneyX10*10*mTableBlind)) / (5 * mTableBlind);
-		moneyX1 = (moneyType - (moneyX50*50*mTableBlind) - (moneyX10*10*mTableBlind) - (moneyX5*5*mTableBlind))/(mTableBlind);
+		moneyX50 = betMoney / (50 * mTableBlind);
+		moneyX10 = (betMoney - (moneyX50*50*mTableBlind)) / (10 * mTableBlind);
+		moneyX5 = (betMoney - (moneyX50*50*mTableBlind) - (moneyX10*10*mTableBlind)) / (5 * mTableBlind);
+		moneyX1 = (betMoney - (moneyX50*50*mTableBlind) - (moneyX10*10*mTableBlind) - (moneyX5*5*mTableBlind))/(mTableBlind);
 		
 		
 		if(userNameChecker.Equals(BemContext.GetInstance().mInfo.username))
@@ -1525,16 +1525,16 @@ public class GameBaucua : Gamb9Scene
 		showHistoryBC();
 	}
 	public void showHistoryBC(){
-        GameObject traPhaChat = GameObject.Find("UI Root/AnchorLeft");
-        if (traPhaChat == null)return;
+        GameObject anchorLeft = GameObject.Find("UI Root/AnchorLeft");
+        if (anchorLeft == null)return;
         Object prefab=(Object)Resources.Load("PanelHistory", typeof(Object));
         if (prefab==null)
         {
             Debug.LogError("Null prefab");
         }
-        GameObject goHaveCharacter = (GameObject)NGUITools.AddChild(traPhaChat, (GameObject)prefab);
-        PanelHistorySicbo panelDua10= goHaveCharacter.GetComponent<PanelHistorySicbo>();
-        panelDua10.addPointSicbo(arrHistory);
+        GameObject goPanelHistory = (GameObject)NGUITools.AddChild(anchorLeft, (GameObject)prefab);
+        PanelHistorySicbo panelHistory= goPanelHistory.GetComponent<PanelHistorySicbo>();
+        panelHistory.addPointSicbo(arrHistory);
 	}
 	public void ButtonKoinX1Click()
 	{
