@@ -598,7 +598,7 @@ public class GameBaucua : Gamb9Scene
 				string user = string.Empty;
 				int hostServerPos = (int)listI[2];
 				if(hostServerPos >= 0){
-					user = getUsernameFromSvPos((int)hostServerPos);
+					user = getUsernameFromSvPos(hostServerPos);
 				}
 				int kick = (int)listI[0];
 				bool isKicked = kick == 1;		
@@ -665,7 +665,7 @@ public class GameBaucua : Gamb9Scene
 				break;
 			case KEventID.LENG_9_SET_HOST_SUCCESS://tung host ung cu, mutil message result
 				CommonVectorValue svhost = (CommonVectorValue)kEvent.dataObject;	
-				List<long> lstHostInfo = (List<long>)svhost.lstIntValue;
+				List<long> lstHostInfo = svhost.lstIntValue;
 				
 				int serverHostPos = (int)lstHostInfo[0];
 				int clientHostPos = getClientPosFromSvPos(serverHostPos);
@@ -1278,8 +1278,8 @@ public class GameBaucua : Gamb9Scene
 		float SCREEN_HEIGHT = 1136/UICamera.mainCamera.aspect;
 		float BOX_WIDTH = 100;
 		float BOX_HEIGHT = 60;
-		Object prefab = (Object)Resources.Load ("Koin", typeof(Object));
-		GameObject go = (GameObject)NGUITools.AddChild (gameplay, (GameObject)prefab);
+		Object prefab = Resources.Load ("Koin", typeof(Object));
+		GameObject go = NGUITools.AddChild (gameplay, (GameObject)prefab);
 		Vector2 location = Vector2.zero;
 		Vector2 locationFrom = Vector2.zero;
 		lstPlayerPot[userpos][type].Add (go);
@@ -1369,8 +1369,8 @@ public class GameBaucua : Gamb9Scene
 		float BOX_WIDTH = 100;
 		float BOX_HEIGHT = 60;
 		SoundMng.GetInstance().PlaySoundChipFly();
-		Object prefab = (Object)Resources.Load ("Koin", typeof(Object));
-		GameObject go = (GameObject)NGUITools.AddChild (gameplay, (GameObject)prefab);
+		Object prefab = Resources.Load ("Koin", typeof(Object));
+		GameObject go = NGUITools.AddChild (gameplay, (GameObject)prefab);
 		Vector2 location = Vector2.zero;
 		Vector2 locationFrom = Vector2.zero;
 		lstPlayerPot[userpos][type].Add (go);
@@ -1431,8 +1431,8 @@ public class GameBaucua : Gamb9Scene
 		float BOX_WIDTH = 100;
 		float BOX_HEIGHT = 60;
 		
-		Object prefab = (Object)Resources.Load ("Koin", typeof(Object));
-		GameObject go = (GameObject)NGUITools.AddChild (gameplay, (GameObject)prefab);
+		Object prefab = Resources.Load ("Koin", typeof(Object));
+		GameObject go = NGUITools.AddChild (gameplay, (GameObject)prefab);
 		Vector2 location = Vector2.zero;
 		Vector2 locationFrom = Vector2.zero;
 		string spriteName = string.Empty;
@@ -1527,12 +1527,12 @@ public class GameBaucua : Gamb9Scene
 	public void showHistoryBC(){
         GameObject anchorLeft = GameObject.Find("UI Root/AnchorLeft");
         if (anchorLeft == null)return;
-        Object prefab=(Object)Resources.Load("PanelHistory", typeof(Object));
+        Object prefab=Resources.Load("PanelHistory", typeof(Object));
         if (prefab==null)
         {
             Debug.LogError("Null prefab");
         }
-        GameObject goPanelHistory = (GameObject)NGUITools.AddChild(anchorLeft, (GameObject)prefab);
+        GameObject goPanelHistory = NGUITools.AddChild(anchorLeft, (GameObject)prefab);
         PanelHistorySicbo panelHistory= goPanelHistory.GetComponent<PanelHistorySicbo>();
         panelHistory.addPointSicbo(arrHistory);
 	}
