@@ -229,7 +229,7 @@ public class GameBaucua : Gamb9Scene
 	
 	public Vector2 GetAvatarScreenPosition (int clientPos)
 	{
-		if (clientPos == 0) {
+		if (clientPos == POS_6H) {
 			UIAnchor avatarAnchorRight = transform.Find ("PanelAvatar/AnchorRight").GetComponent<UIAnchor> ();
 			return boardKoin.transform.localPosition + avatarAnchorRight.transform.localPosition;
 		}
@@ -739,7 +739,7 @@ public class GameBaucua : Gamb9Scene
 		GameObject buttonAction = NGUITools.AddChild (uiroot);
 		buttonAction.name = "PanelGameAction";
 		UIPanel panelButtonUIPanel = buttonAction.AddComponent<UIPanel> ();
-		panelButtonUIPanel.depth = 20;
+		panelButtonUIPanel.depth = DEPTH_ACTION_PANEL;
 		mActionBtnGroup = buttonAction.AddComponent<ActionButtonGroup> ();
 		
 		float gameTimeOut = 15;
@@ -995,15 +995,15 @@ public class GameBaucua : Gamb9Scene
 				}
 				
 				for(int t=0; t<moneyX10; t++) {
-					FlyKoinHostToCua(listWinner[i]-1 ,10, j);
+					FlyKoinHostToCua(listWinner[i]-1 ,DEFAULT_X10, j);
 				}
 				
 				for(int d=0; d<moneyX5; d++) {
-					FlyKoinHostToCua(listWinner[i]-1 ,5, j);
+					FlyKoinHostToCua(listWinner[i]-1 ,DEFAULT_X5, j);
 				}
 				
 				for(int a=0; a<moneyX1; a++) {
-					FlyKoinHostToCua(listWinner[i]-1 ,1, j);
+					FlyKoinHostToCua(listWinner[i]-1 ,DEFAULT_X1, j);
 				}
 				
 			}
@@ -1179,15 +1179,15 @@ public class GameBaucua : Gamb9Scene
 			}
 			
 			for(long i=0; i<moneyX10; i++) {
-				FlyKoin((int)Type ,10,(int)userDat);
+				FlyKoin((int)Type ,DEFAULT_X10,(int)userDat);
 			}
 			
 			for(long i=0; i<moneyX5; i++) {
-				FlyKoin((int)Type ,5,(int)userDat);
+				FlyKoin((int)Type ,DEFAULT_X5,(int)userDat);
 			}
 			
 			for(long i=0; i<moneyX1; i++) {
-				FlyKoin((int)Type ,1,(int)userDat);
+				FlyKoin((int)Type ,DEFAULT_X1,(int)userDat);
 			}	
 		}
 		else
@@ -1197,15 +1197,15 @@ public class GameBaucua : Gamb9Scene
 			}
 			
 			for(long i=0; i<moneyX10; i++) {
-				FlyKoinKhach((int)Type ,10,(int)userDat);
+				FlyKoinKhach((int)Type ,DEFAULT_X10,(int)userDat);
 			}
 			
 			for(long i=0; i<moneyX5; i++) {
-				FlyKoinKhach((int)Type ,5,(int)userDat);
+				FlyKoinKhach((int)Type ,DEFAULT_X5,(int)userDat);
 			}
 			
 			for(long i=0; i<moneyX1; i++) {
-				FlyKoinKhach((int)Type ,1,(int)userDat);
+				FlyKoinKhach((int)Type ,DEFAULT_X1,(int)userDat);
 			}
 		}
 	}
