@@ -28,13 +28,13 @@ public abstract class Gamb9Scene : GambCommon {
 
     protected virtual void SetupLayout () {
         for (int i = 0; i <= 8; i++) {
-            GameObject juser = GameObject.Find ("Avatar" + (i + 1));
-            juser.GetComponent<AvatarScript> ().SetCallBack(new AvatarCallback(ClickOnAvatar));
-            mapClientPosToAvatar.Add(i, juser);
+            GameObject goAvatar = GameObject.Find ("Avatar" + (i + 1));
+            goAvatar.GetComponent<AvatarScript> ().SetCallBack(new AvatarCallback(ClickOnAvatar));
+            mapClientPosToAvatar.Add(i, goAvatar);
         }
         for (int i = 1; i <= 8; i++) {
-            GameObject juser = GameObject.Find ("Invite" + (i + 1));
-            mapClientPosToInvite.Add(i, juser);
+            GameObject goInvite = GameObject.Find ("Invite" + (i + 1));
+            mapClientPosToInvite.Add(i, goInvite);
         }
         GameObject uiRoot = GameObject.Find ("UI Root");
         GameObject panelActionHost = NGUITools.AddChild (uiRoot);
@@ -204,14 +204,14 @@ public abstract class Gamb9Scene : GambCommon {
         }
     }
     
-    protected void setMoneyAvatar(int mapClientPosToAvatars, long money)
+    protected void setMoneyAvatar(int clientPos, long money)
     {
-        GameObject go = (GameObject)mapClientPosToAvatar[mapClientPosToAvatars];
+        GameObject go = (GameObject)mapClientPosToAvatar[clientPos];
         if (go != null) {
             go.SetActive (true);      
             AvatarScript avatarScript = go.GetComponent<AvatarScript> ();
             avatarScript.SetKoin (money);
-            Debug.Log("---------> "+ money + " | " + mapClientPosToAvatars);
+            Debug.Log("---------> "+ money + " | " + clientPos);
         }
     }
 
@@ -518,9 +518,9 @@ public abstract class Gamb9Scene : GambCommon {
             }
             case 16: {
                 CommonVectorValue commonbean = (CommonVectorValue)kEvent.dataObject;
-                List<string> llIntVal = commonbean.lstStringValue;
-                string uname = llIntVal [0];
-                string msg = llIntVal [1];
+                List<string> lstStrVal = commonbean.lstStringValue;
+                string uname = lstStrVal [0];
+                string msg = lstStrVal [1];
                 int clientPos = GetClientPositionFromUsername (uname);
                 if (msg.StartsWith ("Action_") && msg.Contains ("@")) {
                     int ix = msg.IndexOf ("@");
