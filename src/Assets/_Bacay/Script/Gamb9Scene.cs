@@ -70,7 +70,7 @@ public abstract class Gamb9Scene : GambCommon {
             }
         }
         mapServerPosToClientPos.Clear();
-        mapServerPosToClientPos.Add(posServer6h, 0);
+        mapServerPosToClientPos.Add(posServer6h, POS_6H);
         for (int i = 1; i <= nLength - 1; i++) {
             int index = indexOf6h + i;
             if(index > nLength - 1)
@@ -85,7 +85,7 @@ public abstract class Gamb9Scene : GambCommon {
 
     protected void ClickOnAvatar(int clientPos)
     {
-        if (clientPos == 0) {
+        if (clientPos == POS_6H) {
             return;
         }
         BasePlayer bp = GetPlayer (clientPos);
@@ -197,7 +197,7 @@ public abstract class Gamb9Scene : GambCommon {
             AvatarScript avatarScript = go.GetComponent<AvatarScript>();
             avatarScript.SetAvatarInfo(bp.clientPos, bp.screenName, bp.username, bp.avatarName, bp.balance, bp.vipLevel, bp.gender);
             avatarScript.CheckShowHostIcon(string.Empty);
-            if(bp.clientPos == 0 && BemContext.GetInstance().mInfo.currentGameCode.Equals("baucua"))
+            if(bp.clientPos == POS_6H && BemContext.GetInstance().mInfo.currentGameCode.Equals("baucua"))
             {
                 go.SetActive(false);
             }
