@@ -260,34 +260,34 @@ public abstract class GamePoker5 : GambPokerBase {
 	{
 		if(clientPos == 0 || clientPos == 1 || clientPos == 4 || clientPos == 5 || clientPos == 8)
 		{
-			GameObject panelThis = this.mapClientPosToAvatar[clientPos] as GameObject;
-			if(panelThis == null)
+			GameObject goAvatar = this.mapClientPosToAvatar[clientPos] as GameObject;
+			if(goAvatar == null)
 			{
 				return new Vector2(0, 0);
 			}
-			return panelThis.transform.localPosition;
+			return goAvatar.transform.localPosition;
 		}
 		else if(clientPos == 2 || clientPos == 3)	// neu la avatar otro
 		{
 			UIAnchor anchorRight = this.transform.Find("PanelAvatar/AnchorRight").GetComponent<UIAnchor>();
 
-			GameObject panelThis = this.mapClientPosToAvatar[clientPos] as GameObject;
-			if(panelThis == null)
+			GameObject goAvatar = this.mapClientPosToAvatar[clientPos] as GameObject;
+			if(goAvatar == null)
 			{
 				return new Vector2(0, 0);
 			}
-			return panelThis.transform.localPosition + anchorRight.transform.localPosition;
+			return goAvatar.transform.localPosition + anchorRight.transform.localPosition;
 		}
 		else if(clientPos == 6 || clientPos == 7)	// neu la avatar otro
 		{
 			UIAnchor anchorLeft = this.transform.Find("PanelAvatar/AnchorLeft").GetComponent<UIAnchor>();
 
-			GameObject panelThis = this.mapClientPosToAvatar[clientPos] as GameObject;
-			if(panelThis == null)
+			GameObject goAvatar = this.mapClientPosToAvatar[clientPos] as GameObject;
+			if(goAvatar == null)
 			{
 				return new Vector2(0, 0);
 			}
-			return panelThis.transform.localPosition + anchorLeft.transform.localPosition;
+			return goAvatar.transform.localPosition + anchorLeft.transform.localPosition;
 		}
 		return new Vector2(0, 0);
 	}
