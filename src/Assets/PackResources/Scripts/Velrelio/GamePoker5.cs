@@ -248,7 +248,7 @@ public abstract class GamePoker5 : GambPokerBase {
 
 	protected void ShowInfoOnAvatar(BasePlayer bp)
 	{
-		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[(int)bp.clientPos];
+		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[bp.clientPos];
 		if(go_Avatar != null)
 		{
 			go_Avatar.SetActive(true);
@@ -361,7 +361,7 @@ public abstract class GamePoker5 : GambPokerBase {
 
 	protected void PlayerLeaveTable(int clientPos)
 	{
-		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[(int)clientPos];
+		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[clientPos];
 		if(go_Avatar != null)
 		{
 			go_Avatar.SetActive(false);
@@ -385,8 +385,8 @@ public abstract class GamePoker5 : GambPokerBase {
 		};
 		foreach (int item in arrPos)
 		{
-			GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[(int)item];
-			GameObject go_Btn_Invite = (GameObject)this.mapClientPosToInvite[(int)item];
+			GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[item];
+			GameObject go_Btn_Invite = (GameObject)this.mapClientPosToInvite[item];
 			go_Btn_Invite.SetActive(!go_Avatar.activeSelf);
 		}
 	}
@@ -416,7 +416,7 @@ public abstract class GamePoker5 : GambPokerBase {
 			return;
 
 		int serverPos = this.GetServerPositionFromUsername(username);
-		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[(int)serverPos];
+		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[serverPos];
 		AvatarScript avtScr =go_Avatar.GetComponent<AvatarScript>();
 		avtScr.SetReady(ready);
 	}
@@ -424,7 +424,7 @@ public abstract class GamePoker5 : GambPokerBase {
 	protected void SetNameOnAvatar(string username)
 	{
 		int serverPos = this.GetServerPositionFromUsername(username);
-		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[(int)serverPos];
+		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[serverPos];
 		if(go_Avatar == null)
 		{
 			return;
@@ -436,7 +436,7 @@ public abstract class GamePoker5 : GambPokerBase {
 	protected void SetStatusOnAvatar(string username, string strStt)
 	{
 		int serverPos = this.GetServerPositionFromUsername(username);
-		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[(int)serverPos];
+		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[serverPos];
 		if(go_Avatar == null)
 		{
 			return;
@@ -447,7 +447,7 @@ public abstract class GamePoker5 : GambPokerBase {
 
 	protected void UpdatePlayerBalance(int clientPos, long balance)
 	{
-		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[(int)clientPos];
+		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[clientPos];
 		if(go_Avatar == null)
 		{
 			return;
