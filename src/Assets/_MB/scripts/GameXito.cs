@@ -414,7 +414,7 @@ public class GameXito : GambCommon
         int count = 1;
         foreach (GambPlayerResult result in arrResult) {
             string username = result.username;
-            long money = result.balance;
+            long balance = result.balance;
             long diff = result.money;
             List<int>arrCardId=result.lstCardId;
             int typeCard=MaubinhChiChecker.checkChi(arrCardId);
@@ -442,12 +442,12 @@ public class GameXito : GambCommon
             if (IsMe (username)) {
                 AvatarScript script = goMyAVatar.GetComponent<AvatarScript> ();
                 if (script) {
-                    script.SetKoin (money);
+                    script.SetKoin (balance);
                 }
             } else {
                 AvatarPokerScript script = getAvatarScript (svPos);
                 if (script) {
-                    script.SetKoin (money);
+                    script.SetKoin (balance);
                 }
             }
             
@@ -623,8 +623,8 @@ public class GameXito : GambCommon
             return;
         }
         UnityEngine.Object objDlg = Resources.Load ("PanelBuyIn", typeof(UnityEngine.Object));
-        GameObject goLog = NGUITools.AddChild (goUIRoot, (GameObject)objDlg);
-        PanelBuyIn script = goLog.GetComponent<PanelBuyIn> ();
+        GameObject goDlg = NGUITools.AddChild (goUIRoot, (GameObject)objDlg);
+        PanelBuyIn script = goDlg.GetComponent<PanelBuyIn> ();
         
         script.SetSliderMinMax (strTitle, min, max, callback);
     }
@@ -1089,8 +1089,8 @@ public class GameXito : GambCommon
         }
         
         UnityEngine.Object objDlg = Resources.Load ("PanelSelection", typeof(UnityEngine.Object));
-        GameObject goLog = NGUITools.AddChild (goUIRoot, (GameObject)objDlg);
-        PanelSelection script = goLog.GetComponent<PanelSelection> ();
+        GameObject goDlg = NGUITools.AddChild (goUIRoot, (GameObject)objDlg);
+        PanelSelection script = goDlg.GetComponent<PanelSelection> ();
         script.mSelectionItemClick = SelectionKickPlayerClick;
         script.SetListActionItem ("Mời chơi", lstActionItem);
     }
@@ -1245,9 +1245,9 @@ public class GameXito : GambCommon
         }
         SetStatusOnAvatar (smallBlindPos, TXT_SMALL_BLIND);
         UpdatePlayerCurrentBlind (smallBlindPos, smallBlind);
-        PokerPlayer pkMe=GetPlayer(smallBlindPos);
-        if(pkMe!=null){
-            long money=pkMe.pokerMoney;
+        PokerPlayer blindPlayer=GetPlayer(smallBlindPos);
+        if(blindPlayer!=null){
+            long money=blindPlayer.pokerMoney;
             UpdatePlayerPokerMoney(smallBlindPos,money-smallBlind);
         }
     }
@@ -1265,9 +1265,9 @@ public class GameXito : GambCommon
                     StartCoroutine(mDeck.PlayerFlyChipToIndividualPot(srv6hPos,((PokerPlayer)mArrPokerPlayer[i]).serverPos, 0.5f, bigBlind));
                     SetStatusOnAvatar ((int)aBigBlindPos[j], TXT_BIG_BLIND);
                     UpdatePlayerCurrentBlind ((int)aBigBlindPos[j], bigBlind);
-                    PokerPlayer pkMe=GetPlayer((int)aBigBlindPos[j]);
-                    if(pkMe!=null){
-                        long money=pkMe.pokerMoney;
+                    PokerPlayer blindPlayer=GetPlayer((int)aBigBlindPos[j]);
+                    if(blindPlayer!=null){
+                        long money=blindPlayer.pokerMoney;
                         
                         UpdatePlayerPokerMoney((int)aBigBlindPos[j],money-bigBlind);
                     }
@@ -1814,8 +1814,8 @@ public class GameXito : GambCommon
             }
             
             UnityEngine.Object objDlg = Resources.Load ("PanelChooseCard", typeof(UnityEngine.Object));
-            GameObject goLog = NGUITools.AddChild (goUIRoot, (GameObject)objDlg);
-            scriptPnlChooseCard = goLog.GetComponent<PanelChooseCard> ();
+            GameObject goDlg = NGUITools.AddChild (goUIRoot, (GameObject)objDlg);
+            scriptPnlChooseCard = goDlg.GetComponent<PanelChooseCard> ();
             scriptPnlChooseCard.setCard(cards);
             scriptPnlChooseCard.mScence=this;
             
@@ -1927,8 +1927,8 @@ public class GameXito : GambCommon
                         return;
                     }
                     UnityEngine.Object objDlg = Resources.Load ("PanelSelection", typeof(UnityEngine.Object));
-                    GameObject goLog = NGUITools.AddChild (goUIRoot, (GameObject)objDlg);
-                    PanelSelection script = goLog.GetComponent<PanelSelection> ();
+                    GameObject goDlg = NGUITools.AddChild (goUIRoot, (GameObject)objDlg);
+                    PanelSelection script = goDlg.GetComponent<PanelSelection> ();
                     script.mSelectionItemClick = SelectionInviteClick;
                     script.SetListActionItem ("Mời chơi", arrItem);
                 } else {
@@ -2159,8 +2159,8 @@ public class GameXito : GambCommon
         case EventCode.SERVICE_POKER_ALL_IN:
 
             {
-                bem.proto.CommonVectorValue destroy = (bem.proto.CommonVectorValue)kEvent.dataObject;
-                List<long> lstResul = destroy.lstIntValue;
+                bem.proto.CommonVectorValue allInProto = (bem.proto.CommonVectorValue)kEvent.dataObject;
+                List<long> lstResul = allInProto.lstIntValue;
                 
                 int pos = (int)lstResul [0];
                 long potMoney = lstResul [1];
