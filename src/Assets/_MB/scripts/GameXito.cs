@@ -1906,7 +1906,7 @@ public class GameXito : GambCommon
                     if (i * 2 >= lstString.Count) {
                         break;
                     }
-                    string username = (string)lstString [i * 2];
+                    string username = lstString [i * 2];
                     string displayName = lstString [i * 2 + 1];
                     if (displayName == null || displayName == string.Empty) {
                         displayName = username;
