@@ -633,7 +633,7 @@ public class GameXito : GambCommon
     {
         actionRaiseOrBetIsOk = false;
         
-        if (mActionBtnGroup.mCurrentGroup == 0) {
+        if (mActionBtnGroup.mCurrentGroup == GROUP_PLAY) {
             if (actionRaiseIsBet) {
                 mActionBtnGroup.ChangeActionLabel (GROUP_PLAY, ACTION_RAISE_OR_BET, TXT_ACTION_BET);
             } else {
