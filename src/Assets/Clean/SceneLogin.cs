@@ -63,14 +63,14 @@ public class LoginScene : BaseScene
         ServerManager.GetInstance().LoadDefaultServer();
 
         //Suport
-        UILabel labelVersion = GameObject.Find("AnchorBottomRight/LabelSupport").GetComponent<UILabel>();
+        UILabel labelSupport = GameObject.Find("AnchorBottomRight/LabelSupport").GetComponent<UILabel>();
         string supportPhone = CommonPreference.GetInstance().GetSupportPhones();
         if (supportPhone == string.Empty)
             supportPhone = "";
-        labelVersion.text = supportPhone;
+        labelSupport.text = supportPhone;
         //Version
-        UILabel labelSupport = GameObject.Find("AnchorBottomRight/LabelVersion").GetComponent<UILabel>();
-        labelSupport.text = "Phiên bản "+BemConstants.CLIENT_VERSION;
+        UILabel labelVersion = GameObject.Find("AnchorBottomRight/LabelVersion").GetComponent<UILabel>();
+        labelVersion.text = "Phiên bản "+BemConstants.CLIENT_VERSION;
 
         UIInput uiUsn = goUsername.GetComponent<UIInput>();
         UIInput uiPwd = goPassword.GetComponent<UIInput>();
@@ -286,8 +286,8 @@ public class LoginScene : BaseScene
         {
             return;
         }
-        Object objPopupSpin = Resources.Load("PanelUpdate", typeof(Object));
-        GameObject newPanel = NGUITools.AddChild(goUIRoot, (GameObject)objPopupSpin);
+        Object objPanelUpdate = Resources.Load("PanelUpdate", typeof(Object));
+        GameObject newPanel = NGUITools.AddChild(goUIRoot, (GameObject)objPanelUpdate);
         PanelUpdate update = newPanel.GetComponent<PanelUpdate>();
         update.initData(message, url, isForce);
     }
