@@ -110,10 +110,10 @@ public class RegisterScene : BaseScene {
             List<string> lstStringValue = proto.lstStringValue;
 
             int result = (int)lstIntValue[0];
-            string machineString = lstStringValue[0];
+            string message = lstStringValue[0];
             if (result == 0)
             {
-				ShowToastMessage(machineString);
+				ShowToastMessage(message);
 			}
 			else
 			{
@@ -125,9 +125,9 @@ public class RegisterScene : BaseScene {
 				CommonPreference.GetInstance().SaveUsername(username);
 				CommonPreference.GetInstance().SavePassword(password);
 				
-				RegisterScene.mRegisterMsg = machineString;
+				RegisterScene.mRegisterMsg = message;
 				Debug.Log("--- Register ok: "+mRegisterMsg);
-				ShowMessageBox(machineString, new EventDelegate(PoupRegDoneClose));
+				ShowMessageBox(message, new EventDelegate(PoupRegDoneClose));
 			}
 			break;
 		}
