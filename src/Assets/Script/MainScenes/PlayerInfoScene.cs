@@ -388,7 +388,7 @@ public class PlayerInfoScene : BaseScene
 	private void ShowArchiInfo(bem.proto.User proto)
 	{
 		UIPanel panel = goArchiScroll.GetComponent<UIPanel>();
-		float xxx = panel.GetViewSize().y;
+		float viewHeight = panel.GetViewSize().y;
 		float cellHight = 60.0f;
 		float startY = 170;
 		float curY = startY;
