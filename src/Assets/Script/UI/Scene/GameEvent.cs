@@ -9,8 +9,8 @@ public class GameEvent : BaseScene {
     public GameObject goScrollEvent;
 
     private UIScrollView uiScrollEventView;
-    private List<EventData> mListUserLevel = new List<EventData>();
-    private List<GameObject> mLstGoUserLevel = new List<GameObject>();
+    private List<EventData> mLstEvent = new List<EventData>();
+    private List<GameObject> mLstGoEvent = new List<GameObject>();
 
     private const float H_CELL = 120f;
 
@@ -54,21 +54,21 @@ public class GameEvent : BaseScene {
                         data.detail = cvv.lstStringValue[(i * 3) + 1];
                         data.time = cvv.lstStringValue[(i * 3) + 2];
                         Debug.Log("GET_EVENT  time " + data.time +" time remain ="+cvv.lstIntValue[i]);
-                        mListUserLevel.Add(data);
+                        mLstEvent.Add(data);
                     }
 
-                    for (int i = 0; i < mListUserLevel.Count; i++)
+                    for (int i = 0; i < mLstEvent.Count; i++)
                     {
-                        mListUserLevel[i].id = (int)cvv.lstIntValue[(i * 3) ];
-                        if (mListUserLevel[i].id != 51)
+                        mLstEvent[i].id = (int)cvv.lstIntValue[(i * 3) ];
+                        if (mLstEvent[i].id != 51)
                         {
-                            mListUserLevel[i].hasTop = cvv.lstIntValue[(i * 3) + 1] == 1;
+                            mLstEvent[i].hasTop = cvv.lstIntValue[(i * 3) + 1] == 1;
                         }
                         else
                         {
-                            mListUserLevel[i].numberQuay = (int)cvv.lstIntValue[(i * 3) + 1];
+                            mLstEvent[i].numberQuay = (int)cvv.lstIntValue[(i * 3) + 1];
                         }
-                        mListUserLevel[i].timeRemaining = cvv.lstIntValue[(i * 3) + 2]; 
+                        mLstEvent[i].timeRemaining = cvv.lstIntValue[(i * 3) + 2]; 
                         Debug.Log("time remaining  = " + cvv.lstIntValue[(i * 3) + 2]);
                     }
                     SetData();
@@ -97,22 +97,22 @@ public class GameEvent : BaseScene {
         float heightView = uiPanel.GetViewSize().y;
         float _px = 0;
         float _py = 143f;
-        foreach (EventData protoUser in mListUserLevel)
+        foreach (EventData eventData in mLstEvent)
         {
 
             UnityEngine.Object prefab = Resources.Load("CellEvent", typeof(UnityEngine.Object));
             GameObject goItem = null;
             goItem = NGUITools.AddChild(goScrollEvent, (GameObject)prefab);
             CellEventScript cellEvent = goItem.GetComponent<CellEventScript>();
-            int index = mLstGoUserLevel.Count;
-            cellEvent.SetUserGameInfo(protoUser, index);
+            int index = mLstGoEvent.Count;
+            cellEvent.SetUserGameInfo(eventData, index);
             cellEvent.SetPosition(new Vector2(_px, _py));
 
             ButtonBaseScript buttonBase = goItem.GetComponent<ButtonBaseScript>();
             buttonBase.callback = new ButtonBaseCallback(TableCellPlayerVipClick);
 
             _py -= H_CELL;
-            mLstGoUserLevel.Add(goItem);
+            mLstGoEvent.Add(goItem);
         }
     }
 	
