@@ -38,13 +38,13 @@ public class PanelTop : PopupBase
 
         foreach (User u in gameTopUser.lstUser)
         {
-            Object bundle = Resources.Load("CellPlayerTopLevel", typeof(Object));
+            Object prefab = Resources.Load("CellPlayerTopLevel", typeof(Object));
             GameObject go = null;
-            go = NGUITools.AddChild(goScrollLevelUser, (GameObject)bundle);
+            go = NGUITools.AddChild(goScrollLevelUser, (GameObject)prefab);
 
             CellTopLevel script = go.GetComponent<CellTopLevel>();
-            int levelName = mLstGoUserLevel.Count;
-            script.SetUserGameInfo(u, levelName);
+            int index = mLstGoUserLevel.Count;
+            script.SetUserGameInfo(u, index);
             script.SetPosition(new Vector2(x, y));
 
             y -= H_CELL;
@@ -64,8 +64,8 @@ public class PanelTop : PopupBase
         if (panel == null)
             return;
 
-        Object bundle = Resources.Load("PanelPlayerInfo", typeof(Object));
-        GameObject gopanel = NGUITools.AddChild(panel, (GameObject)bundle);
+        Object prefab = Resources.Load("PanelPlayerInfo", typeof(Object));
+        GameObject gopanel = NGUITools.AddChild(panel, (GameObject)prefab);
 
         PanelPlayerInfo playerinfo = gopanel.GetComponent<PanelPlayerInfo>();
         playerinfo.SetPlayerInfo(user, script.mTextureAvt);
