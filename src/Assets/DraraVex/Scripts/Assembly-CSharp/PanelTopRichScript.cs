@@ -101,13 +101,13 @@ public class PanelTopRichScript : PopupBase
 
         foreach (User u in gameTopUser.lstUser)
         {
-            Object bundle = Resources.Load("CellPlayerTopRich", typeof(Object));
+            Object prefab = Resources.Load("CellPlayerTopRich", typeof(Object));
             GameObject go = null;
-            go = NGUITools.AddChild(goScrollTopLevel, (GameObject)bundle);
+            go = NGUITools.AddChild(goScrollTopLevel, (GameObject)prefab);
 
             CellTopRich script = go.GetComponent<CellTopRich>();
-            int levelName = mLstGoUserLevel.Count;
-            script.SetUserGameInfo(u, levelName);
+            int index = mLstGoUserLevel.Count;
+            script.SetUserGameInfo(u, index);
             script.SetPosition(new Vector2(x, y));
             ButtonBaseScript button = go.GetComponent<ButtonBaseScript>();
             button.callback = new ButtonBaseCallback(TableCellPlayerLevelClick);
