@@ -102,13 +102,13 @@ public class PanelTopLevelScript : PopupBase
 
         foreach (User u in gameTopUser.lstUser)
         {
-            Object bundle = Resources.Load("CellPlayerTopLevel", typeof(Object));
+            Object prefab = Resources.Load("CellPlayerTopLevel", typeof(Object));
             GameObject go = null;
-            go = NGUITools.AddChild(goScrollTopLevel, (GameObject)bundle);
+            go = NGUITools.AddChild(goScrollTopLevel, (GameObject)prefab);
 
             CellTopLevel script = go.GetComponent<CellTopLevel>();
-            int levelName = mLstGoUserLevel.Count;
-            script.SetUserGameInfo(u, levelName);
+            int index = mLstGoUserLevel.Count;
+            script.SetUserGameInfo(u, index);
             script.SetPosition(new Vector2(x, y));
             ButtonBaseScript button = go.GetComponent<ButtonBaseScript>();
             button.callback = new ButtonBaseCallback(TableCellPlayerLevelClick);
@@ -179,10 +179,10 @@ public class PanelTopLevelScript : PopupBase
 
     private void AddGameButton(string spriteOn, string spriteOff, float xBtn, float yBtn, string gameCode, bool focus)
     {
-        Object bundle = Resources.Load("ButtonToggle", typeof(Object));
+        Object prefab = Resources.Load("ButtonToggle", typeof(Object));
         GameObject go = null;
         ButtonToggle script = null;
-        go = NGUITools.AddChild(goScrollGame, (GameObject)bundle);
+        go = NGUITools.AddChild(goScrollGame, (GameObject)prefab);
         script = go.GetComponent<ButtonToggle>();
         script.SetSprite(ButtonGameClick, gameCode);
         string title = BemUtil.GetGameTitleFromCode(gameCode);
