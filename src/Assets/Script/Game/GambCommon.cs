@@ -38,9 +38,9 @@ public abstract class GambCommon : BaseScene {
 	public void ShowInGameMenu(PanelInGameMenu.MenuClickDelegate callback){
 		Debug.Log ("------- ShowInGameMenu");
 		GameObject anchorLeft = GameObject.Find("PanelPopup/AnchorLeft");	
-		GameObject gameObject = GameObject.Find("PanelInGameMenu");
+		GameObject goMenu = GameObject.Find("PanelInGameMenu");
 		
-		if (gameObject != null)
+		if (goMenu != null)
 			return;
 		
 		if (anchorLeft == null) {		
@@ -161,10 +161,10 @@ public abstract class GambCommon : BaseScene {
 		}
 		if (BemContext.GetInstance ().mInfo.currentGameCode.Contains ("xocdia")) {
 			Object prefab = Resources.Load ("PanelGameHelpXocdia", typeof (UnityEngine.Object));		
-			GameObject chat = NGUITools.AddChild (uiRoot, (GameObject)prefab);
+			GameObject goHelp = NGUITools.AddChild (uiRoot, (GameObject)prefab);
 		} else {
 			Object prefab = Resources.Load ("PanelGameHelpBaucua", typeof (UnityEngine.Object));		
-			GameObject chat = NGUITools.AddChild (uiRoot, (GameObject)prefab);
+			GameObject goHelp = NGUITools.AddChild (uiRoot, (GameObject)prefab);
 		}
 	}
 	
