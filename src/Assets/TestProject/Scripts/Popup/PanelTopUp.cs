@@ -295,7 +295,7 @@ public class PanelTopUp : PopupBase {
 		bool isFirst = true;
 		foreach(string card in lstCards){
 			Object prefabIssiuer = Resources.Load("Issiuer", typeof(Object));
-			GameObject gameObject = null;
+			GameObject goIssuer = null;
 			ButtonBaseScript bt = null;
 			
 			string name = string.Empty;
@@ -323,14 +323,14 @@ public class PanelTopUp : PopupBase {
 				break;
 			}
 
-			gameObject = NGUITools.AddChild(goScrollCardGold,(GameObject)prefabIssiuer) as GameObject;
-			bt = gameObject.GetComponent<ButtonBaseScript>();
+			goIssuer = NGUITools.AddChild(goScrollCardGold,(GameObject)prefabIssiuer) as GameObject;
+			bt = goIssuer.GetComponent<ButtonBaseScript>();
 			bt.SetSprite(name);
 			bt.callback = new ButtonBaseCallback(CardGoldClick);
-			CardTypeScript cardScript = gameObject.GetComponent<CardTypeScript>();
+			CardTypeScript cardScript = goIssuer.GetComponent<CardTypeScript>();
 			cardScript.code = card;
 			cardScript.ope = full_name;
-			gameObject.transform.localPosition = new Vector2(start_x_gold, 0);
+			goIssuer.transform.localPosition = new Vector2(start_x_gold, 0);
 			if(isFirst){
 				isFirst = false;
 				cardScript.SetSelect(true);
@@ -338,7 +338,7 @@ public class PanelTopUp : PopupBase {
 				goLabelCurrentCardGold.GetComponent<UILabel>().text = full_name;
 			}
 			start_x_gold += cell_width + cell_space;
-			lstCardGold.Add(gameObject);
+			lstCardGold.Add(goIssuer);
 		}
 	}
 
@@ -400,7 +400,7 @@ public class PanelTopUp : PopupBase {
 		bool isFirst = true;
 		foreach(string card in lstCards){
 			Object prefabIssiuer = Resources.Load("Issiuer", typeof(Object));
-			GameObject gameObject = null;
+			GameObject goIssuer = null;
 			ButtonBaseScript bt = null;
 			
 			string name = string.Empty;
@@ -428,14 +428,14 @@ public class PanelTopUp : PopupBase {
 				break;
 			}
 			
-			gameObject = NGUITools.AddChild(goScrollCardXu,(GameObject)prefabIssiuer) as GameObject;
-			bt = gameObject.GetComponent<ButtonBaseScript>();
+			goIssuer = NGUITools.AddChild(goScrollCardXu,(GameObject)prefabIssiuer) as GameObject;
+			bt = goIssuer.GetComponent<ButtonBaseScript>();
 			bt.SetSprite(name);
 			bt.callback = new ButtonBaseCallback(CardXuClick);
-			CardTypeScript cardScript = gameObject.GetComponent<CardTypeScript>();
+			CardTypeScript cardScript = goIssuer.GetComponent<CardTypeScript>();
 			cardScript.code = card;
 			cardScript.ope = full_name;
-			gameObject.transform.localPosition = new Vector2(start_x_xu, 0);
+			goIssuer.transform.localPosition = new Vector2(start_x_xu, 0);
 			if(isFirst){
 				isFirst = false;
 				cardScript.SetSelect(true);
@@ -443,7 +443,7 @@ public class PanelTopUp : PopupBase {
 				goLabelCurrentCardXu.GetComponent<UILabel>().text = full_name;
 			}
 			start_x_xu += cell_width + cell_space;
-			lstCardXu.Add(gameObject);
+			lstCardXu.Add(goIssuer);
 		}
 	}
 	
