@@ -130,7 +130,7 @@ public class PanelTopUp : PopupBase {
 		List<IapInfo> lst = BemContext.GetInstance().lstIapLegend;
 		foreach(IapInfo iap in lst){
 			Object prefap = Resources.Load("ItemCharge", typeof(Object));
-			GameObject gameObjectIap = NGUITools.AddChild(goScrollIap,(GameObject)prefap) as GameObject;
+			GameObject gameObjectIap = NGUITools.AddChild(goScrollIap,(GameObject)prefap);
 			ButtonBaseScript btIap = gameObjectIap.GetComponent<ButtonBaseScript>();
 			btIap.callback = new ButtonBaseCallback(IapClick);
 			ItemChargeScript itemIap = gameObjectIap.GetComponent<ItemChargeScript>();
@@ -199,7 +199,7 @@ public class PanelTopUp : PopupBase {
 			//if type sms available
 			if(type.Equals("0")){
 				Object prefabSms = Resources.Load("ItemCharge", typeof(Object));
-				GameObject gameObjectSms = NGUITools.AddChild(goScrollSms,(GameObject)prefabSms) as GameObject;
+				GameObject gameObjectSms = NGUITools.AddChild(goScrollSms,(GameObject)prefabSms);
 				ButtonBaseScript btSms = gameObjectSms.GetComponent<ButtonBaseScript>();
 				btSms.callback = new ButtonBaseCallback(SmsClick);
 				ItemChargeScript itemSms = gameObjectSms.GetComponent<ItemChargeScript>();
@@ -323,7 +323,7 @@ public class PanelTopUp : PopupBase {
 				break;
 			}
 
-			goIssuer = NGUITools.AddChild(goScrollCardGold,(GameObject)prefabIssiuer) as GameObject;
+			goIssuer = NGUITools.AddChild(goScrollCardGold,(GameObject)prefabIssiuer);
 			bt = goIssuer.GetComponent<ButtonBaseScript>();
 			bt.SetSprite(name);
 			bt.callback = new ButtonBaseCallback(CardGoldClick);
@@ -373,7 +373,7 @@ public class PanelTopUp : PopupBase {
 			Object postfab = Resources.Load("TigiaItem", typeof(Object));
 			GameObject gameObjectTygia = null;
 			ButtonBaseScript btTygia = null;
-			gameObjectTygia = NGUITools.AddChild(goScrollTygiaGold,(GameObject)postfab) as GameObject;
+			gameObjectTygia = NGUITools.AddChild(goScrollTygiaGold,(GameObject)postfab);
 			btTygia = gameObjectTygia.GetComponent<ButtonBaseScript>();
 			btTygia.SetPostion(new Vector2(start_x, start_y));
 			
@@ -428,7 +428,7 @@ public class PanelTopUp : PopupBase {
 				break;
 			}
 			
-			goIssuer = NGUITools.AddChild(goScrollCardXu,(GameObject)prefabIssiuer) as GameObject;
+			goIssuer = NGUITools.AddChild(goScrollCardXu,(GameObject)prefabIssiuer);
 			bt = goIssuer.GetComponent<ButtonBaseScript>();
 			bt.SetSprite(name);
 			bt.callback = new ButtonBaseCallback(CardXuClick);
@@ -478,7 +478,7 @@ public class PanelTopUp : PopupBase {
 			Object postfab = Resources.Load("TigiaItem", typeof(Object));
 			GameObject gameObjectTygia = null;
 			ButtonBaseScript btTygia = null;
-			gameObjectTygia = NGUITools.AddChild(goScrollTygiaXu,(GameObject)postfab) as GameObject;
+			gameObjectTygia = NGUITools.AddChild(goScrollTygiaXu,(GameObject)postfab);
 			btTygia = gameObjectTygia.GetComponent<ButtonBaseScript>();
 			btTygia.SetPostion(new Vector2(start_x, start_y));
 			
