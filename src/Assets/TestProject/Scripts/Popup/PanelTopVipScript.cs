@@ -83,7 +83,7 @@ public class PanelTopVipScript : PopupBase
 		foreach (User user in gameTopUser.lstUser) {
 			Object postfab = Resources.Load ("CellPlayerTopRich", typeof(Object));
 			GameObject gameObjectLevel = null;
-			gameObjectLevel = NGUITools.AddChild (goScrollTopLevel, (GameObject)postfab) as GameObject;
+			gameObjectLevel = NGUITools.AddChild (goScrollTopLevel, (GameObject)postfab);
 			CellTopRich cell = gameObjectLevel.GetComponent<CellTopRich> ();
 			int index = mLstGoUserLevel.Count;
 			cell.SetUserGameInfo (user, index);
