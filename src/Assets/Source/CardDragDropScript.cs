@@ -708,13 +708,13 @@ public class CardDragDropScript:MonoBehaviour
 	public List<int> GetListCardCanMakePhomWithACardId(int cardIdCheck)
 	{
 		List<int> lstCardAviable = new List<int>();
-		List<int> lstCardOwner = new List<int>();
+		List<int> lstCardCatched = new List<int>();
 		foreach (GameObject cardGo in mLstCardGo) {
 			CardScript cs = cardGo.GetComponent<CardScript>();
 			if (cs.isCatched == false) {
 				lstCardAviable.Add(cs.cardId);
 			} else {
-				lstCardOwner.Add(cs.cardId);
+				lstCardCatched.Add(cs.cardId);
 			}
 		}
 		
@@ -728,7 +728,7 @@ public class CardDragDropScript:MonoBehaviour
 		}
 		
 		if (lstCardSameMau.Count >= 2) {
-			List<int> newList = CheckListCardCanRemoveFromCardAvail(lstCardSameMau, lstCardAviable, lstCardOwner);
+			List<int> newList = CheckListCardCanRemoveFromCardAvail(lstCardSameMau, lstCardAviable, lstCardCatched);
 			if (newList.Count >= 2) {
 				if (newList.Count == 3){
 					newList.RemoveAt(0);
@@ -742,7 +742,7 @@ public class CardDragDropScript:MonoBehaviour
 			listCardToRemove.Add(cardIdCheck - 4);
 			listCardToRemove.Add(cardIdCheck - 8);
 
-			List<int> newListCardToRemove = CheckListCardCanRemoveFromCardAvail(listCardToRemove, lstCardAviable, lstCardOwner);
+			List<int> newListCardToRemove = CheckListCardCanRemoveFromCardAvail(listCardToRemove, lstCardAviable, lstCardCatched);
 			
 			if (newListCardToRemove.Count >= 2)
 			{
@@ -755,7 +755,7 @@ public class CardDragDropScript:MonoBehaviour
 			listCardToRemove.Add(cardIdCheck + 4);
 			listCardToRemove.Add(cardIdCheck + 8);
 			
-			List<int> newListCardToRemove = CheckListCardCanRemoveFromCardAvail(listCardToRemove, lstCardAviable, lstCardOwner);
+			List<int> newListCardToRemove = CheckListCardCanRemoveFromCardAvail(listCardToRemove, lstCardAviable, lstCardCatched);
 			
 			if (newListCardToRemove.Count >= 2)
 			{
@@ -768,7 +768,7 @@ public class CardDragDropScript:MonoBehaviour
 			listCardToRemove.Add(cardIdCheck - 4);
 			listCardToRemove.Add(cardIdCheck + 4);
 
-			List<int> newListCardToRemove = CheckListCardCanRemoveFromCardAvail(listCardToRemove, lstCardAviable, lstCardOwner);
+			List<int> newListCardToRemove = CheckListCardCanRemoveFromCardAvail(listCardToRemove, lstCardAviable, lstCardCatched);
 			
 			if (newListCardToRemove.Count >= 2)
 			{
