@@ -604,8 +604,7 @@ public class CardDragDropScript:MonoBehaviour
 	
 	private void LayTatCaPhom(List<int> lstCardId, List<int> lstCatchCardId, List<List<int>> lstPhomReturn)
 	{
-		bool hasPhom = HasPhomOnListCard(lstCardId);
-		if (hasPhom == false) {
+		if (HasPhomOnListCard(lstCardId) == false) {
 			bool daBatCardEat = false;
 			int totalCardCatchUsed = 0;
 			
@@ -809,8 +808,7 @@ public class CardDragDropScript:MonoBehaviour
 			List<int> arrCard = CloneListInt(arrCardId);
 			arrCard.Remove(cardId);
 			
-			bool check = IsArrayCardCanMakePhomWithArray(arr, arrCard);
-			if (check) {
+			if (IsArrayCardCanMakePhomWithArray(arr, arrCard)) {
 				return true;
 			}
 		}
