@@ -126,7 +126,6 @@ public class PanelKoinSlider : PopupBase
 		{
 			UISlider mSlider = gameObject.transform.Find("Box/ControlSlider").GetComponent<UISlider>();
 			Debug.LogError("--------values = "+roundValue);
-			roundValue = (float)roundValue;
 			mSlider.value = roundValue/sliderStep;
 			if(roundValue > koinMax)
 			{
@@ -187,7 +186,7 @@ public class PanelKoinSlider : PopupBase
 		{
 			UISlider mSlider = gameObject.transform.Find("Box/ControlSlider").GetComponent<UISlider>();
 			Debug.LogError("--------values = "+roundValue);
-			roundValue = (float)roundValue - 2*(float)koinMin;
+			roundValue = roundValue - 2*(float)koinMin;
 			mSlider.value = roundValue/sliderStep;
 			if(roundValue < koinMin)
 			{
