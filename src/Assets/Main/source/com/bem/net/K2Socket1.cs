@@ -816,8 +816,7 @@ public class K2Socket1
         foreach(List<int> list in arrPhom)
         {
             CommonVectorValue vec = new CommonVectorValue();
-            List<long> arrLong = BemUtil.ConvertListIntToLong(list);
-            vec.lstIntValue.AddRange(arrLong);
+            vec.lstIntValue.AddRange(BemUtil.ConvertListIntToLong(list));
             phom.listPhom.Add(vec);
         }
         SendProto(58, phom);
