@@ -19,7 +19,7 @@ public class FriendScene : BaseScene
 	private GameObject goTextureAvt;
 	
 	private bool isLoadInfo = false;
-	private int mCurrentTab = 1; //1;2
+	private int mCurrentTab = BUTTON_FRIEND; //1;2
 	
 	private List<User> mLstFriend = new List<User>();
 	private List<Message> mLstMessage = new List<Message>();
