@@ -28,13 +28,13 @@ public abstract class Gamb9Scene : GambCommon {
 
     protected virtual void SetupLayout () {
         for (int i = 0; i <= 8; i++) {
-            GameObject juser = GameObject.Find ("Avatar" + (i + 1));
-            juser.GetComponent<AvatarScript> ().SetCallBack(new AvatarCallback(ClickOnAvatar));
-            mapClientPosToAvatar.Add(i, juser);
+            GameObject goAvatar = GameObject.Find ("Avatar" + (i + 1));
+            goAvatar.GetComponent<AvatarScript> ().SetCallBack(new AvatarCallback(ClickOnAvatar));
+            mapClientPosToAvatar.Add(i, goAvatar);
         }
         for (int i = 1; i <= 8; i++) {
-            GameObject juser = GameObject.Find ("Invite" + (i + 1));
-            mapClientPosToInvite.Add(i, juser);
+            GameObject goInvite = GameObject.Find ("Invite" + (i + 1));
+            mapClientPosToInvite.Add(i, goInvite);
         }
         GameObject uiRoot = GameObject.Find ("UI Root");
         GameObject panelActionHost = NGUITools.AddChild (uiRoot);
@@ -70,7 +70,7 @@ public abstract class Gamb9Scene : GambCommon {
             }
         }
         mapServerPosToClientPos.Clear();
-        mapServerPosToClientPos.Add(posServer6h, 0);
+        mapServerPosToClientPos.Add(posServer6h, POS_6H);
         for (int i = 1; i <= nLength - 1; i++) {
             int index = indexOf6h + i;
             if(index > nLength - 1)
@@ -85,7 +85,7 @@ public abstract class Gamb9Scene : GambCommon {
 
     protected void ClickOnAvatar(int clientPos)
     {
-        if (clientPos == 0) {
+        if (clientPos == POS_6H) {
             return;
         }
         BasePlayer bp = GetPlayer (clientPos);
@@ -197,21 +197,21 @@ public abstract class Gamb9Scene : GambCommon {
             AvatarScript avatarScript = go.GetComponent<AvatarScript>();
             avatarScript.SetAvatarInfo(bp.clientPos, bp.screenName, bp.username, bp.avatarName, bp.balance, bp.vipLevel, bp.gender);
             avatarScript.CheckShowHostIcon(string.Empty);
-            if(bp.clientPos == 0 && BemContext.GetInstance().mInfo.currentGameCode.Equals("baucua"))
+            if(bp.clientPos == POS_6H && BemContext.GetInstance().mInfo.currentGameCode.Equals("baucua"))
             {
                 go.SetActive(false);
             }
         }
     }
     
-    protected void setMoneyAvatar(int mapClientPosToAvatars, long money)
+    protected void setMoneyAvatar(int clientPos, long money)
     {
-        GameObject go = (GameObject)mapClientPosToAvatar[mapClientPosToAvatars];
+        GameObject go = (GameObject)mapClientPosToAvatar[clientPos];
         if (go != null) {
             go.SetActive (true);      
             AvatarScript avatarScript = go.GetComponent<AvatarScript> ();
             avatarScript.SetKoin (money);
-            Debug.Log("---------> "+ money + " | " + mapClientPosToAvatars);
+            Debug.Log("---------> "+ money + " | " + clientPos);
         }
     }
 
@@ -518,9 +518,9 @@ public abstract class Gamb9Scene : GambCommon {
             }
             case 16: {
                 CommonVectorValue commonbean = (CommonVectorValue)kEvent.dataObject;
-                List<string> llIntVal = commonbean.lstStringValue;
-                string uname = llIntVal [0];
-                string msg = llIntVal [1];
+                List<string> lstStrVal = commonbean.lstStringValue;
+                string uname = lstStrVal [0];
+                string msg = lstStrVal [1];
                 int clientPos = GetClientPositionFromUsername (uname);
                 if (msg.StartsWith ("Action_") && msg.Contains ("@")) {
                     int ix = msg.IndexOf ("@");

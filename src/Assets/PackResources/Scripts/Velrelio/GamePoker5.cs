@@ -248,7 +248,7 @@ public abstract class GamePoker5 : GambPokerBase {
 
 	protected void ShowInfoOnAvatar(BasePlayer bp)
 	{
-		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[(int)bp.clientPos];
+		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[bp.clientPos];
 		if(go_Avatar != null)
 		{
 			go_Avatar.SetActive(true);
@@ -260,34 +260,34 @@ public abstract class GamePoker5 : GambPokerBase {
 	{
 		if(clientPos == 0 || clientPos == 1 || clientPos == 4 || clientPos == 5 || clientPos == 8)
 		{
-			GameObject panelThis = this.mapClientPosToAvatar[clientPos] as GameObject;
-			if(panelThis == null)
+			GameObject goAvatar = this.mapClientPosToAvatar[clientPos] as GameObject;
+			if(goAvatar == null)
 			{
 				return new Vector2(0, 0);
 			}
-			return panelThis.transform.localPosition;
+			return goAvatar.transform.localPosition;
 		}
 		else if(clientPos == 2 || clientPos == 3)	// neu la avatar otro
 		{
 			UIAnchor anchorRight = this.transform.Find("PanelAvatar/AnchorRight").GetComponent<UIAnchor>();
 
-			GameObject panelThis = this.mapClientPosToAvatar[clientPos] as GameObject;
-			if(panelThis == null)
+			GameObject goAvatar = this.mapClientPosToAvatar[clientPos] as GameObject;
+			if(goAvatar == null)
 			{
 				return new Vector2(0, 0);
 			}
-			return panelThis.transform.localPosition + anchorRight.transform.localPosition;
+			return goAvatar.transform.localPosition + anchorRight.transform.localPosition;
 		}
 		else if(clientPos == 6 || clientPos == 7)	// neu la avatar otro
 		{
 			UIAnchor anchorLeft = this.transform.Find("PanelAvatar/AnchorLeft").GetComponent<UIAnchor>();
 
-			GameObject panelThis = this.mapClientPosToAvatar[clientPos] as GameObject;
-			if(panelThis == null)
+			GameObject goAvatar = this.mapClientPosToAvatar[clientPos] as GameObject;
+			if(goAvatar == null)
 			{
 				return new Vector2(0, 0);
 			}
-			return panelThis.transform.localPosition + anchorLeft.transform.localPosition;
+			return goAvatar.transform.localPosition + anchorLeft.transform.localPosition;
 		}
 		return new Vector2(0, 0);
 	}
@@ -361,7 +361,7 @@ public abstract class GamePoker5 : GambPokerBase {
 
 	protected void PlayerLeaveTable(int clientPos)
 	{
-		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[(int)clientPos];
+		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[clientPos];
 		if(go_Avatar != null)
 		{
 			go_Avatar.SetActive(false);
@@ -385,8 +385,8 @@ public abstract class GamePoker5 : GambPokerBase {
 		};
 		foreach (int item in arrPos)
 		{
-			GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[(int)item];
-			GameObject go_Btn_Invite = (GameObject)this.mapClientPosToInvite[(int)item];
+			GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[item];
+			GameObject go_Btn_Invite = (GameObject)this.mapClientPosToInvite[item];
 			go_Btn_Invite.SetActive(!go_Avatar.activeSelf);
 		}
 	}
@@ -416,7 +416,7 @@ public abstract class GamePoker5 : GambPokerBase {
 			return;
 
 		int serverPos = this.GetServerPositionFromUsername(username);
-		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[(int)serverPos];
+		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[serverPos];
 		AvatarScript avtScr =go_Avatar.GetComponent<AvatarScript>();
 		avtScr.SetReady(ready);
 	}
@@ -424,7 +424,7 @@ public abstract class GamePoker5 : GambPokerBase {
 	protected void SetNameOnAvatar(string username)
 	{
 		int serverPos = this.GetServerPositionFromUsername(username);
-		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[(int)serverPos];
+		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[serverPos];
 		if(go_Avatar == null)
 		{
 			return;
@@ -436,7 +436,7 @@ public abstract class GamePoker5 : GambPokerBase {
 	protected void SetStatusOnAvatar(string username, string strStt)
 	{
 		int serverPos = this.GetServerPositionFromUsername(username);
-		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[(int)serverPos];
+		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[serverPos];
 		if(go_Avatar == null)
 		{
 			return;
@@ -447,7 +447,7 @@ public abstract class GamePoker5 : GambPokerBase {
 
 	protected void UpdatePlayerBalance(int clientPos, long balance)
 	{
-		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[(int)clientPos];
+		GameObject go_Avatar = (GameObject)this.mapClientPosToAvatar[clientPos];
 		if(go_Avatar == null)
 		{
 			return;

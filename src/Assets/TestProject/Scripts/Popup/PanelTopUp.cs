@@ -130,7 +130,7 @@ public class PanelTopUp : PopupBase {
 		List<IapInfo> lst = BemContext.GetInstance().lstIapLegend;
 		foreach(IapInfo iap in lst){
 			Object prefap = Resources.Load("ItemCharge", typeof(Object));
-			GameObject gameObjectIap = NGUITools.AddChild(goScrollIap,(GameObject)prefap) as GameObject;
+			GameObject gameObjectIap = NGUITools.AddChild(goScrollIap,(GameObject)prefap);
 			ButtonBaseScript btIap = gameObjectIap.GetComponent<ButtonBaseScript>();
 			btIap.callback = new ButtonBaseCallback(IapClick);
 			ItemChargeScript itemIap = gameObjectIap.GetComponent<ItemChargeScript>();
@@ -199,7 +199,7 @@ public class PanelTopUp : PopupBase {
 			//if type sms available
 			if(type.Equals("0")){
 				Object prefabSms = Resources.Load("ItemCharge", typeof(Object));
-				GameObject gameObjectSms = NGUITools.AddChild(goScrollSms,(GameObject)prefabSms) as GameObject;
+				GameObject gameObjectSms = NGUITools.AddChild(goScrollSms,(GameObject)prefabSms);
 				ButtonBaseScript btSms = gameObjectSms.GetComponent<ButtonBaseScript>();
 				btSms.callback = new ButtonBaseCallback(SmsClick);
 				ItemChargeScript itemSms = gameObjectSms.GetComponent<ItemChargeScript>();
@@ -295,7 +295,7 @@ public class PanelTopUp : PopupBase {
 		bool isFirst = true;
 		foreach(string card in lstCards){
 			Object prefabIssiuer = Resources.Load("Issiuer", typeof(Object));
-			GameObject gameObject = null;
+			GameObject goIssuer = null;
 			ButtonBaseScript bt = null;
 			
 			string name = string.Empty;
@@ -323,14 +323,14 @@ public class PanelTopUp : PopupBase {
 				break;
 			}
 
-			gameObject = NGUITools.AddChild(goScrollCardGold,(GameObject)prefabIssiuer) as GameObject;
-			bt = gameObject.GetComponent<ButtonBaseScript>();
+			goIssuer = NGUITools.AddChild(goScrollCardGold,(GameObject)prefabIssiuer);
+			bt = goIssuer.GetComponent<ButtonBaseScript>();
 			bt.SetSprite(name);
 			bt.callback = new ButtonBaseCallback(CardGoldClick);
-			CardTypeScript cardScript = gameObject.GetComponent<CardTypeScript>();
+			CardTypeScript cardScript = goIssuer.GetComponent<CardTypeScript>();
 			cardScript.code = card;
 			cardScript.ope = full_name;
-			gameObject.transform.localPosition = new Vector2(start_x_gold, 0);
+			goIssuer.transform.localPosition = new Vector2(start_x_gold, 0);
 			if(isFirst){
 				isFirst = false;
 				cardScript.SetSelect(true);
@@ -338,7 +338,7 @@ public class PanelTopUp : PopupBase {
 				goLabelCurrentCardGold.GetComponent<UILabel>().text = full_name;
 			}
 			start_x_gold += cell_width + cell_space;
-			lstCardGold.Add(gameObject);
+			lstCardGold.Add(goIssuer);
 		}
 	}
 
@@ -373,7 +373,7 @@ public class PanelTopUp : PopupBase {
 			Object postfab = Resources.Load("TigiaItem", typeof(Object));
 			GameObject gameObjectTygia = null;
 			ButtonBaseScript btTygia = null;
-			gameObjectTygia = NGUITools.AddChild(goScrollTygiaGold,(GameObject)postfab) as GameObject;
+			gameObjectTygia = NGUITools.AddChild(goScrollTygiaGold,(GameObject)postfab);
 			btTygia = gameObjectTygia.GetComponent<ButtonBaseScript>();
 			btTygia.SetPostion(new Vector2(start_x, start_y));
 			
@@ -400,7 +400,7 @@ public class PanelTopUp : PopupBase {
 		bool isFirst = true;
 		foreach(string card in lstCards){
 			Object prefabIssiuer = Resources.Load("Issiuer", typeof(Object));
-			GameObject gameObject = null;
+			GameObject goIssuer = null;
 			ButtonBaseScript bt = null;
 			
 			string name = string.Empty;
@@ -428,14 +428,14 @@ public class PanelTopUp : PopupBase {
 				break;
 			}
 			
-			gameObject = NGUITools.AddChild(goScrollCardXu,(GameObject)prefabIssiuer) as GameObject;
-			bt = gameObject.GetComponent<ButtonBaseScript>();
+			goIssuer = NGUITools.AddChild(goScrollCardXu,(GameObject)prefabIssiuer);
+			bt = goIssuer.GetComponent<ButtonBaseScript>();
 			bt.SetSprite(name);
 			bt.callback = new ButtonBaseCallback(CardXuClick);
-			CardTypeScript cardScript = gameObject.GetComponent<CardTypeScript>();
+			CardTypeScript cardScript = goIssuer.GetComponent<CardTypeScript>();
 			cardScript.code = card;
 			cardScript.ope = full_name;
-			gameObject.transform.localPosition = new Vector2(start_x_xu, 0);
+			goIssuer.transform.localPosition = new Vector2(start_x_xu, 0);
 			if(isFirst){
 				isFirst = false;
 				cardScript.SetSelect(true);
@@ -443,7 +443,7 @@ public class PanelTopUp : PopupBase {
 				goLabelCurrentCardXu.GetComponent<UILabel>().text = full_name;
 			}
 			start_x_xu += cell_width + cell_space;
-			lstCardXu.Add(gameObject);
+			lstCardXu.Add(goIssuer);
 		}
 	}
 	
@@ -478,7 +478,7 @@ public class PanelTopUp : PopupBase {
 			Object postfab = Resources.Load("TigiaItem", typeof(Object));
 			GameObject gameObjectTygia = null;
 			ButtonBaseScript btTygia = null;
-			gameObjectTygia = NGUITools.AddChild(goScrollTygiaXu,(GameObject)postfab) as GameObject;
+			gameObjectTygia = NGUITools.AddChild(goScrollTygiaXu,(GameObject)postfab);
 			btTygia = gameObjectTygia.GetComponent<ButtonBaseScript>();
 			btTygia.SetPostion(new Vector2(start_x, start_y));
 			
