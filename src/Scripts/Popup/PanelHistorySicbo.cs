@@ -36,7 +36,7 @@ public class PanelHistorySicbo : PopupBase
         int startTableY = 340;
 
         int order = 1;
-        foreach (long worstCard in tmp)
+        foreach (long point in tmp)
         {
 
 
@@ -51,7 +51,7 @@ public class PanelHistorySicbo : PopupBase
             GameObject goSicbo = NGUITools.AddChild(cellScroll, (GameObject)pointSicBo);
             CellHistoryScript cellHis = goSicbo.GetComponent<CellHistoryScript>();
 
-            cellHis.setPointSicbo((int)worstCard, order);
+            cellHis.setPointSicbo((int)point, order);
 
             goSicbo.transform.localPosition = new Vector3(startTableX, startTableY, 0);
 
