@@ -298,9 +298,9 @@ public class PanelTaiXiu : MonoBehaviour {
                                                     lii = lii + e + "   ";
                                            }
                                            Debug.Log("TAIXIU_DAT_CUA " + lii);
-                                           long pos = proto.lstIntValue[0];
+                                           long moneyType = proto.lstIntValue[0];
                                            long type = proto.lstIntValue[1];
-                                           if (pos == TYPE_BET_XU) {
+                                           if (moneyType == TYPE_BET_XU) {
                                                     if (type == BET_TAI) {
                                                              mBettingTaiXu = 0;
                                                              mLabelBetTai.GetComponent<UILabel>().text = "0";
@@ -308,7 +308,7 @@ public class PanelTaiXiu : MonoBehaviour {
                                                              mBettingXiuXu = 0;
                                                              mLabelBetXiu.GetComponent<UILabel>().text = "0";
                                                     }
-                                           } else if (pos == TYPE_BET_CHIP) {
+                                           } else if (moneyType == TYPE_BET_CHIP) {
                                                     if (type == BET_TAI) {
                                                              mBettingTaiChip = 0;
                                                              mLabelBetTai.GetComponent<UILabel>().text = "0";
@@ -588,7 +588,7 @@ public class PanelTaiXiu : MonoBehaviour {
                  mMinBetXu = proto.lstIntValue[18];
                  mMinBetChip = proto.lstIntValue[19];
                  InitQuick();
-                 long type = proto.lstIntValue[20];
+                 long resultPoint = proto.lstIntValue[20];
                  string lii = string.Empty;
                  foreach (long l in proto.lstIntValue) {
                           lii = lii + l + " ";
@@ -656,7 +656,7 @@ public class PanelTaiXiu : MonoBehaviour {
                                                      mLabelTime.SetActive(false);
                                                      mBoxSmallTime.SetActive(true);
                                                      mBoxResult.SetActive(true);
-                                                     SetTaixiuResult(type);
+                                                     SetTaixiuResult(resultPoint);
                                             }
                                             break;
                           }
@@ -1084,12 +1084,12 @@ public class PanelTaiXiu : MonoBehaviour {
                  LabelKoinScript effectScript = ogoEffect.GetComponent<LabelKoinScript>();
                  effectScript.SetKoin(koin);
 
-                 float ax = 0;
-                 float ay = 0;
-                 float bx = -30;
-                 float by = 60;
+                 float fromX = 0;
+                 float toX = 0;
+                 float fromY = -30;
+                 float toY = 60;
 
-                 effectScript.Move(new Vector2(ax, bx), new Vector2(ay, by));
+                 effectScript.Move(new Vector2(fromX, fromY), new Vector2(toX, toY));
         }
 
         public void OnProgressChange() {
