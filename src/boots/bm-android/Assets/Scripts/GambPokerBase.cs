@@ -203,8 +203,8 @@ public abstract class GambPokerBase : GambCommon
         UnityEngine.Object panelBuyin = Resources.Load("PanelBuyIn", typeof(UnityEngine.Object));
 
         GameObject goPanelBuyIOb = NGUITools.AddChild(goRootUI, (GameObject)panelBuyin);
-        PanelBuyIn pRaise = goPanelBuyIOb.GetComponent<PanelBuyIn>();
-        pRaise.SetSliderMinMax(strTitle, min, max, callback);
+        PanelBuyIn pBuyIn = goPanelBuyIOb.GetComponent<PanelBuyIn>();
+        pBuyIn.SetSliderMinMax(strTitle, min, max, callback);
     }
 
     GameObject panelRaise = null;
@@ -446,10 +446,10 @@ public abstract class GambPokerBase : GambCommon
 				
 				UnityEngine.Object panelSel = Resources.Load("PanelSelection", typeof(UnityEngine.Object));
 				
-				GameObject goPanelPasswordOb = NGUITools.AddChild(UIRoot, (GameObject)panelSel);
-				PanelSelection pPassword = goPanelPasswordOb.GetComponent<PanelSelection>();
-				pPassword.mSelectionItemClick = SelectionSetPlayerClick;
-				pPassword.SetListActionItem("Số người chơi",listItem);
+				GameObject goPanelSelectionOb = NGUITools.AddChild(UIRoot, (GameObject)panelSel);
+				PanelSelection pSelection = goPanelSelectionOb.GetComponent<PanelSelection>();
+				pSelection.mSelectionItemClick = SelectionSetPlayerClick;
+				pSelection.SetListActionItem("Số người chơi",listItem);
 				break;
 			}
 			case 3:
@@ -690,10 +690,10 @@ public abstract class GambPokerBase : GambCommon
 
 
         UnityEngine.Object panelSel = Resources.Load("PanelSelection", typeof(UnityEngine.Object));
-        GameObject goPanelPasswordOb = NGUITools.AddChild(goRootUI, (GameObject)panelSel);
-        PanelSelection pPassword = goPanelPasswordOb.GetComponent<PanelSelection>();
-        pPassword.mSelectionItemClick = SelectionKickPlayerClick;
-        pPassword.SetListActionItem("Mời chơi", listItem);
+        GameObject goPanelSelectionOb = NGUITools.AddChild(goRootUI, (GameObject)panelSel);
+        PanelSelection pSelection = goPanelSelectionOb.GetComponent<PanelSelection>();
+        pSelection.mSelectionItemClick = SelectionKickPlayerClick;
+        pSelection.SetListActionItem("Mời chơi", listItem);
     }
 
     public void PokerPlayerStandUp(string username)
@@ -1423,9 +1423,9 @@ public abstract class GambPokerBase : GambCommon
 
                         
                         GameObject goPanelInvite = NGUITools.AddChild(goRootUI, (GameObject)panelSel);
-                        PanelSelection pPassword = goPanelInvite.GetComponent<PanelSelection>();
-                        pPassword.mSelectionItemClick = SelectionInviteClick;
-                        pPassword.SetListActionItem("Mời chơi", listItem);
+                        PanelSelection pSelection = goPanelInvite.GetComponent<PanelSelection>();
+                        pSelection.mSelectionItemClick = SelectionInviteClick;
+                        pSelection.SetListActionItem("Mời chơi", listItem);
                     }
                     else
                     {
@@ -1493,22 +1493,22 @@ public abstract class GambPokerBase : GambCommon
                     long lastPlayer = vInfo[2];
 
 
+                    List<long> lastAction = new List<long>();
                     List<long> nextAction = new List<long>();
-                    List<long> nextMoney = new List<long>();
 
-                    nextAction.Add(vInfo[3]);
+                    lastAction.Add(vInfo[3]);
                     int start = 4;
                     if (vInfo[3] == ACT_CALL || vInfo[3] == ACT_BET || vInfo[3] == ACT_RAISE)
                     {
-                        nextAction.Add(vInfo[4]);                                                       // call/bet/raise
+                        lastAction.Add(vInfo[4]);                                                       // call/bet/raise
                         start = 5;
                     }
 
                     for (int i = start; i < vInfo.Count; i++)
                     {
-                        nextMoney.Add(vInfo[i]);
+                        nextAction.Add(vInfo[i]);
                     }
-                    SetOnTurn(nextPlayer, lastPlayer, nextAction, nextMoney, playerMoney);
+                    SetOnTurn(nextPlayer, lastPlayer, lastAction, nextAction, playerMoney);
                     break;
                 }
             case 269:
@@ -1529,23 +1529,23 @@ public abstract class GambPokerBase : GambCommon
                     PokerSmallBlind(smallBlindPos, smallBlind);
                     PokerBigBlind(bigBlindPos, bigBlind);
                     int nextPlayer = (int)turn[0];
-                    long nextMoney = turn[1];
+                    long playerMoney = turn[1];
                     int lastPlayer = (int)turn[2];
 
+                    List<long> lastAction = new List<long>();
                     List<long> nextAction = new List<long>();
-                    List<long> nextMoney1 = new List<long>();
 
-                    nextAction.Add(turn[3]);
+                    lastAction.Add(turn[3]);
                     int start = 4;
                     if (turn[3] == ACT_CALL || turn[3] == ACT_BET || turn[3] == ACT_RAISE)
                     {
-                        nextAction.Add(turn[4]);                                                       // call/bet/raise
+                        lastAction.Add(turn[4]);                                                       // call/bet/raise
                         start = 5;
                     }
 
                     for (int i = start; i < turn.Count; i++)
                     {
-                        nextMoney1.Add(turn[i]);
+                        nextAction.Add(turn[i]);
                     }
 
                     for (int i = 0; i < aUsers.Count; i++)
@@ -1562,7 +1562,7 @@ public abstract class GambPokerBase : GambCommon
                         }
                     }
                     Debug.Log("poker deal = " + iHaveCard);
-                    SetOnTurn(nextPlayer, lastPlayer, nextAction, nextMoney1, nextMoney);                    
+                    SetOnTurn(nextPlayer, lastPlayer, lastAction, nextAction, playerMoney);                    
                     break;
                 }
             case 268:
@@ -1639,11 +1639,11 @@ public abstract class GambPokerBase : GambCommon
 
     public Vector2 getPosOnScreenBySittingPos(int sittingPos)
     {
-        float j = 640.0f; 
-        float i = 640.0f*UICamera.mainCamera.aspect;
+        float screenHeight = 640.0f; 
+        float screenWidth = 640.0f*UICamera.mainCamera.aspect;
         float wAvatar = 160;
         float hAvatar = 120;
-        float widthUI = (i - 240.0f - 4 * hAvatar) / 3;
+        float widthUI = (screenWidth - 240.0f - 4 * hAvatar) / 3;
         int hPaddingBottom = 70;
         
 
@@ -1659,73 +1659,73 @@ public abstract class GambPokerBase : GambCommon
 	        if(sittingPos == POS_6H)
 	        {	
 	        	pos.x = 0;
-	        	pos.y = - (j - hPaddingBottom - j/2 - wAvatar/2);
+	        	pos.y = - (screenHeight - hPaddingBottom - screenHeight/2 - wAvatar/2);
                 Debug.Log("------------------------------POS 0 Y ="+pos.y+"|"+hPaddingBottom);
 	        }
 	        else if(sittingPos == 1)
 	        {	
 	        	pos.x = - 250;
-	        	pos.y = - (j - hPaddingBottom - j/2 - wAvatar/2);
+	        	pos.y = - (screenHeight - hPaddingBottom - screenHeight/2 - wAvatar/2);
 	        }
 	        else if(sittingPos == 2)
 	        {
-	        	pos.x = - (i - PADDING_TOP - i/2 - hAvatar/2);
+	        	pos.x = - (screenWidth - PADDING_TOP - screenWidth/2 - hAvatar/2);
 		        pos.y = 0;
 	        }
 	        else if (sittingPos == 3)
 	        {
 	        	pos.x = -(widthUI/2 + hAvatar + widthUI + hAvatar/2);
-	        	pos.y = j - PADDING_TOP - j/2 - wAvatar/2;
+	        	pos.y = screenHeight - PADDING_TOP - screenHeight/2 - wAvatar/2;
 	        }
 	        else if (sittingPos == 4)
 	        {
 	        	pos.x = -(widthUI/2 + hAvatar/2);
-	        	pos.y = j - PADDING_TOP - j/2 - wAvatar/2;
+	        	pos.y = screenHeight - PADDING_TOP - screenHeight/2 - wAvatar/2;
 	        }
 	        else if (sittingPos == 5)
 	        {
 	        	pos.x = widthUI/2 + hAvatar/2;
-	        	pos.y = j - PADDING_TOP - j/2 - wAvatar/2;
+	        	pos.y = screenHeight - PADDING_TOP - screenHeight/2 - wAvatar/2;
 	        }
 	        else if (sittingPos == 6)
 	        {
 	        	pos.x = widthUI/2 + hAvatar + widthUI + hAvatar/2;
-	        	pos.y = j - PADDING_TOP - j/2 - wAvatar/2;
+	        	pos.y = screenHeight - PADDING_TOP - screenHeight/2 - wAvatar/2;
 	        }
 	        else if (sittingPos == 7)
 	        {
-	        	pos.x = i - PADDING_TOP - i/2 - hAvatar/2 - 20;
+	        	pos.x = screenWidth - PADDING_TOP - screenWidth/2 - hAvatar/2 - 20;
 	        	pos.y = 0;
 	        }
 	        else if (sittingPos == 8)
 	        {
 	        	pos.x = 250;
-	        	pos.y = - (j - hPaddingBottom - j/2 - wAvatar/2);
+	        	pos.y = - (screenHeight - hPaddingBottom - screenHeight/2 - wAvatar/2);
 	        }
 		}else{
 			 if(sittingPos == POS_6H)
 	        {	
 	        	pos.x = 0;
-	        	pos.y = - (j - hPaddingBottom - j/2 - wAvatar/2);
+	        	pos.y = - (screenHeight - hPaddingBottom - screenHeight/2 - wAvatar/2);
 	        }
 	        else if(sittingPos == 1)
 	        {	
-	        	pos.x = - (i - PADDING_TOP - i/2 - hAvatar/2);
+	        	pos.x = - (screenWidth - PADDING_TOP - screenWidth/2 - hAvatar/2);
 	        	pos.y = 0;	        		
 	        }
 	        else if(sittingPos == 2)
 	        {
 	        	pos.x = -(widthUI/2 + widthUI);
-		        pos.y = j - PADDING_TOP - j/2 - wAvatar/2;
+		        pos.y = screenHeight - PADDING_TOP - screenHeight/2 - wAvatar/2;
 	        }
 	        else if (sittingPos == 3)
 	        {
 	        	pos.x = (widthUI/2 + widthUI);
-	        	pos.y = j - PADDING_TOP - j/2 - wAvatar/2;
+	        	pos.y = screenHeight - PADDING_TOP - screenHeight/2 - wAvatar/2;
 	        }	       	        
 	        else if (sittingPos == 4)
 	        {
-	        	pos.x = i - PADDING_TOP - i/2 - hAvatar/2 - 20;
+	        	pos.x = screenWidth - PADDING_TOP - screenWidth/2 - hAvatar/2 - 20;
 	        	pos.y = 0;
 	        }
 		}
