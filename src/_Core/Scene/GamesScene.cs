@@ -126,9 +126,9 @@ public class GamesScene : BaseScene {
 				return;
 			}
 
-			Object prefabAddFriend = Resources.Load ("PanelGender", typeof(Object));
-			GameObject goPanelAddFriend = NGUITools.AddChild (goRoot, (GameObject)prefabAddFriend);
-			goPanelAddFriend.name = "PanelGender";
+			Object prefabGender = Resources.Load ("PanelGender", typeof(Object));
+			GameObject goPanelGender = NGUITools.AddChild (goRoot, (GameObject)prefabGender);
+			goPanelGender.name = "PanelGender";
 		}else if (!BemContext.GetInstance ().isShowNews) {
 
 			StartCoroutine(ShowNews());
@@ -146,8 +146,8 @@ public class GamesScene : BaseScene {
 			return;
 		}
 		
-		Object prefabAddFriend = Resources.Load ("PanelUpdatePhone", typeof(Object));
-		GameObject goPanelAddFriend = NGUITools.AddChild (goRoot, (GameObject)prefabAddFriend);
+		Object prefabUpdatePhone = Resources.Load ("PanelUpdatePhone", typeof(Object));
+		GameObject goPanelUpdatePhone = NGUITools.AddChild (goRoot, (GameObject)prefabUpdatePhone);
 	}
 
 	private void SetAvatar(){
@@ -286,7 +286,7 @@ public class GamesScene : BaseScene {
 		float w = 1136f - W_BORDER;
 		Debug.Log ("--- width scroll :" + w);
 
-		int NumberGamePerPage = lstGame.Count % 2 == 0 ? lstGame.Count / 2 : lstGame.Count/2 + 1;
+		int numberGamePerRow = lstGame.Count % 2 == 0 ? lstGame.Count / 2 : lstGame.Count/2 + 1;
 	
 		float xBtn = 0f;
 		float yBtn = 0f;
@@ -307,7 +307,7 @@ public class GamesScene : BaseScene {
 			
 			xBtn += WIDTH_BUTTON;
 			i++;
-			if(i == NumberGamePerPage){
+			if(i == numberGamePerRow){
 				yPos += HEIGHT_BUTTON;
 				xBtn = -w/2+WIDTH_BUTTON/2;
 			}
@@ -369,23 +369,23 @@ public class GamesScene : BaseScene {
 		}
 		
 
-		int god = BemContext.GetInstance ().mInfo.vipLevel;
-		SetVip(god);
+		int vipLevel = BemContext.GetInstance ().mInfo.vipLevel;
+		SetVip(vipLevel);
 	}
 	
-	public void SetVip(int god){
+	public void SetVip(int vipLevel){
 		GameObject playerVip = GameObject.Find ("Button Info/LabelVip");
 		if (playerVip != null) {
 			UILabel labelVip = playerVip.GetComponent<UILabel> ();
 			labelVip.text = string.Empty;
 			
-			if (god == 0) {
+			if (vipLevel == 0) {
 				labelVip.color = Color.grey;
 				goVip.SetActive(false);
 				return;
 			}
 		}
-		BemUtil.SetVip (goVip, god);
+		BemUtil.SetVip (goVip, vipLevel);
 	}
 	
 	private IEnumerator DownloadAndShowAvatar(string urlAvt){
@@ -788,12 +788,12 @@ public class GamesScene : BaseScene {
 				break;
 			case 32:
 				bem.proto.CommonVectorValue cv = (bem.proto.CommonVectorValue)kEvent.dataObject;
-				long balanceOld = cv.lstIntValue[0];
-				long balanceOldVip = cv.lstIntValue[1];
-				Debug.Log("Balance = " + balanceOld + "  " + balanceOldVip);
+				long balance = cv.lstIntValue[0];
+				long balanceVip = cv.lstIntValue[1];
+				Debug.Log("Balance = " + balance + "  " + balanceVip);
 				
-				BemContext.GetInstance().mInfo.balance = balanceOld;
-				BemContext.GetInstance().mInfo.balanceVip = balanceOldVip;
+				BemContext.GetInstance().mInfo.balance = balance;
+				BemContext.GetInstance().mInfo.balanceVip = balanceVip;
 				
 				GameObject goLabelXu = GameObject.Find ("Button Xu/Label");
 				if(goLabelXu!= null){
@@ -818,8 +818,8 @@ public class GamesScene : BaseScene {
 						string nickname = ls[i*3 +1];
 						string action = ls[i*3 +2];
 						
-						string time = string.Format("- {0} \n\n- {1}", nickname, action);
-						ServerMessage msg = new ServerMessage(0, date, time);
+						string content = string.Format("- {0} \n\n- {1}", nickname, action);
+						ServerMessage msg = new ServerMessage(0, date, content);
 						lst.Add(msg);
 					}
 					
