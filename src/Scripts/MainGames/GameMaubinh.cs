@@ -71,7 +71,7 @@ public class GameMaubinh : Gamb4Scene
 		
 		mTestGame = false;
 		if (mArrMbPlayer == null && mTestGame == false) return;
-		int clientPos = 6; 
+		int myServerPos = 6; 
 		if (mArrMbPlayer != null)
 		{
 			// me la ai
@@ -79,12 +79,12 @@ public class GameMaubinh : Gamb4Scene
 			{
 				if (player.username == BemContext.GetInstance().mInfo.username)
 				{
-					clientPos = player.serverPos;
+					myServerPos = player.serverPos;
 				}
 			}
 		}
 		
-		CalculateGamePostionMapping(clientPos);
+		CalculateGamePostionMapping(myServerPos);
 		
 		mGamePlaying = false;
 		
