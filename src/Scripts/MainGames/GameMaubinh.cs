@@ -403,7 +403,6 @@ public class GameMaubinh : Gamb4Scene
 			List<long> lstKickInt = proto3.lstIntValue;
 			
 			string kickUsername = lstKickStr[0];
-			string kickUsernameClone = kickUsername;
 			string newHostName = lstKickStr[1];
 			
 			int checkkick = (int)lstKickInt[0];
@@ -436,7 +435,7 @@ public class GameMaubinh : Gamb4Scene
 				
 				if (isKick == true)
 				{
-					this.ShowToastMessage(kickUsernameClone + " đã bị kick");
+					this.ShowToastMessage(kickUsername + " đã bị kick");
 				}
 				
 				// set new host
@@ -478,7 +477,7 @@ public class GameMaubinh : Gamb4Scene
 		case 12:
 			CommonVectorValue proto4 = (CommonVectorValue)kEvent.dataObject;
 			List<long> lstInt = proto4.lstIntValue;
-			long blind = (long)lstInt[0];
+			long blind = lstInt[0];
 			mTableBlind = blind;
 			
 			SoundMng.GetInstance().PlaySoundBlindChange();
