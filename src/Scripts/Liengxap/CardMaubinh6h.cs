@@ -457,7 +457,7 @@ public class CardMaubinh6h : MonoBehaviour {
 		Rect rectSrc = cs.GetCardRect();
 		// check overlap voi card khac ->
 		
-		GameObject goDragCard = null;
+		GameObject goTargetCard = null;
 		foreach (GameObject goCard in mLstCardGo) {
 			CardScript csCard = goCard.GetComponent<CardScript>();
 			if (cs.cardId == csCard.cardId) {
@@ -469,35 +469,35 @@ public class CardMaubinh6h : MonoBehaviour {
 			// so sanh vi tri tam cua cac card
 			bool overlapped = rectSrc.Contains(new Vector2(rectCard.x+rectCard.width/2, rectCard.y+rectCard.height/2));
 			if (overlapped) {
-				goDragCard = goCard;
+				goTargetCard = goCard;
 				break;
 			}
 			
 		}
 		
 		// hv tham so
-		if (goDragCard != null) {
+		if (goTargetCard != null) {
 			int index = 0;
 			int srcIdx = 0;
 			int desIdx = 0;
 			foreach (GameObject goCard in mLstCardGo) {
 				if (goDrag == goCard) {
 					srcIdx = index;
-				} else if (goDragCard == goCard) {
+				} else if (goTargetCard == goCard) {
 					desIdx = index;
 				}
 				index++;
 			}
 			
 			// move tu id 1 -> 2, thi id2 -> 1, id1 -> 2
-			mLstCardGo.Remove(goDragCard);
+			mLstCardGo.Remove(goTargetCard);
 			mLstCardGo.Remove(goDrag);
 			
 			if (desIdx < srcIdx) {
 				mLstCardGo.Insert(desIdx, goDrag);
-				mLstCardGo.Insert(srcIdx, goDragCard);
+				mLstCardGo.Insert(srcIdx, goTargetCard);
 			} else {
-				mLstCardGo.Insert(srcIdx, goDragCard);
+				mLstCardGo.Insert(srcIdx, goTargetCard);
 				mLstCardGo.Insert(desIdx, goDrag);
 			}
 		}
