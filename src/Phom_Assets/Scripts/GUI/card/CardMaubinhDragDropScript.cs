@@ -140,7 +140,7 @@ public class CardMaubinhDragDropScript : MonoBehaviour {
         int nCardChiGiua = 3;
         float cardYTu = 74 + 34;
         float cardXTopLeft = (stageWidht - (nCardChiTren * cardWidth) + (nCardChiTren - 1) * (cardWidth - cardOverlapHorizontal)) / 2 + 44.5f;
-        float cardXLeft = cardYTu - stageHeight / 2;
+        float cardY = cardYTu - stageHeight / 2;
         float cardXTamp = cardXTopLeft - stageWidht / 2;
         cardXTopLeft = cardXTamp;
         int zOrder = DEPTH_START;
@@ -178,7 +178,7 @@ public class CardMaubinhDragDropScript : MonoBehaviour {
                 cardXTopLeft = (stageWidht - (nCardChiGiua * cardWidth) + (nCardChiGiua - 1) * (cardWidth - cardOverlapHorizontal)) / 2 + 44.5f;
             }
 
-            cardXLeft = cardYTu - stageHeight / 2;
+            cardY = cardYTu - stageHeight / 2;
             cardXTamp = cardXTopLeft - stageWidht/2;
             cardXTopLeft = cardXTamp;
 
@@ -188,7 +188,7 @@ public class CardMaubinhDragDropScript : MonoBehaviour {
                 CardScript s = goCard.GetComponent<CardScript>();
                 s.SetDepth(zOrder);
 
-                float valueFinalY = cardXLeft;
+                float valueFinalY = cardY;
                 if (dealDelay)
                 {
                     StartCoroutine(s.MoveToAfterDelay(new Vector2(cardXTopLeft, valueFinalY), animationDelay, DEPTH_TOP_MOST, zOrder));
@@ -397,7 +397,7 @@ public class CardMaubinhDragDropScript : MonoBehaviour {
         float cardOverlapHorizontal = 34.8f;
         float cardTopPosY = 108;
         float cardYTu = cardTopPosY + cardOverlapHorizontal;
-        float cardXLeft = cardYTu - maxWidth / 2;
+        float cardY = cardYTu - maxWidth / 2;
 
         foreach (int suggestCardId in arrSuggestCardInt)
         {
@@ -405,7 +405,7 @@ public class CardMaubinhDragDropScript : MonoBehaviour {
             CardScript csSuggest = cardViewSuggest.GetComponent<CardScript>();
             if (cardViewSuggest)
             {
-                csSuggest.SetSelectedCard(cardXLeft);
+                csSuggest.SetSelectedCard(cardY);
             }
         } 
 
@@ -726,17 +726,17 @@ public class CardMaubinhDragDropScript : MonoBehaviour {
             return null;
         }
 
-        int maxDiem = 10000; 
-        List<List<int>> arrPhomMaxDiem = null;
+        int minDiem = 10000; 
+        List<List<int>> arrPhomMinDiem = null;
         foreach (PhomCase phomCase in mArrPhomCase)
         {
-            if (phomCase.point < maxDiem)
+            if (phomCase.point < minDiem)
             {
-                maxDiem = phomCase.point;
-                arrPhomMaxDiem = phomCase.arrPhom;
+                minDiem = phomCase.point;
+                arrPhomMinDiem = phomCase.arrPhom;
             }
         }
-        return arrPhomMaxDiem; 
+        return arrPhomMinDiem; 
     }
      
 
