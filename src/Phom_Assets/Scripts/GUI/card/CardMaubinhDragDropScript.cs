@@ -141,8 +141,7 @@ public class CardMaubinhDragDropScript : MonoBehaviour {
         float cardYTu = 74 + 34;
         float cardXTopLeft = (stageWidht - (nCardChiTren * cardWidth) + (nCardChiTren - 1) * (cardWidth - cardOverlapHorizontal)) / 2 + 44.5f;
         float cardY = cardYTu - stageHeight / 2;
-        float cardXTamp = cardXTopLeft - stageWidht / 2;
-        cardXTopLeft = cardXTamp;
+        cardXTopLeft -= stageWidht / 2;
         int zOrder = DEPTH_START;
 
         float animationUnit = 0.1f;
@@ -179,8 +178,7 @@ public class CardMaubinhDragDropScript : MonoBehaviour {
             }
 
             cardY = cardYTu - stageHeight / 2;
-            cardXTamp = cardXTopLeft - stageWidht/2;
-            cardXTopLeft = cardXTamp;
+            cardXTopLeft -= stageWidht/2;
 
             for (int j = indexCardStart; j < indexCardEnd; j ++)
             {
