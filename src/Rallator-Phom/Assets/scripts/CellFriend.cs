@@ -101,13 +101,13 @@ public class CellFriend : MonoBehaviour
 
 	public void ButtonEmailClick ()
 	{
-		GameObject objGameBinh = GameObject.Find("UI Root");
-		if (objGameBinh == null)
+		GameObject goRoot = GameObject.Find("UI Root");
+		if (goRoot == null)
 		{
 			return;
 		}
 		object obj = Resources.Load("PanelSendMessage", typeof(UnityEngine.Object));
-		GameObject goMessage = NGUITools.AddChild(objGameBinh, (GameObject) obj);
+		GameObject goMessage = NGUITools.AddChild(goRoot, (GameObject) obj);
         
 		PanelSendMessage panelMsg = goMessage.GetComponent<PanelSendMessage>();
 		panelMsg.SetInfo("Nhắn tin:" + protoUser.username, protoUser.username);
