@@ -35,10 +35,9 @@ public class CellFriend : MonoBehaviour
             protoUser.screenName = username;
         }
         int status = proto.online;
-        int god = proto.god;
         tfOnlineStatus.GetComponent<UISprite>().spriteName = status == 0 ? "tag_offline" : "tag_online";
 
-		BemUtil.SetVip(goVip, god);
+		BemUtil.SetVip(goVip, proto.god);
 
         tfLabelName.GetComponent<UILabel>().text = username;
 
