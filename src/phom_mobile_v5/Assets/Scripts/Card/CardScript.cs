@@ -357,12 +357,12 @@ public class CardScript : MonoBehaviour
     }
     public void CatchCard()
     {
-        GameObject objGameBinh = GameObject.Find("UI Root");
-        if (objGameBinh == null)
+        GameObject goRoot = GameObject.Find("UI Root");
+        if (goRoot == null)
         {
             return;
         }
-        GamePhom gamePhom = objGameBinh.GetComponent<GamePhom>();
+        GamePhom gamePhom = goRoot.GetComponent<GamePhom>();
         if (gamePhom == null)
         {
             return;
