@@ -186,10 +186,10 @@ public class PanelRaise : PopupBase
 	
 	public void BtnBetClick()
 	{
-		GameObject floor = GameObject.Find("UI Root");
-		if(floor != null)
+		GameObject goRoot = GameObject.Find("UI Root");
+		if(goRoot != null)
 		{
-			GamePoker9 gp9 = floor.GetComponent<GamePoker9>();
+			GamePoker9 gp9 = goRoot.GetComponent<GamePoker9>();
 			gp9.ButtonBetCallback();
 			ClosePopup();
 		}
