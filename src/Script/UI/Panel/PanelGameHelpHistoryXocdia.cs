@@ -31,9 +31,9 @@ public class PanelGameHelpHistoryXocdia : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-		float aspectRatio = 640 * UICamera.mainCamera.aspect;
-		UISprite left = bgr.GetComponent<UISprite> ();
-		left.width = (int)aspectRatio;
+		float screenWidth = 640 * UICamera.mainCamera.aspect;
+		UISprite bgrSprite = bgr.GetComponent<UISprite> ();
+		bgrSprite.width = (int)screenWidth;
 		if (BemContext.GetInstance ().mInfo.currentGameCode.Contains ("baucua")) {
 			bgr.GetComponent<UISprite> ().spriteName = spriteName1;
 		} else {
