@@ -86,13 +86,13 @@ public class TextEffect : MonoBehaviour
 
 	public void Move(Vector2 to, bool destroy) {
 		destroyAfterMove = destroy;
-		float duration = Vector2.Distance(transform.localPosition, to);
-		Move(transform.localPosition, to, duration / MOVE_SPEED);
+		float distance = Vector2.Distance(transform.localPosition, to);
+		Move(transform.localPosition, to, distance / MOVE_SPEED);
 	}
 
 	public void Move(Vector2 to) {
-		float duration = Vector2.Distance(transform.localPosition, to);
-		Move(transform.localPosition, to, duration / MOVE_SPEED);
+		float distance = Vector2.Distance(transform.localPosition, to);
+		Move(transform.localPosition, to, distance / MOVE_SPEED);
 	}
 
 	public void Move(Vector2 to, float duration) {
@@ -142,7 +142,7 @@ public class TextEffect : MonoBehaviour
 	}
 
 	public Vector2 GetLabelSize() {
-		var size = gameObject.transform.Find("Label").GetComponent<UILabel>();
-		return new Vector2(size.width, size.height);
+		var label = gameObject.transform.Find("Label").GetComponent<UILabel>();
+		return new Vector2(label.width, label.height);
 	}
 }
