@@ -29,7 +29,7 @@ public class PanelMissionScript : PopupBase
 	public GameObject goScrollEvent;
 	string codedaily = string.Empty;
 	
-	List<GameObject> mLstGoUserLevel = new List<GameObject>();
+	List<GameObject> mLstGoMissionCell = new List<GameObject>();
 	public string linkFacebook = "http://google.com";
 	
 	// Use this for initialization
@@ -75,7 +75,7 @@ public class PanelMissionScript : PopupBase
 			cell = NGUITools.AddChild (goScrollEvent, (GameObject)obj);
 
 			CellMissionScript script = cell.GetComponent<CellMissionScript> ();
-			int index = mLstGoUserLevel.Count;
+			int index = mLstGoMissionCell.Count;
 			script.SetUserGameInfo (mision, index);
 			
 			script.SetPosition (new Vector2 (px, start));
@@ -85,7 +85,7 @@ public class PanelMissionScript : PopupBase
 			
 			start -= H_CELL;
 			
-			mLstGoUserLevel.Add (cell);
+			mLstGoMissionCell.Add (cell);
 		}
 	}
 	
@@ -164,11 +164,11 @@ public class PanelMissionScript : PopupBase
 		
 		missions = new List<Mission> ();
 		
-		foreach (GameObject go in mLstGoUserLevel)
+		foreach (GameObject go in mLstGoMissionCell)
 		{
 			Destroy (go);
 		}
-		mLstGoUserLevel=new List<GameObject>();
+		mLstGoMissionCell=new List<GameObject>();
 		
 		
 		CommonVectorValue rs = (CommonVectorValue)kEvent.dataObject;
