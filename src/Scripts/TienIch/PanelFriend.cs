@@ -262,9 +262,9 @@ public class PanelFriendScript : PopupBase
         }
     }
 
-    private void SetDataSearch(List<User> lstFriend)
+    private void SetDataSearch(List<User> lstUser)
     {
-        if (lstFriend.Count == 0)
+        if (lstUser.Count == 0)
         {
             ShowToastMessage("Không tìm thấy người chơi có tên hiển thị tương ứng!");
 
@@ -295,7 +295,7 @@ public class PanelFriendScript : PopupBase
         }
         else
         {
-            User sentUser = lstFriend[0];
+            User sentUser = lstUser[0];
 
             goId.GetComponent<UILabel>().text = sentUser.username;
 
