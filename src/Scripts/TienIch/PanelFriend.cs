@@ -56,13 +56,13 @@ public class PanelFriendScript : PopupBase
     {
         switch (kEvent.eventId)
         {
-            case (short)EventCode.E_LIST_USER:
+            case EventCode.E_LIST_USER:
                 {
                     ListUserResponse lstUserResponse = (ListUserResponse)kEvent.dataObject;
                     SetDataSearch(lstUserResponse.lstUser);
                     break;
                 }
-            case (short)EventCode.E_HELP:
+            case EventCode.E_HELP:
                 {
                     CommonString commonString = (CommonString)kEvent.dataObject;
                     string helpStr = commonString.value;
@@ -77,7 +77,7 @@ public class PanelFriendScript : PopupBase
 
                     break;
                 }
-            case (short)EventCode.E_DELETE_USER:
+            case EventCode.E_DELETE_USER:
                 {
 
                     CommonVectorValue commonVectorValue = (CommonVectorValue)kEvent.dataObject;
@@ -85,7 +85,7 @@ public class PanelFriendScript : PopupBase
                     DeleteFriend(commonVectorValue.lstStringValue[1]);
                     break;
                 }
-            case (short)EventCode.E_LIST_FRIEND:
+            case EventCode.E_LIST_FRIEND:
                 {
 
                     ListUserResponse lstUserResponse = (ListUserResponse)kEvent.dataObject;
