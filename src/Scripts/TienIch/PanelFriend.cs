@@ -162,8 +162,6 @@ public class PanelFriendScript : PopupBase
 
     public void DeleteFriend(string username)
     {
-        string unFriendedUserName = username;
-
         GameObject goRemove = null;
         bool isShift = false;
         foreach (GameObject goCellFriend in mLstGoCellFriend)
@@ -179,7 +177,7 @@ public class PanelFriendScript : PopupBase
             else
             {
                 User user = cellFriend.protoUser;
-                if (unFriendedUserName == user.username)
+                if (username == user.username)
                 {
                     isShift = true;
                     goRemove = goCellFriend;
