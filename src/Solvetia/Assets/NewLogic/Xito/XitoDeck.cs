@@ -272,13 +272,13 @@ public class XitoDeck : GambDeck, FlyingChipListener
 		
 		
 		float POT_HEIGHT = 40;
-		Vector2 phvTo = GetIndividualChipPosOnTbl (newTblPos, to);
-		float xChip = phvTo.x;
-		float yChip = phvTo.y;
+		Vector2 chipTo = GetIndividualChipPosOnTbl (newTblPos, to);
+		float xChip = chipTo.x;
+		float yChip = chipTo.y;
 		
-		Vector2 poTo = GetIndividualPotPosOnTbl (newTblPos, to);
-		float xPot = poTo.x;
-		float yPot = poTo.y;
+		Vector2 potTo = GetIndividualPotPosOnTbl (newTblPos, to);
+		float xPot = potTo.x;
+		float yPot = potTo.y;
 		// move chip
 //		CHIP_0/SpriteChip
 		
@@ -312,9 +312,9 @@ public class XitoDeck : GambDeck, FlyingChipListener
 		}
 		
 		for (int i = 0; i < iMaxPlayer; i++) {
-			Transform sdTrans = transform.Find (PREFIX_COMMON_POT + i);
-			GameObject sdObj = sdTrans != null ? sdTrans.gameObject : null;
-			if (sdObj == null) {
+			Transform potTrans = transform.Find (PREFIX_COMMON_POT + i);
+			GameObject goCommonPot = potTrans != null ? potTrans.gameObject : null;
+			if (goCommonPot == null) {
 				Object prefabClone = Resources.Load ("PokerPotBlind2", typeof(Object));
 				GameObject go = NGUITools.AddChild (gameObject, (GameObject)prefabClone);
 				PokerPotBlind2 pokerPotBlind = go.GetComponent<PokerPotBlind2> ();
@@ -323,7 +323,7 @@ public class XitoDeck : GambDeck, FlyingChipListener
 				go.SetActive (false);
 				lstCommonPot.Add (go);
 			} else {
-				lstCommonPot.Add (sdObj);
+				lstCommonPot.Add (goCommonPot);
 			}
 		}
 	}
@@ -978,12 +978,12 @@ public class XitoDeck : GambDeck, FlyingChipListener
 		
 		float W_first_POT = 100;
 		float H_first_POT = 40;
-		Vector2 phv = GetIndividualChipPosOnTbl (srv6hPos, srvPos);
-		float xChip = phv.x;
-		float yChip = phv.y;
-		Vector2 phv2 = GetIndividualPotPosOnTbl (srv6hPos, srvPos);
-		float xPot = phv2.x;
-		float yPot = phv2.y;
+		Vector2 chipPos = GetIndividualChipPosOnTbl (srv6hPos, srvPos);
+		float xChip = chipPos.x;
+		float yChip = chipPos.y;
+		Vector2 potPos = GetIndividualPotPosOnTbl (srv6hPos, srvPos);
+		float xPot = potPos.x;
+		float yPot = potPos.y;
 		// delete if exist
 		GameObject goOldChip = GameObject.Find (PREFIX_CHIP + srvPos);
 		if (goOldChip != null) {
