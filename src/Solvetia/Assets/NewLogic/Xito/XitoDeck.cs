@@ -931,10 +931,10 @@ public class XitoDeck : GambDeck, FlyingChipListener
 		PokerChipScript chip = go.GetComponent<PokerChipScript> ();
 		
 		if (pokerpot.money == -1) {
-			chip.SetFlyingToCommonPotListener ((FlyingChipListener)this, true, (int)pokerpot.potIndex);		
+			chip.SetFlyingToCommonPotListener (this, true, (int)pokerpot.potIndex);		
 		} else {
 			// update commonpot
-			chip.SetFlyingToCommonPotListener ((FlyingChipListener)this, true, (int)pokerpot.potIndex, pokerpot.money);
+			chip.SetFlyingToCommonPotListener (this, true, (int)pokerpot.potIndex, pokerpot.money);
 			htbCommonBlindPot [pokerpot.potIndex] += pokerpot.money;
 		}
 		chip.SetPostion (fromChip);
