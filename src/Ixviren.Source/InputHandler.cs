@@ -31,8 +31,7 @@ public class InputHandler {
         try {
             switch (packet.serviceId) {
                 case 30003:
-                    KEvent kEventDaidu = new KEvent(30003);
-                    BemContext.GetInstance().ProcessKEvent(kEventDaidu);
+                    BemContext.GetInstance().ProcessKEvent(new KEvent(30003));
                     break;
 
                 case 20007: {
