@@ -212,7 +212,7 @@ public class PokerData
 			
 			List<int> retArr = new List<int>();
 			for( int i=0;i<newArr.Count;i++)
-				retArr.Add((int)(newArr[i]%52));
+				retArr.Add(newArr[i]%52);
 			
 			return retArr;
 		}
@@ -232,7 +232,7 @@ public class PokerData
 			
 			List<int> retArr = new List<int>();
 			for( int i=0;i<newArr.Count;i++)
-				retArr.Add((int)(newArr[i]%52));
+				retArr.Add(newArr[i]%52);
 			
 			return retArr;
 			
@@ -245,7 +245,7 @@ public class PokerData
 			
 			List<int> retArr = new List<int>();
 			for( int i=0;i<newArr.Count;i++)
-				retArr.Add((int)(newArr[i]%52));
+				retArr.Add(newArr[i]%52);
 			
 			return retArr;
 		}
@@ -259,7 +259,7 @@ public class PokerData
 			
 			List<int> retArr = new List<int>();
 			for( int i=0;i<newArr.Count;i++)
-				retArr.Add((int)(newArr[i]%52));
+				retArr.Add(newArr[i]%52);
 			
 			return retArr;
 		}
@@ -271,7 +271,7 @@ public class PokerData
 			
 			List<int> retArr = new List<int>();
 			for( int i=0;i<newArr.Count;i++)
-				retArr.Add((int)(newArr[i]%52));
+				retArr.Add(newArr[i]%52);
 			
 			return retArr;
 		}
@@ -293,7 +293,7 @@ public class PokerData
 			
 			List<int> retArr = new List<int>();
 			for( int i=0;i<newArr.Count;i++)
-				retArr.Add((int)(newArr[i]%52));
+				retArr.Add(newArr[i]%52);
 			
 						return retArr;
 		}
@@ -321,7 +321,7 @@ public class PokerData
 				newArr.Insert(0,PAIR);
 				List<int> retArr = new List<int>();
 				for( int i=0;i<newArr.Count;i++)
-					retArr.Add((int)(newArr[i]%52));
+					retArr.Add(newArr[i]%52);
 				
 							return retArr;
 			}
@@ -329,7 +329,7 @@ public class PokerData
 				newArr.Insert(0,TWO_PAIR);
 				List<int> retArr = new List<int>();
 				for( int i=0;i<newArr.Count;i++)
-					retArr.Add((int)(newArr[i]%52));
+					retArr.Add(newArr[i]%52);
 				
 							return retArr;
 			}
@@ -339,7 +339,7 @@ public class PokerData
 			newArr.Insert(0,HIGHT_CARDS);//highest card
 			List<int> ret = new List<int>();
 			for( int i=0;i<newArr.Count;i++)
-				ret.Add((int)(newArr[i]%52));
+				ret.Add(newArr[i]%52);
 			
 			return ret;
 	}
