@@ -579,7 +579,7 @@ public class GameBacayChuong : Gamb9Scene
 				{
 					player.isPlaying = true;
 					SetNameOnAvatar(player.username);
-					if( !AmIHost() && player.clientPos != 0 && !player.isHost)
+					if( !AmIHost() && player.clientPos != POS_6H && !player.isHost)
 					{
 						ShowPBet(player.clientPos);
 					}
@@ -621,7 +621,7 @@ public class GameBacayChuong : Gamb9Scene
 				List<long> lstCardId = cvv.lstIntValue;
 				foreach( BasePlayer p in mArrBcPlayer)
 				{
-					if( p.clientPos != 0 && p.isPlaying)
+					if( p.clientPos != POS_6H && p.isPlaying)
 					{
 						mDeck.PlayerInitCards(p.clientPos);
 					}
@@ -716,7 +716,7 @@ public class GameBacayChuong : Gamb9Scene
 			List<long> lstCard = cvUser.lstIntValue;
 			string username = lstUser[0];
 			int cPosPlayer = this.GetPlayer(username).clientPos;
-			if( cPosPlayer != 0)
+			if( cPosPlayer != POS_6H)
 			{
 				mDeck.PlayerFlipCards(cPosPlayer, BemUtil.ConvertListLongToInt( lstCard));
 			}
@@ -747,7 +747,7 @@ public class GameBacayChuong : Gamb9Scene
 				string userName = result.username;
 				List<int> arrCardId = result.lstCardId;
 				int clientPos = this.GetPlayer(userName).clientPos;
-				if( clientPos != 0)
+				if( clientPos != POS_6H)
 				{
 					mDeck.PlayerFlipCards(clientPos, arrCardId);
 				}
