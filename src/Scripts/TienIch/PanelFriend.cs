@@ -56,13 +56,13 @@ public class PanelFriendScript : PopupBase
     {
         switch (kEvent.eventId)
         {
-            case (short)EventCode.E_LIST_USER:
+            case EventCode.E_LIST_USER:
                 {
                     ListUserResponse lstUserResponse = (ListUserResponse)kEvent.dataObject;
                     SetDataSearch(lstUserResponse.lstUser);
                     break;
                 }
-            case (short)EventCode.E_HELP:
+            case EventCode.E_HELP:
                 {
                     CommonString commonString = (CommonString)kEvent.dataObject;
                     string helpStr = commonString.value;
@@ -77,7 +77,7 @@ public class PanelFriendScript : PopupBase
 
                     break;
                 }
-            case (short)EventCode.E_DELETE_USER:
+            case EventCode.E_DELETE_USER:
                 {
 
                     CommonVectorValue commonVectorValue = (CommonVectorValue)kEvent.dataObject;
@@ -85,7 +85,7 @@ public class PanelFriendScript : PopupBase
                     DeleteFriend(commonVectorValue.lstStringValue[1]);
                     break;
                 }
-            case (short)EventCode.E_LIST_FRIEND:
+            case EventCode.E_LIST_FRIEND:
                 {
 
                     ListUserResponse lstUserResponse = (ListUserResponse)kEvent.dataObject;
@@ -162,8 +162,6 @@ public class PanelFriendScript : PopupBase
 
     public void DeleteFriend(string username)
     {
-        string unFriendedUserName = username;
-
         GameObject goRemove = null;
         bool isShift = false;
         foreach (GameObject goCellFriend in mLstGoCellFriend)
@@ -179,7 +177,7 @@ public class PanelFriendScript : PopupBase
             else
             {
                 User user = cellFriend.protoUser;
-                if (unFriendedUserName == user.username)
+                if (username == user.username)
                 {
                     isShift = true;
                     goRemove = goCellFriend;
@@ -262,9 +260,9 @@ public class PanelFriendScript : PopupBase
         }
     }
 
-    private void SetDataSearch(List<User> lstFriend)
+    private void SetDataSearch(List<User> lstUser)
     {
-        if (lstFriend.Count == 0)
+        if (lstUser.Count == 0)
         {
             ShowToastMessage("Không tìm thấy người chơi có tên hiển thị tương ứng!");
 
@@ -295,7 +293,7 @@ public class PanelFriendScript : PopupBase
         }
         else
         {
-            User sentUser = lstFriend[0];
+            User sentUser = lstUser[0];
 
             goId.GetComponent<UILabel>().text = sentUser.username;
 
