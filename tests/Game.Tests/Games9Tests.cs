@@ -214,10 +214,10 @@ public class Games9Tests
 		Assert.Equal(BemUtil.FormatCurrencyAndRoundUp(stack), Play.Label("Avatar_3/PanelMain/Label Koin"));
 		// a street whose three pots are still empty: the one bet after them goes to its pot once
 		GamePoker9 game = Commands.Find("UI Root").GetComponent<GamePoker9>();
-		PokerDeck table9 = Commands.Find("PanelDeck").GetComponent<PokerDeck>();
-		long before = table9.htbCommonBlindPot[2];
+		PokerDeck pokerDeck = Commands.Find("PanelDeck").GetComponent<PokerDeck>();
+		long before = pokerDeck.htbCommonBlindPot[2];
 		game.StartCoroutine(game.ChipToCommonPot(new List<long> { 3, 0, 0, 0, 0, 2, 700 }, 0));
-		Assert.True(Play.Until(() => table9.htbCommonBlindPot[2] == before + 700, 5), "the bet in its pot");
+		Assert.True(Play.Until(() => pokerDeck.htbCommonBlindPot[2] == before + 700, 5), "the bet in its pot");
 		// stand up: the stack goes back to the balance
 		Commands.Call("GamePoker9.ButtonStandUpClick");
 		Assert.True(Play.Until(() => Commands.Find("ButtonStandUp") == null, 10), "stood up");
