@@ -41,8 +41,7 @@ public class Games9Tests
 	// Taps the action button (PanelGameAction) with this id.
 	static void Action(int id)
 	{
-		GameObject b = All().First(g => g.GetComponents<ButtonBaseScript>().Any(x => x.buttonId == id) && PathOf(g).Contains("PanelGameAction"));
-		UICamera.Notify(b, "OnClick", null);
+		UICamera.Notify(All().First(g => g.GetComponents<ButtonBaseScript>().Any(x => x.buttonId == id) && PathOf(g).Contains("PanelGameAction")), "OnClick", null);
 	}
 
 	static int BowlState()
