@@ -173,7 +173,7 @@ namespace GameServer
 		protected Seat SeatOf(Table t, string name) { return t.SeatOf(name); }
 
 		// The next player in the hand after a seat, in seat order, who matches.
-		string After(Table t, PokerHand h, int position, Func<string, bool> ok)
+		string NextInHand(Table t, PokerHand h, int position, Func<string, bool> ok)
 		{
 			List<string> order = h.Players.OrderBy(n => (SeatOf(t, n).Position - position - 1 + 2 * SeatCount) % SeatCount).ToList();
 			return order.FirstOrDefault(ok);
@@ -205,13 +205,13 @@ namespace GameServer
 			Seat dealer = NewHand(t, pt, h, sitting);
 			foreach (string n in h.Players) { h.Street[n] = 0; h.Total[n] = 0; }
 			foreach (string n in h.Players) { h.Hole[n] = h.Deck.Take(2).ToList(); h.Deck.RemoveRange(0, 2); }
-			string sb = h.Players.Count == 2 ? dealer.Username : After(t, h, dealer.Position, n => true);
-			string bb = After(t, h, SeatOf(t, sb).Position, n => true);
+			string sb = h.Players.Count == 2 ? dealer.Username : NextInHand(t, h, dealer.Position, n => true);
+			string bb = NextInHand(t, h, SeatOf(t, sb).Position, n => true);
 			Put(t, h, sb, Blind(t));
 			Put(t, h, bb, Blind(t) * 2);
 			h.CurrentBet = Blind(t) * 2;
 			h.RaiseSize = Blind(t) * 2;
-			h.Turn = After(t, h, SeatOf(t, bb).Position, n => CanAct(h, n));
+			h.Turn = NextInHand(t, h, SeatOf(t, bb).Position, n => CanAct(h, n));
 			foreach (Seat x in t.Seats.Where(x => !x.Bot).ToList())
 			{
 				DealHoleCards d = new DealHoleCards { smallBlind = Blind(t), bigBlind = Blind(t) * 2, dealerPosition = dealer.Position, smallBlindPos = SeatOf(t, sb).Position };
@@ -313,7 +313,7 @@ namespace GameServer
 			h.Acted.Add(n);
 			List<string> live = h.Players.Where(x => !h.Folded.Contains(x)).ToList();
 			bool streetDone = live.Count < 2 || live.Where(x => CanAct(h, x)).All(x => h.Acted.Contains(x) && h.Street[x] == h.CurrentBet);
-			h.Turn = streetDone ? null : After(t, h, me.Position, x => CanAct(h, x));
+			h.Turn = streetDone ? null : NextInHand(t, h, me.Position, x => CanAct(h, x));
 			Server.Broadcast(t, 511, new CommonVectorValue { lstIntValue = TurnInts(t, h, h.Turn, n, act, h.Street[n]) });
 			if (streetDone) EndStreet(t, h); else Wait(t, h);
 		}
@@ -371,7 +371,7 @@ namespace GameServer
 			h.CurrentBet = 0;
 			h.RaiseSize = Blind(t) * 2;
 			h.Acted.Clear();
-			h.Turn = After(t, h, Of(t).Dealer, x => CanAct(h, x));
+			h.Turn = NextInHand(t, h, Of(t).Dealer, x => CanAct(h, x));
 			Server.Broadcast(t, 511, new CommonVectorValue { lstIntValue = TurnInts(t, h, h.Turn, null, -1, 0) });
 			Wait(t, h);
 		}
@@ -404,10 +404,10 @@ namespace GameServer
 			{
 				long low = i == 0 ? 0 : levels[i - 1];
 				long pot = h.Total.Values.Sum(x => Math.Max(0, Math.Min(x, levels[i]) - low));
-				List<string> in_ = live.Where(x => h.Total[x] > low).ToList();
-				if (pot == 0 || in_.Count == 0) continue;
-				long best = in_.Max(x => score[x]);
-				List<string> winners = in_.Where(x => score[x] == best).OrderBy(x => (SeatOf(t, x).Position - pt.Dealer - 1 + 2 * SeatCount) % SeatCount).ToList();
+				List<string> contenders = live.Where(x => h.Total[x] > low).ToList();
+				if (pot == 0 || contenders.Count == 0) continue;
+				long best = contenders.Max(x => score[x]);
+				List<string> winners = contenders.Where(x => score[x] == best).OrderBy(x => (SeatOf(t, x).Position - pt.Dealer - 1 + 2 * SeatCount) % SeatCount).ToList();
 				for (int w = 0; w < winners.Count; w++) won[winners[w]] += pot / winners.Count + (w < pot % winners.Count ? 1 : 0);
 				SmallPotProto sp = new SmallPotProto { index = i };
 				sp.aWinnerPosition.AddRange(winners.Select(x => SeatOf(t, x).Position));
