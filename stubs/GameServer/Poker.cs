@@ -175,8 +175,7 @@ namespace GameServer
 		// The next player in the hand after a seat, in seat order, who matches.
 		string NextInHand(Table t, PokerHand h, int position, Func<string, bool> ok)
 		{
-			List<string> order = h.Players.OrderBy(n => (SeatOf(t, n).Position - position - 1 + 2 * SeatCount) % SeatCount).ToList();
-			return order.FirstOrDefault(ok);
+			return h.Players.OrderBy(n => (SeatOf(t, n).Position - position - 1 + 2 * SeatCount) % SeatCount).FirstOrDefault(ok);
 		}
 
 		bool CanAct(PokerHand h, string n) { return !h.Folded.Contains(n) && !h.AllIn.Contains(n); }
@@ -535,8 +534,7 @@ namespace GameServer
 			}
 			foreach (string n in h.Players.Where(n => !Server.Online(SeatOf(t, n))).ToList())
 			{
-				string u = n;
-				Server.After(1000, () => { if (Of(t).Hand == h && h.Choosing) Choose(t, SeatOf(t, u), h.Hole[u][0]); });
+				Server.After(1000, () => { if (Of(t).Hand == h && h.Choosing) Choose(t, SeatOf(t, n), h.Hole[n][0]); });
 			}
 			Server.After(ChooseSeconds * 1000, () => { if (Of(t).Hand == h && h.Choosing) EndChoosing(t, h); });
 		}
