@@ -94,13 +94,12 @@ namespace GameServer
 			Server.Broadcast(t, 201, new CommonVectorValue());
 			foreach (Seat bot in t.Seats.Where(x => x.Bot && x.Username != b.RoundBanker))
 			{
-				Seat me = bot;
 				int n = Server.NextRandom(0, 3);
 				for (int i = 0; i < n; i++)
 				{
 					Server.After(Server.NextRandom(500, Math.Max(600, BowlSettings.BetSeconds * 500)), () =>
 					{
-						if (id == b.RoundId && b.Betting && t.Seats.Contains(me)) Bet(t, me, Server.NextRandom(0, 6), t.Blind * new[] { 1, 1, 5, 10 }[Server.NextRandom(0, 4)]);
+						if (id == b.RoundId && b.Betting && t.Seats.Contains(bot)) Bet(t, bot, Server.NextRandom(0, 6), t.Blind * new[] { 1, 1, 5, 10 }[Server.NextRandom(0, 4)]);
 					});
 				}
 			}
