@@ -71,8 +71,7 @@ public class LobbyTests
 	public void ChoosingAGameOpensItsTables()
 	{
 		NewPlayer();
-		GameObject button = Commands.Find("Scroll View").GetComponentsInChildren<ButtonBaseScript>().First(b => b.buttonId == 2).gameObject;
-		UICamera.Notify(button, "OnClick", null);
+		UICamera.Notify(Commands.Find("Scroll View").GetComponentsInChildren<ButtonBaseScript>().First(b => b.buttonId == 2).gameObject, "OnClick", null);
 		Assert.Equal("tienlenmn", BemContext.GetInstance().mInfo.currentGameCode);
 		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneTables"));
 	}
