@@ -148,7 +148,7 @@ public class TopsTests
 		Assert.True(Shows("Đua top Tiến lên"));
 		Assert.True(Shows("Vòng quay vật phẩm"));
 		Assert.True(Play.Until(() => Play.Label("CellEvent/LabelTime") != null && Play.Label("CellEvent/LabelTime").Contains("Ngày")), "the countdown");
-		CellEventScript wheel = Objects<CellEventScript>().First(c => c.eventData.id == 51);
+		CellEventScript wheel = Objects<CellEventScript>().First(c => c.eventData.id == GameServer.EventSettings.ItemWheelEvent);
 		Assert.Equal(GameServer.WheelSettings.ItemSpins, wheel.eventData.numberQuay);
 		UICamera.Notify(wheel.gameObject, "OnClick", null);
 		Assert.True(Play.Until(() => Application.loadedLevelName == "SceneWheelGameForItem"));
