@@ -27,7 +27,7 @@ public class BillingTests
 	public void ScratchCardTopUpIsRefused()
 	{
 		string me = TopsTests.NewPlayer(100000, 500);
-		Assert.True(Play.Until(() => BemContext.GetInstance().mTopUpType == 1), "top-up type (3005 -> 149)");
+		Assert.True(Play.Until(() => BemContext.GetInstance().mTopUpType == GameServer.BillingSettings.TopUpType), "top-up type (3005 -> 149)");
 		Commands.Call("GamesScene.ButtonKoinClick");
 		Assert.True(TopsTests.Shows("Viettel"), "the first issuer is chosen");
 		Commands.Call("PanelTopUp.ButtonXuClick");
@@ -101,7 +101,7 @@ public class BillingTests
 	public void NotEnoughMoneyOffersTheTopUp()
 	{
 		string me = TopsTests.NewPlayer(100);
-		Assert.True(Play.Until(() => BemContext.GetInstance().mTopUpType == 1), "top-up type (3005 -> 149)");
+		Assert.True(Play.Until(() => BemContext.GetInstance().mTopUpType == GameServer.BillingSettings.TopUpType), "top-up type (3005 -> 149)");
 		// a Tien len table whose blind the player cannot afford
 		UICamera.Notify(Game4.All().First(g => g.GetComponents<ButtonBaseScript>().Any(b => b.buttonId == 2)), "OnClick", null);
 		GameObject row = null;
