@@ -86,7 +86,7 @@ public class TaixiuTests
 		Assert.True(Shows("GameTaiXiu/Box/LabelMyMoney", "Xu: 10.000"), "10.000 xu moved in");
 		WaitBetting();
 		Bet("Tai", "X1");
-		Assert.True(Sent(name, 1, 1000), "tai 1.000 sent");
+		Assert.True(Sent(name, 1, GameServer.TaixiuSettings.MinBetXu), "tai 1.000 sent");
 		Assert.True(Shows("GameTaiXiu/Box/LabelMyMoneyTai", "1.000"));
 		Commands.Call("PanelTaiXiu.ButtonBetXiuClick");
 		Commands.Call("PanelTaiXiu.ButtonGroupNumberClick");
@@ -106,9 +106,9 @@ public class TaixiuTests
 		Assert.True(Shows("GameTaiXiu/Box/LabelMyMoney", "Xu: 10.000"));
 		WaitBetting();
 		Bet("Tai", "X1");
-		Assert.True(Sent(name, 1, 1000));
+		Assert.True(Sent(name, 1, GameServer.TaixiuSettings.MinBetXu));
 		Bet("Xiu", "X1");
-		Assert.True(Sent(name, 0, 1000));
+		Assert.True(Sent(name, 0, GameServer.TaixiuSettings.MinBetXu));
 		// a tap on the lid asks for the room again (322, answered with 248): the panel keeps my bets and the round goes on
 		Assert.True(Play.Until(() => Commands.Find("Taixiu/Bat") != null, 15f), "the lid");
 		Player.Run(0.1f);   // a tap comes a frame after the lid shows: its Start sets onClick then
@@ -136,7 +136,7 @@ public class TaixiuTests
 		Bet("Xiu", "X1");   // 100 chip on xiu, 5.000 xu on tai: a win either way, so a place in the top
 		Commands.Call("PanelTaiXiu.ButtonMoneyTypeClick");
 		Bet("Tai", "X5");
-		Assert.True(Sent(name, 1, 5000));
+		Assert.True(Sent(name, 1, 5 * GameServer.TaixiuSettings.MinBetXu));
 		Assert.True(Play.Until(() => Commands.Find("BoxResult/Tx3") != null, 15f), "a round ends");
 		Commands.Call("PanelTaiXiu.ButtonInfoClick");
 		Assert.True(Play.Until(() => Play.Label("PanelTaixiuMyHistory/goScrollXu/CellTxMyHistory/LabelBet") == "Tài"), "my bet in my history");
