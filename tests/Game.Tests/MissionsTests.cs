@@ -56,6 +56,12 @@ public class MissionsTests
 		string me = TopsTests.NewPlayer(100000);
 		Commands.Run("load SceneFreeKoinFacebook");
 		Assert.True(TopsTests.Shows("Thích trang Facebook để nhận 3.000 Xu"));
+		// "no mission" only when the list has none this scene shows: a known mission then another one, then none
+		Play.Server.Push(me, 3605, new bem.proto.CommonVectorValue { lstIntValue = { 7, 3000, 0, 4, 5000, 0 }, lstStringValue = { "Thích trang", "Thích trang mới", "", "Đánh giá game", "", "" } });
+		Assert.True(TopsTests.Shows("Thích trang mới"));
+		Assert.DoesNotContain("Hiện chưa có nhiệm vụ", Commands.Tree(""));
+		Play.Server.Push(me, 3605, new bem.proto.CommonVectorValue());
+		Assert.True(TopsTests.Shows("Hiện chưa có nhiệm vụ"), "an empty list");
 		Commands.Call("FreeKoinFacebookScene.ButtonShareFacebookClick");
 		Assert.True(TopsTests.Shows("Đăng nhập Facebook để sử dung được chức năng này."));
 		Commands.Call("FreeKoinFacebookScene.ButtonLoginFacebookClick");

@@ -77,12 +77,11 @@ public class FreeKoinFacebookScene : BaseScene
 			bem.proto.CommonVectorValue commonVectorvalue = (bem.proto.CommonVectorValue)kEvent.dataObject;
 			List<string> lstStrValue = commonVectorvalue.lstStringValue;
 			List<long> lstLongValue = commonVectorvalue.lstIntValue;
+			bool isInvita = false;
+			bool isLike = false;
+			bool isShare = false;
 			for (i = 0; i < lstStrValue.Count / 3; i++) {
 				Mission item = new Mission ((int)lstLongValue [i * 3], (int)lstLongValue [i * 3 + 1], (int)lstLongValue [i * 3 + 2], lstStrValue [i * 3], lstStrValue [i * 3 + 1], lstStrValue [i * 3 + 2]);
-
-				bool isInvita = false;
-				bool isLike = false;
-				bool isShare = false;
 
 				Debug.Log ("MISSIon ID = " + item.id);
 				switch (item.id) {
@@ -125,12 +124,12 @@ public class FreeKoinFacebookScene : BaseScene
 					break;
 				}
 				this.missions.Add (item);
+			}
 
-				if (!isInvita && !isLike && !isShare) {
-					goTxtNoMission.SetActive (true);
-				} else {
-					goTxtNoMission.SetActive (false);
-				}
+			if (!isInvita && !isLike && !isShare) {
+				goTxtNoMission.SetActive (true);
+			} else {
+				goTxtNoMission.SetActive (false);
 			}
 			break;
 		}
